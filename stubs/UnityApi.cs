@@ -24,7 +24,7 @@ namespace UnityEngine
         static string FilePath => Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS") ?? "playerprefs.json";
         static Dictionary<string, string> D => d ??= Load();
         internal static Dictionary<string, string> Load() =>
-            d = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
+            d = File.Exists(FilePath) && new FileInfo(FilePath).Length > 0 ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
         internal static void Flush() { if (dirty) Save(); }
         static string Get(string key, char type) => D.TryGetValue(key, out var v) && v[0] == type ? v.Substring(1) : null;
         static void Set(string key, char type, string v) { D[key] = type + v; dirty = true; }
