@@ -105,7 +105,7 @@ namespace UnityEngine
                 var c = t.children.FirstOrDefault(x => x.name == n);
                 if (c == null)
                 {
-                    if (t.name == "grid" && n != "child" || !t.gameObject.blank && !Engine.building) return null;
+                    if (!Engine.building && (t.name == "grid" && n != "child" || !t.gameObject.blank)) return null;
                     c = Engine.Blank(n, t).transform;
                 }
                 t = c;

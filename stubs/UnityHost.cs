@@ -34,6 +34,13 @@ public static class UnityHost
         SceneManager.active = SceneManager.pending = -1;
     }
 
+    // Tells every active component that the app goes to the background (true) or comes back (false).
+    public static void Pause(bool paused)
+    {
+        foreach (var mb in Engine.Active().ToList()) Engine.Send(mb, "OnApplicationPause", paused);
+        Engine.EndOfFrame();
+    }
+
     // Loads a scene at once, as the player does at launch.
     public static void LoadScene(int index) { SceneManager.LoadScene(index); Engine.EndOfFrame(); }
 
