@@ -8,6 +8,7 @@ using UnityEngine.UI;
 public class Language : MonoBehaviour {
 
     public int uiString_id;//对应文件的id
+    public const int EN = 2;//LanguageBase.Languages 第三行：英文
 
     void UpdateString()
     {
