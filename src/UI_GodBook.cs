@@ -49,7 +49,7 @@ public class UI_GodBook : MonoBehaviour
         CurInfo.Find("student/name").GetComponent<Text>().text = pid > -1 ? GameData.Npc.Name[pid] : string.Empty;
         RefreshUI();
     }
-    public void RefreshUI()
+    void RefreshUI()
     {
         string state = string.Empty;
         if (GameData.Player.GodBookSpace_State == 2)
