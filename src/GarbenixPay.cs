@@ -196,7 +196,7 @@ public class GarbenixPay : MonoBehaviour
         {
             if (GameData.Schools.ZhenState[0] == 1 && GameData.Player.AdViewMark[2] == 0)
             {
-                GameData.Player.ZhenUpgrade_LeftTime -= GameConfig.Zhen.NeedTime[GameData.Schools.ZhenLevel[0]] * GameDefine.AdEffect;
+                GameData.Player.ZhenUpgrade_LeftTime -= GameConfig.Zhen.NeedTime[GameData.Schools.ZhenLevel[0] + 1] * GameDefine.AdEffect;
                 GameData.Player.AdViewMark[2] = 1;
                 GameObject.Find("Game").GetComponent<UI_Department>().RefreshZhenInfo();
                 GameTip.SystemMsg("等待时间已缩短");

@@ -3,7 +3,7 @@
  * string ID, through a static lookup that reads the shared Language field. Start loads that field
  * from the "Language" preference. When the "DearPlayer" preference is not "yes" and the stored
  * value is 0, Start asks the device's system language instead. Switching language writes the
- * preference, calls GameData.Save and loads the "loading" scene, so the choice reaches Language
+ * preference, calls GameData.Save in the "game" scene and loads the "loading" scene, so the choice reaches Language
  * only when a Start of this component runs again. The lookup does no range or fallback checks, so
  * the table layout and the IDs callers pass must stay in step.
  */
@@ -1150,8 +1150,8 @@ public class LanguageBase : MonoBehaviour {
 
     /// <summary>
     /// Handles a language option chosen in the interface. It reads the option's ID, stops if that
-    /// ID already equals the stored preference, and otherwise stores it, calls GameData.Save and
-    /// reloads the "loading" scene. This order matters: the preference must be written before the
+    /// ID already equals the stored preference, and otherwise stores it, calls GameData.Save (in the
+    /// "game" scene only, where a slot is loaded) and reloads the "loading" scene. This order matters: the preference must be written before the
     /// reload, so that Start in the new scene can read it.
     /// </summary>
     public void SetLanguage1(GameObject lanObj) {
@@ -1171,7 +1171,7 @@ public class LanguageBase : MonoBehaviour {
         PlayerPrefs.SetInt("Language", language);
         // Runs to completion before ReloadScene requests the new scene, so whatever it records
         // happens while the current scene's objects still exist.
-        GameData.Save();
+        if (SceneManager.GetActiveScene().name == "game") GameData.Save();
         // Loading in single mode tears down the current scene's objects once the load takes
         // effect. Language keeps its old value until a LanguageBase Start in the loaded scene
         // rereads the preference.

@@ -344,7 +344,7 @@ public class Settings : MonoBehaviour {
 
     private void CheckAutoSave()
     {
-        // Counts ticks rather than seconds, so a save happens every perAutoSaveTime ticks, that is
+        // Counts ticks rather than seconds, so while the autosave toggle is on a save happens every perAutoSaveTime ticks, that is
         // perAutoSaveTime times perWorldTime seconds of running game time.
         timekeeping_autosave += 1;
 
@@ -352,7 +352,7 @@ public class Settings : MonoBehaviour {
         {
             timekeeping_autosave = 0;
 
-            GameData.Save();
+            if (IsAutoSaveOn()) GameData.Save();
         }
     }
     

@@ -191,7 +191,7 @@ public class UI_Herb : MonoBehaviour {
         {
             _show_upgrate_progress = true;
             // 升级中
-            float _all = GameConfig.Herb.UpgradeNeedTime[GameData.Herb.HerbLevel];
+            float _all = GameConfig.Herb.UpgradeNeedTime[GameData.Herb.HerbLevel + 1];
             float _time = GameData.Herb.HerbUpgradeLefeTime;
             herbInfo.Find("progress/Slider").GetComponent<Slider>().value = (_all - _time) / _all;
             _upgrade_state = LanguageBase.GetString(790) + Base.GetCountdown(_time);

@@ -206,13 +206,13 @@ public class UI_Items : MonoBehaviour {
     {
         if (openType == 3)
         {
-            GameData.Schools.Power[SchoolId] += GameConfig.Item.Value[selectItem];
             int relation = Mathf.RoundToInt(GameConfig.Item.Value[selectItem] * GameDefine.SchoolGiftScale);
             if (relation < 1)
             {
                 GameTip.SystemMsg(LanguageBase.GetString(939));
                 return;
             }
+            GameData.Schools.Power[SchoolId] += GameConfig.Item.Value[selectItem];
             ItemManager.UseItem(selectItem, 1);
             Camp.RelationChange(0, SchoolId, relation);
             string str = string.Format(LanguageBase.GetString(940), GameData.GetSchoolName(SchoolId), LanguageBase.GetString(GameConfig.Item.NameId[selectItem]), relation);

@@ -297,7 +297,7 @@ public class UI_Management : MonoBehaviour
             string studyState = GetPolicyStudyState();
             float leftTime = GameData.Management.StudyPolicyLeftTime;
             float needTime = GameConfig.ManagementStudy.NeedTime[curPlicy];
-            string desc = string.Format(LanguageBase.GetString(955), studyName, studyState, (leftTime / needTime * 100).ToString("f1"));
+            string desc = string.Format(LanguageBase.GetString(955), studyName, studyState, ((needTime - leftTime) / needTime * 100).ToString("f1"));
             UI_Policy.Find("img_back/studying/desc").GetComponent<Text>().text = desc;
             UI_Policy.Find("img_back/studying").gameObject.SetActive(true);
         }
@@ -310,7 +310,7 @@ public class UI_Management : MonoBehaviour
     private string GetPolicyStudyState()
     {
         string desc = LanguageBase.GetString(956);
-        float percent = GameData.Management.StudyPolicyLeftTime / GameConfig.ManagementStudy.NeedTime[GameData.Management.StudyPolicyId];
+        float percent = 1 - GameData.Management.StudyPolicyLeftTime / GameConfig.ManagementStudy.NeedTime[GameData.Management.StudyPolicyId];
 
         if (percent > 0.7f)
         {

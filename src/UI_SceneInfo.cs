@@ -339,7 +339,7 @@ public class UI_SceneInfo : MonoBehaviour
             if (helptip == string.Empty)
             {
                 GameTip.SystemMsg(LanguageBase.GetString(1013));
-                GameLogic.Record(0, helptip);
+                GameLogic.Record(0, LanguageBase.GetString(1013));
             }
             else
             {

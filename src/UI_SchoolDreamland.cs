@@ -90,7 +90,7 @@ public class UI_SchoolDreamland : MonoBehaviour
                 if (npcId >= 0)
                 {
                     name = GameData.Npc.Name[npcId];
-                    level = GameData.Npc.Name[npcId];
+                    level = GameData.GetNpcLevelName(npcId);
                     talent = string.Format(LanguageBase.GetString(1042), GameData.ShowNpcTalent(npcId));
                 }
                 child.Find("name").GetComponent<Text>().text = name;
