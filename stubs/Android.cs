@@ -29,15 +29,15 @@ namespace UnityEngine
 
         static void Answer(string method, string arg)
         {
-            GameObject game = GameObject.Find("Game");
-            game.GetComponent<GarbenixPay>().StartCoroutine(Send(game, method, arg));
+            GarbenixPay pay = GameObject.Find("Game").GetComponent<GarbenixPay>();
+            pay.StartCoroutine(Send(pay, method, arg));
         }
 
-        static IEnumerator Send(GameObject game, string method, string arg)
+        // Calls the callback by its name, as UnitySendMessage does, one frame after the call.
+        static IEnumerator Send(GarbenixPay pay, string method, string arg)
         {
             yield return null;
-            if (arg == null) game.SendMessage(method);
-            else game.SendMessage(method, arg);
+            typeof(GarbenixPay).GetMethod(method).Invoke(pay, arg == null ? null : new object[] { arg });
         }
     }
 
