@@ -479,7 +479,7 @@ public partial class GameLogic
     static void ShowWarTip(int attacker, int target, string tip, int dead)
     {
         if (dead > 0)
-            tip += string.Format(LanguageBase.GetString(1157), dead);
+            tip += (tip.EndsWith("。") ? "" : "。") + string.Format(LanguageBase.GetString(1157), dead);
         if (attacker == 0 || target == 0)
             GameTip.SystemTip(tip);
         else
@@ -570,7 +570,7 @@ public partial class GameLogic
         }
         for (int i = 1; i < count; i++)
         {
-            if (GameData.Schools.Death[i] == 0 && GameData.Schools.Relation[i][0] >= 0 && Random.Range(0, GiftChance) == 0)
+            if (GameData.Schools.Death[i] == 0 && GameData.Schools.Relation[i][0] >= 0 && Base.GetSchoolFriendParam(i) >= 0 && Random.Range(0, GiftChance) == 0)
             {
                 Camp.RelationChange(i, 0, GiftRelation);
                 GameData.SetMoney((int)(GameDefine.SchoolBattle_MoneyCost * GameData.GetMoneyScale()));
