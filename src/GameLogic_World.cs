@@ -694,7 +694,8 @@ public partial class GameLogic
         {
             GameData.Npc.CurLife[boss] = 0;
             GameTip.SystemTip(string.Format(LanguageBase.GetString(1141), GameData.Npc.Name[boss]));
-            if (GameData.Schools.WorldEvent_Gain[0] > 0)
+            //我派出过力且妖兽不是在我派的战斗中被击杀（那时战斗已发放掉落）
+            if (GameData.Schools.WorldEvent_Gain[0] > 0 && GameData.Npc.Death[boss] == 0)
             {
                 int prefab = GameData.Npc.PrefabId[boss];
                 Base.GetDropReward(GameConfig.NpcPrefab.DropId[prefab][0], GameConfig.NpcPrefab.DropId[prefab][1]);
