@@ -65,9 +65,7 @@ public partial class GameLogic
             if (GameData.Scene.SchoolId[s] > -1)
                 GameData.Schools.SceneId[GameData.Scene.SchoolId[s]] = s;
         }
-        int headId = NpcManager.CreateNpc(0, -1, 0);
-        GameData.Schools.HeadId[0] = headId;
-        GameData.Npc.Position[headId] = 3;
+        GameData.Schools.HeadId[0] = NpcManager.CreateNpc(0, -1, 0);   //掌门模板类型0，职务3
 
         for (int i = 1; i < GameData.Schools.NameId.Count; i++)
         {
