@@ -54,20 +54,26 @@ static class Scenes
             "UI_Management", "UI_WeaponMaker", "UI_Herb", "UI_Department", "UI_CloseStudy", "UI_Items", "UI_ItemInfo", "UI_Reward",
             "UI_RandomShop", "UI_Mystery", "UI_Knockout", "UI_Kun", "UI_SchoolDreamland", "UI_SceneInfo", "UI_Pay",
             "UI_RechargeReward", "UI_Award", "UI_Share", "UI_Review", "UI_Focus", "UI_Setting", "UI_GameHelp", "UI_Record",
-            "UI_Over", "UI_LookSelf", "UI_Language", "UI_GodBook");
+            "UI_Over", "UI_LookSelf", "UI_Start", "UI_Language", "UI_GodBook");
         Canvas();
         Add(Root("BackgroundMusic"), "AudioSource");
         Add(Root("MainCamera"), "Camera", "CameraMove", "BlurScript");
         Disable(Root("MainCamera"), "BlurScript");
         Wire(game);
-        // Rows UI_Pay reads without creating them: one per product of GameConfig.Pay.
-        var grid = At("Canvas/UI/ui_pay/window/list/grid");
-        grid.transform.Find("child");
-        int n = (Type.GetType("GameConfig+Pay")?.GetField("Cost")?.GetValue(null) as Array)?.Length ?? 6;
-        for (int i = 0; i < n; i++) At("Canvas/UI/ui_pay/window/list/grid/" + i).GetComponent<OptionData>().ID = i;
+        // Rows the code reads without creating them: UI_Pay's products, the world map's scene buttons.
+        Rows("Canvas/UI/ui_pay/window/list/grid", "GameConfig+Pay", "Cost");
+        At("Canvas/UI/worldmap", false);
+        Rows("Canvas/UI/worldmap", "GameConfig+Scene", "NameId");
         // Ranges the head's-order sliders have in the scene (talent 0-4, level 0-12).
         At("Canvas/UI/ui_management/window/ling/img_back/range/talent").GetComponent<Slider>().maxValue = 4;
         At("Canvas/UI/ui_management/window/ling/img_back/range/level").GetComponent<Slider>().maxValue = 12;
+    }
+
+    // One row per entry of a GameConfig table, named and with OptionData.ID by its index.
+    static void Rows(string path, string table, string field)
+    {
+        int n = (Type.GetType(table)?.GetField(field)?.GetValue(null) as Array)?.Length ?? 0;
+        for (int i = 0; i < n; i++) At(path + "/" + i).GetComponent<OptionData>().ID = i;
     }
 
     static void Canvas()

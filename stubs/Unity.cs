@@ -63,6 +63,11 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class =>
             Engine.Walk(this, includeInactive).SelectMany(g => g.comps).Where(c => !c.dead).OfType<T>().ToArray();
         public static GameObject Find(string path) => Engine.Find(path);
+        // Calls the method on every script of the object that has it.
+        public void SendMessage(string method, object value = null)
+        {
+            foreach (var mb in comps.OfType<MonoBehaviour>().ToList()) if (value == null) Engine.Send(mb, method); else Engine.Send(mb, method, value);
+        }
     }
 
     public class Component : Object
@@ -124,7 +129,11 @@ namespace UnityEngine
             {
                 if (_enabled == value) return;
                 _enabled = value;
-                if (this is MonoBehaviour mb && mb.awake && gameObject.activeInHierarchy) Engine.Send(mb, value ? "OnEnable" : "OnDisable");
+                if (this is MonoBehaviour mb && mb.awake && gameObject.activeInHierarchy)
+                {
+                    Engine.Send(mb, value ? "OnEnable" : "OnDisable");
+                    if (value && !mb.started) Engine.toStart.Add(mb);
+                }
             }
         }
     }
@@ -184,7 +193,7 @@ namespace UnityEngine
                 var r = roots.FirstOrDefault(g => g.name == parts[0] && !g.dead);
                 return r?.transform.Find(parts[1])?.gameObject;
             }
-            return roots.SelectMany(r => Walk(r, true)).FirstOrDefault(g => g.name == path && !g.dead);
+            return roots.FirstOrDefault(g => g.name == path && !g.dead) ?? roots.SelectMany(r => Walk(r, true)).FirstOrDefault(g => g.name == path && !g.dead);
         }
 
         // The object and its descendants (only the active ones unless inactiveToo).

@@ -43,6 +43,7 @@ namespace UnityEngine
     public static class Random
     {
         internal static System.Random rng = new System.Random();
+        public static float value => Range(0f, 1f);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (max - min) * (float)(rng.Next() / (double)(int.MaxValue - 1));
     }
@@ -55,6 +56,7 @@ namespace UnityEngine
         public static int Min(int a, int b) => Math.Min(a, b);
         public static float Round(float f) => (float)Math.Round(f);
         public static int RoundToInt(float f) => (int)Math.Round(f);
+        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
     }
 
@@ -146,7 +148,9 @@ namespace UnityEngine
         public static Event current = new Event();
     }
 
-    public class Sprite : Object { }
+    public class Sprite : Object { public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite(); }
+    public class Texture2D : Object { public Texture2D(int width, int height) { } }
+    public struct Rect { public float x, y, width, height; public Rect(float x, float y, float w, float h) { this.x = x; this.y = y; width = w; height = h; } }
     public class AudioClip : Object { }
     public class Font : Object { }
     public class Shader : Object { public bool isSupported => true; }
