@@ -1,5 +1,5 @@
 // Stand-in for the Unity scenes of the build (the scene files are not in the repo): the objects each scene
-// holds, their components (by type name, so a class that is not there yet is skipped) and the public fields
+// holds, their components and the public fields
 // the Inspector would have set.
 using System;
 using System.Linq;
@@ -17,10 +17,10 @@ static class Scenes
         ("chooseSceneUI", false), ("loadingUI", false),
     };
     // Prefab fields whose prefab carries a script of the game.
-    static readonly (string field, string script)[] prefabScripts =
+    static readonly (string field, Type script)[] prefabScripts =
     {
-        ("SysMsg", "Destroy"), ("SysMsg_Battle", "Destroy"), ("SysMsg_Skill", "Ani_SkillMsg"), ("SysMsg_Tip", "Ani_SkillMsg2"),
-        ("getmoney", "Ani_GetMoney"), ("getgem", "Ani_GetMoney"),
+        ("SysMsg", typeof(Destroy)), ("SysMsg_Battle", typeof(Destroy)), ("SysMsg_Skill", typeof(Ani_SkillMsg)), ("SysMsg_Tip", typeof(Ani_SkillMsg2)),
+        ("getmoney", typeof(Ani_GetMoney)), ("getgem", typeof(Ani_GetMoney)),
     };
 
     internal static void Register()
@@ -28,7 +28,7 @@ static class Scenes
         Engine.autoTypes.Add(typeof(OptionData));
         Engine.onBlank = g => { if (g.name == "child") { g.active = false; g.GetComponent<OptionData>().ID = -99; } };
         SceneManager.scenes.Clear();
-        SceneManager.scenes.Add(("loading", () => Add(Root("Loading"), "Loading", "LanguageBase")));
+        SceneManager.scenes.Add(("loading", () => Add(Root("Loading"), typeof(Loading), typeof(LanguageBase))));
         SceneManager.scenes.Add(("menu", Menu));
         SceneManager.scenes.Add(("game", Game));
     }
@@ -37,49 +37,43 @@ static class Scenes
     {
         Canvas();
         foreach (var b in new[] { "btn_start", "btn_language", "btn_save" }) At("Canvas/UI/" + b);
-        Add(Root("BackgroundMusic"), "AudioSource");
-        Add(Root("UICamera"), "Camera", "WaterWaveScript", "BlurScript");
+        Add(Root("BackgroundMusic"), typeof(AudioSource));
+        Add(Root("UICamera"), typeof(Camera), typeof(WaterWaveScript), typeof(BlurScript));
         Disable(Root("UICamera"), "WaterWaveScript", "BlurScript");
         var game = Root("Game");
-        Add(game, "LanguageBase", "Menu", "UI_Save", "UI_Language", "SystemMsg", "GameTip");
+        Add(game, typeof(LanguageBase), typeof(Menu), typeof(UI_Save), typeof(UI_Language), typeof(SystemMsg), typeof(GameTip));
         Wire(game);
     }
 
     static void Game()
     {
         var game = Root("Game");
-        Add(game, "GameData", "LanguageBase", "GameLogic", "GameTip", "ItemManager", "NpcManager", "RandomEvent", "BuffManager",
-            "GuideTip", "Settings", "SystemMsg", "SystemTip", "UI_Ani", "CATransition", "GarbenixPay", "BuyBtn", "NpcList",
-            "NpcInfoMenu", "UI_NpcInfo", "UI_CharacterInfo", "UI_BuffInfo", "UI_SkillInfo", "UI_SelectSkill", "UI_Skill",
-            "UI_Management", "UI_WeaponMaker", "UI_Herb", "UI_Department", "UI_CloseStudy", "UI_Items", "UI_ItemInfo", "UI_Reward",
-            "UI_RandomShop", "UI_Mystery", "UI_Knockout", "UI_Kun", "UI_SchoolDreamland", "UI_SceneInfo", "UI_Pay",
-            "UI_RechargeReward", "UI_Award", "UI_Share", "UI_Review", "UI_Focus", "UI_Setting", "UI_GameHelp", "UI_Record",
-            "UI_Over", "UI_LookSelf", "UI_Start", "UI_Language", "UI_GodBook");
+        Add(game, typeof(GameData), typeof(LanguageBase), typeof(GameLogic), typeof(GameTip), typeof(ItemManager), typeof(NpcManager), typeof(RandomEvent), typeof(BuffManager), typeof(GuideTip), typeof(Settings), typeof(SystemMsg), typeof(SystemTip), typeof(UI_Ani), typeof(CATransition), typeof(GarbenixPay), typeof(BuyBtn), typeof(NpcList), typeof(NpcInfoMenu), typeof(UI_NpcInfo), typeof(UI_CharacterInfo), typeof(UI_BuffInfo), typeof(UI_SkillInfo), typeof(UI_SelectSkill), typeof(UI_Skill), typeof(UI_Management), typeof(UI_WeaponMaker), typeof(UI_Herb), typeof(UI_Department), typeof(UI_CloseStudy), typeof(UI_Items), typeof(UI_ItemInfo), typeof(UI_Reward), typeof(UI_RandomShop), typeof(UI_Mystery), typeof(UI_Knockout), typeof(UI_Kun), typeof(UI_SchoolDreamland), typeof(UI_SceneInfo), typeof(UI_Pay), typeof(UI_RechargeReward), typeof(UI_Award), typeof(UI_Share), typeof(UI_Review), typeof(UI_Focus), typeof(UI_Setting), typeof(UI_GameHelp), typeof(UI_Record), typeof(UI_Over), typeof(UI_LookSelf), typeof(UI_Start), typeof(UI_Language), typeof(UI_GodBook));
         Canvas();
-        Add(Root("BackgroundMusic"), "AudioSource");
-        Add(Root("MainCamera"), "Camera", "CameraMove", "BlurScript");
+        Add(Root("BackgroundMusic"), typeof(AudioSource));
+        Add(Root("MainCamera"), typeof(Camera), typeof(CameraMove), typeof(BlurScript));
         Disable(Root("MainCamera"), "BlurScript");
         Wire(game);
         // Rows the code reads without creating them: UI_Pay's products, the world map's scene buttons.
-        Rows("Canvas/UI/ui_pay/window/list/grid", "GameConfig+Pay", "Cost");
+        Rows("Canvas/UI/ui_pay/window/list/grid", typeof(GameConfig.Pay), "Cost");
         At("Canvas/UI/worldmap", false);
-        Rows("Canvas/UI/worldmap", "GameConfig+Scene", "NameId");
+        Rows("Canvas/UI/worldmap", typeof(GameConfig.Scene), "NameId");
         // Ranges the head's-order sliders have in the scene (talent 0-4, level 0-12).
         At("Canvas/UI/ui_management/window/ling/img_back/range/talent").GetComponent<Slider>().maxValue = 4;
         At("Canvas/UI/ui_management/window/ling/img_back/range/level").GetComponent<Slider>().maxValue = 12;
     }
 
     // One row per entry of a GameConfig table, named and with OptionData.ID by its index.
-    static void Rows(string path, string table, string field)
+    static void Rows(string path, Type table, string field)
     {
-        int n = (Type.GetType(table)?.GetField(field)?.GetValue(null) as Array)?.Length ?? 0;
+        int n = (table.GetField(field)?.GetValue(null) as Array)?.Length ?? 0;
         for (int i = 0; i < n; i++) At(path + "/" + i).GetComponent<OptionData>().ID = i;
     }
 
     static void Canvas()
     {
-        Add(Root("Canvas"), "Canvas");
-        Add(At("Canvas/UI"), "AudioSource");
+        Add(Root("Canvas"), typeof(Canvas));
+        Add(At("Canvas/UI"), typeof(AudioSource));
     }
 
     static GameObject Root(string name) =>
@@ -94,13 +88,10 @@ static class Scenes
         return g;
     }
 
-    static void Add(GameObject g, params string[] typeNames)
+    static void Add(GameObject g, params Type[] types)
     {
-        foreach (var n in typeNames)
-        {
-            var t = Type.GetType(n) ?? Type.GetType("UnityEngine." + n);
-            if (t != null && !g.comps.Any(c => c.GetType() == t)) g.AddComponent(t);
-        }
+        foreach (var t in types)
+            if (!g.comps.Any(c => c.GetType() == t)) g.AddComponent(t);
     }
 
     static void Disable(GameObject g, params string[] typeNames)
