@@ -48,7 +48,16 @@ static class Scenes
     static void Game()
     {
         var game = Root("Game");
-        Add(game, typeof(GameData), typeof(LanguageBase), typeof(GameLogic), typeof(GameTip), typeof(ItemManager), typeof(NpcManager), typeof(RandomEvent), typeof(BuffManager), typeof(GuideTip), typeof(Settings), typeof(SystemMsg), typeof(SystemTip), typeof(UI_Ani), typeof(CATransition), typeof(GarbenixPay), typeof(BuyBtn), typeof(NpcList), typeof(NpcInfoMenu), typeof(UI_NpcInfo), typeof(UI_CharacterInfo), typeof(UI_BuffInfo), typeof(UI_SkillInfo), typeof(UI_SelectSkill), typeof(UI_Skill), typeof(UI_Management), typeof(UI_WeaponMaker), typeof(UI_Herb), typeof(UI_Department), typeof(UI_CloseStudy), typeof(UI_Items), typeof(UI_ItemInfo), typeof(UI_Reward), typeof(UI_RandomShop), typeof(UI_Mystery), typeof(UI_Knockout), typeof(UI_Kun), typeof(UI_SchoolDreamland), typeof(UI_SceneInfo), typeof(UI_Pay), typeof(UI_RechargeReward), typeof(UI_Award), typeof(UI_Share), typeof(UI_Review), typeof(UI_Focus), typeof(UI_Setting), typeof(UI_GameHelp), typeof(UI_Record), typeof(UI_Over), typeof(UI_LookSelf), typeof(UI_Start), typeof(UI_Language), typeof(UI_GodBook));
+        Add(game, typeof(GameData), typeof(LanguageBase), typeof(GameLogic), typeof(GameTip), typeof(ItemManager),
+            typeof(NpcManager), typeof(RandomEvent), typeof(BuffManager), typeof(GuideTip), typeof(Settings), typeof(SystemMsg),
+            typeof(SystemTip), typeof(UI_Ani), typeof(CATransition), typeof(GarbenixPay), typeof(BuyBtn), typeof(NpcList),
+            typeof(NpcInfoMenu), typeof(UI_NpcInfo), typeof(UI_CharacterInfo), typeof(UI_BuffInfo), typeof(UI_SkillInfo),
+            typeof(UI_SelectSkill), typeof(UI_Skill), typeof(UI_Management), typeof(UI_WeaponMaker), typeof(UI_Herb),
+            typeof(UI_Department), typeof(UI_CloseStudy), typeof(UI_Items), typeof(UI_ItemInfo), typeof(UI_Reward),
+            typeof(UI_RandomShop), typeof(UI_Mystery), typeof(UI_Knockout), typeof(UI_Kun), typeof(UI_SchoolDreamland),
+            typeof(UI_SceneInfo), typeof(UI_Pay), typeof(UI_RechargeReward), typeof(UI_Award), typeof(UI_Share),
+            typeof(UI_Review), typeof(UI_Focus), typeof(UI_Setting), typeof(UI_GameHelp), typeof(UI_Record), typeof(UI_Over),
+            typeof(UI_LookSelf), typeof(UI_Start), typeof(UI_Language), typeof(UI_GodBook));
         Canvas();
         Add(Root("BackgroundMusic"), typeof(AudioSource));
         Add(Root("MainCamera"), typeof(Camera), typeof(CameraMove), typeof(BlurScript));
