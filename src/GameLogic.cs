@@ -5,8 +5,8 @@ using UnityEngine.UI;
 /// <summary>
 /// 游戏场景主控：世界时间、计时器、主界面
 /// 主界面路径（Canvas/UI 下）：mainUI/info/{money,gem,power,year}、mainUI/btn_getmoney、mainUI/btn_world、
-/// mainUI/btn_award、mainUI/btn_mystery/tip、mainUI/btn_randomshop、mainUI/btn_closestudy/tip、
-/// worldmap（世界地图，子物体为场景按钮 OptionData.ID = 场景Id）、ui_cover、ui_buymask
+/// mainUI/btn_mystery/tip、mainUI/btn_randomshop、mainUI/btn_closestudy/tip、
+/// award（Settings.Award）、worldmap（世界地图，子物体为场景按钮 OptionData.ID = 场景Id）、ui_cover、ui_buymask
 /// </summary>
 public partial class GameLogic : MonoBehaviour
 {
@@ -577,10 +577,10 @@ public partial class GameLogic : MonoBehaviour
 
     public static void WorldTimeContinue() { TimeGo = true; }
 
-    //可领取广告奖励时显示按钮
+    //可领取广告奖励时显示奖励按钮（Settings.Award）
     public static void ShowBtns()
     {
-        GameUI.Find("mainUI/btn_award").gameObject.SetActive(true);
+        GameUI.Find("award").gameObject.SetActive(true);
     }
 
     public static void UpdatePower()
