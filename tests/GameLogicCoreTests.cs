@@ -5,42 +5,17 @@ using Xunit;
 // GameLogic's clock and the countdowns of the halls, run in the game scene with a new slot.
 public class GameLogicCoreTests
 {
-    // A new slot in the game scene, its school founded at scene 0.
-    static void NewSchool()
-    {
-        UnityHost.Reset(Path.GetTempFileName());
-        PlayerPrefs.DeleteAll();
-        PlayerPrefs.SetString("SaveIndex", "0");
-        UnityHost.LoadScene(2);
-        CloseTips();
-        UnityHost.Call("Game", "UI_SceneInfo", "OpenWindow", "Canvas/UI/worldmap/0");
-        UnityHost.Call("Game", "UI_SceneInfo", "ChooseScene");
-        CloseTips();
-    }
-
-    // Tips pause world time until they are closed.
-    static void CloseTips()
-    {
-        for (var tip = UnityHost.Find("Canvas/UI/tip"); tip.transform.childCount > 0;)
-            UnityHost.Call("Game", "SystemTip", "CloseTip", UnityHost.PathOf(tip.transform.GetChild(0)));
-    }
-
-    static void Ticks(int n)
-    {
-        for (int i = 0; i < n; i++) { UnityHost.Run(GameDefine.perWorldTime); CloseTips(); }
-    }
-
     [Fact]
     public void AYearPassesAfterSixtyTicksAndDisciplesAge()
     {
-        NewSchool();
+        Play.NewSchool();
         UnityHost.Call("Game", "NpcList", "SelectStudent");
         int pid = GameData.Npc.School.FindLastIndex(s => s == 0);
         int age = GameData.Npc.Age[pid];
 
-        Ticks(59);
+        Play.Ticks(59);
         Assert.Equal(1, GameData.World.Time[0]);
-        Ticks(1);
+        Play.Ticks(1);
 
         Assert.Equal(2, GameData.World.Time[0]);
         Assert.Equal(age + 1, GameData.Npc.Age[pid]);
@@ -51,13 +26,13 @@ public class GameLogicCoreTests
     [Fact]
     public void PolicyResearchFinishesUnlocksTheHerbGardenAndIsRecordedWithTheYear()
     {
-        NewSchool();
+        Play.NewSchool();
         UnityHost.Call("Game", "UI_Management", "OpenWindow_PolicyList");
         UnityHost.Call("Game", "UI_Management", "SelectPolicy", "Canvas/UI/ui_management/window/studyList/img_back/list/1");
         UnityHost.Call("Game", "UI_Management", "StudyPolicy");
         Assert.Equal(1, GameData.Management.StudyPolicyId);
 
-        Ticks((int)GameConfig.ManagementStudy.NeedTime[1]);
+        Play.Ticks((int)GameConfig.ManagementStudy.NeedTime[1]);
 
         Assert.Equal(-1, GameData.Management.StudyPolicyId);
         Assert.Equal(1, GameData.Management.StudyFinishState[GameDefine.PolicyId_UnlockHerb]);
@@ -70,16 +45,16 @@ public class GameLogicCoreTests
     [Fact]
     public void HerbUpgradeRaisesTheLevelWhenItsTimeIsUp()
     {
-        NewSchool();
+        Play.NewSchool();
         UnityHost.Call("Game", "NpcList", "SelectStudent");
         GameData.Herb.HeadId = GameData.Npc.School.FindLastIndex(s => s == 0);
         UnityHost.Call("Game", "UI_Herb", "OpenWindow_Upgrade");
         UnityHost.Call("Game", "UI_Herb", "UpgradeHerb", "Canvas/UI/ui_herb/window/img_back/upgradeList/img_back/scroll/grid/child(Clone)#1");
         Assert.Equal(1, GameData.Herb.HerbUpgradeState);
 
-        Ticks((int)GameConfig.Herb.UpgradeNeedTime[1] - 1);
+        Play.Ticks((int)GameConfig.Herb.UpgradeNeedTime[1] - 1);
         Assert.Equal(0, GameData.Herb.HerbLevel);
-        Ticks(1);
+        Play.Ticks(1);
 
         Assert.Equal(1, GameData.Herb.HerbLevel);
         Assert.Equal(0, GameData.Herb.HerbUpgradeState);
