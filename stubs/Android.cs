@@ -29,15 +29,14 @@ namespace UnityEngine
 
         static void Answer(string method, string arg)
         {
-            GarbenixPay pay = GameObject.Find("Game").GetComponent<GarbenixPay>();
-            pay.StartCoroutine(Send(pay, method, arg));
+            GameObject game = GameObject.Find("Game");
+            game.GetComponent<GarbenixPay>().StartCoroutine(Send(game, method, arg));
         }
 
-        // Calls the callback by its name, as UnitySendMessage does, one frame after the call.
-        static IEnumerator Send(GarbenixPay pay, string method, string arg)
+        static IEnumerator Send(GameObject game, string method, string arg)
         {
             yield return null;
-            typeof(GarbenixPay).GetMethod(method).Invoke(pay, arg == null ? null : new object[] { arg });
+            game.SendMessage(method, arg);
         }
     }
 
