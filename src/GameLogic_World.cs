@@ -194,7 +194,7 @@ public partial class GameLogic
                 if (GameData.Npc.OutsideLeftTime[i] <= 0 && state != GameConfig.NpcState_Move && state != GameConfig.NpcState_Fight)
                     StudentOutsideFinish(i);
             }
-            else if (GameData.Schools.ForbidGoout[0] == 0 && GameData.Npc.Position[i] == 0 && state == GameConfig.NpcState_Study
+            else if (GameData.Schools.ForbidGoout[0] == 0 && Base.GetPolicyEffectByType(2) == 0 && GameData.Npc.Position[i] == 0 && state == GameConfig.NpcState_Study
                      && GameData.Npc.SceneId[i] == home && Random.Range(0, TravelChance) == 0)
             {
                 int scene = RandomFreeScene(home);
