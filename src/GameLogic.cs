@@ -569,7 +569,8 @@ public partial class GameLogic : MonoBehaviour
 
     public static void Record(int type, string msg)
     {
-        GameData.Player.EventRecord.Add(string.Format(LanguageBase.GetString(1114), GameData.World.Time[0], msg));
+        //存档以换行分隔记录，记录内不留换行
+        GameData.Player.EventRecord.Add(string.Format(LanguageBase.GetString(1114), GameData.World.Time[0], msg).Replace("\n", " "));
         GameData.Player.EventRecordType.Add(type);
     }
 

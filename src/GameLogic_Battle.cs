@@ -214,6 +214,7 @@ public partial class GameLogic
         if (battle.OnEnd != null)
         {
             battle.OnEnd(win);
+            GetComponent<UI_Knockout>().RefreshNpcList();   //迷仙林：晋级名单即时显示
         }
         UpdatePower();
         RefreshScene();
