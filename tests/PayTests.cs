@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -6,16 +5,12 @@ using Xunit;
 // GarbenixPay against the Android stand-in: billing answers unpaid, ads are watched, codes are refused.
 public class PayTests
 {
-    // A new save in slot 0 of the game scene, with world time stopped.
+    // A new game with its school founded, world time stopped.
     internal static GameObject NewGame()
     {
-        UnityHost.Reset(Path.GetTempFileName());
-        PlayerPrefs.DeleteAll();
-        PlayerPrefs.SetString("SaveIndex", "0");
-        UnityHost.LoadScene(2);
-        UnityHost.Run(1);
+        Play.NewSchool();
         GameLogic.WorldTimePause();
-        return GameObject.Find("Game");
+        return Play.Game;
     }
 
     static bool Shown(int id) => UnityHost.Print("Canvas/UI").Contains(LanguageBase.GetString(id));
