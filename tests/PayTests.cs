@@ -66,7 +66,7 @@ public class PayTests
         UnityHost.Call("Game", "Settings", "GetADAward");
         UnityHost.Call("Game", "GarbenixPay", "ViewAd", "VIDEO_AD_1");
         UnityHost.Run(0.2f);
-        Assert.True(Shown(806) || UnityHost.Print("Canvas/UI").Contains("还需要再等"));
+        Assert.Contains(LanguageBase.GetString(806).Split('{')[0], UnityHost.Print("Canvas/UI"));
         UnityHost.Call("Game", "Settings", "GetADAward");
         Assert.Equal(gem + GameDefine.awardGem, GameData.Player.Gem);
 
