@@ -65,9 +65,7 @@ public partial class GameLogic
             if (GameData.Scene.SchoolId[s] > -1)
                 GameData.Schools.SceneId[GameData.Scene.SchoolId[s]] = s;
         }
-        int headId = NpcManager.CreateNpc(0, -1, 0);
-        GameData.Schools.HeadId[0] = headId;
-        GameData.Npc.Position[headId] = 3;
+        GameData.Schools.HeadId[0] = NpcManager.CreateNpc(0, -1, 0);   //掌门模板类型0，职务3
 
         for (int i = 1; i < GameData.Schools.NameId.Count; i++)
         {
@@ -196,7 +194,7 @@ public partial class GameLogic
                 if (GameData.Npc.OutsideLeftTime[i] <= 0 && state != GameConfig.NpcState_Move && state != GameConfig.NpcState_Fight)
                     StudentOutsideFinish(i);
             }
-            else if (GameData.Schools.ForbidGoout[0] == 0 && GameData.Npc.Position[i] == 0 && state == GameConfig.NpcState_Study
+            else if (GameData.Schools.ForbidGoout[0] == 0 && Base.GetPolicyEffectByType(2) == 0 && GameData.Npc.Position[i] == 0 && state == GameConfig.NpcState_Study
                      && GameData.Npc.SceneId[i] == home && Random.Range(0, TravelChance) == 0)
             {
                 int scene = RandomFreeScene(home);
