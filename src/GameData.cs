@@ -2598,6 +2598,7 @@ public class GameData : MonoBehaviour
         GameData.Player.Name = "凌霄阁";
         GameData.Player.Money = GameDefine.startMoney;
         GameData.Player.AllMoney = 0;
+        GameData.Player.PayedOrderRecord = new List<string>(PlayerPrefsX.GetStringArray("PayedOrderRecord"));//全局订单记录，新档也要保留
         GameData.Player.EarnMoney = 0;
         GameData.Player.MonthMoney = 0;
         GameData.Player.LastYearMoney = 0;

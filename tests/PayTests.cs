@@ -54,6 +54,21 @@ public class PayTests
     }
 
     [Fact]
+    public void ANewSlotInANewRunKeepsTheOrdersAlreadyDelivered()
+    {
+        NewGame().GetComponent<GarbenixPay>().PaySuccess("12345/callback/1");
+        GameData.Player.PayedOrderRecord = new System.Collections.Generic.List<string>();   // a new run of the app
+        PlayerPrefs.SetString("SaveIndex", "1");
+        PlayerPrefs.SetString("SaveIndex-1", "no");
+        UnityHost.LoadScene(2);
+        long gem = GameData.Player.Gem;
+
+        Play.Get<GarbenixPay>().PaySuccess("12345/callback/1");
+
+        Assert.Equal(gem, GameData.Player.Gem);
+    }
+
+    [Fact]
     public void RewardAdPaysOnceThenWaitsForAwardTime()
     {
         NewGame();
