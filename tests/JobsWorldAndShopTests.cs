@@ -54,4 +54,88 @@ public class JobsWorldAndShopTests
         UnityHost.Call("Game", "UI_Management", "OpenWindow");
         Assert.Empty(UnityHost.Errors);
     }
+
+    const string Grid = "Canvas/UI/npclist/img_back/scroll/grid/";
+
+    // The first recruits (three disciples), as the hall's recruit button gives them.
+    static int[] Recruit()
+    {
+        UnityHost.Call("Game", "NpcList", "SelectStudent");
+        Play.CloseTips();
+        int n = GameData.Npc.Name.Count;
+        return new[] { n - 3, n - 2, n - 1 };
+    }
+
+    static void OpenScene(int scene) => UnityHost.Call("Game", "UI_SceneInfo", "OpenWindow", "Canvas/UI/worldmap/" + scene);
+
+    // Sends the disciples of the first rows of the call list to a scene.
+    static void Dispatch(int scene, int rows)
+    {
+        OpenScene(scene);
+        UnityHost.Call("Game", "UI_SceneInfo", "CallNpc");
+        for (int i = 0; i < rows; i++) UnityHost.Call("Game", "NpcList", "SelectNpc", Grid + "0");
+        UnityHost.Call("Game", "NpcList", "CloseWindow");
+    }
+
+    // 43-45, 40: the mistakes the map checks leave everything as it was and say why.
+    [Fact]
+    public void WorldMapRefusesWhatItChecks()
+    {
+        Play.NewGame();
+        OpenScene(1);                                   // a school's seat cannot be founded on
+        Assert.True(Shown(995));
+        Assert.Equal(0, GameData.Player.FirstEnter);
+        OpenScene(0);
+        UnityHost.Call("Game", "UI_SceneInfo", "ChooseScene");
+        Play.CloseTips();
+        int[] pids = Recruit();
+
+        long money = GameData.Player.Money;
+        OpenScene(1);
+        UnityHost.Call("Game", "UI_SceneInfo", "Attack");       // none of ours there
+        UnityHost.Call("Game", "UI_SceneInfo", "Retreat");      // no war to leave
+        UnityHost.Call("Game", "UI_SceneInfo", "Help");
+        Assert.True(Shown(1004) && Shown(1007));
+        Assert.Equal(money, GameData.Player.Money);
+        Assert.Equal(-1, GameData.Schools.EnemySchoolId[1]);
+
+        OpenScene(4);
+        UnityHost.Call("Game", "UI_SceneInfo", "Action");       // no event
+        Assert.True(Shown(1020));
+        UnityHost.Call("Game", "UI_SceneInfo", "CallNpc");
+        var row = UnityHost.Find(Grid + "0");
+        int pid = row.GetComponent<OptionData>().ID;
+        UnityHost.Call("Game", "NpcList", "SelectNpc", Grid + "0");
+        row.GetComponent<OptionData>().ID = pid;                // the same disciple again, already on the way
+        UnityHost.Call("Game", "NpcList", "SelectNpc", UnityHost.PathOf(row.transform));
+        Assert.True(Shown(735) && Shown(726));
+        Assert.Equal(4, GameData.Npc.TargetSceneId[pid]);
+
+        OpenScene(GameDefine.KunSceneId);
+        UnityHost.Call("Game", "UI_Kun", "Attack", "Canvas/UI/ui_kun/window/img_back/list/scroll/grid/child(Clone)#1");
+        UnityHost.Call("Game", "UI_Kun", "Attack", "Canvas/UI/ui_kun/window/img_back/list/scroll/grid/child(Clone)");
+        Assert.True(Shown(947) && Shown(949));
+        Assert.DoesNotContain(pids, p => GameData.Npc.State[p] == GameConfig.NpcState_Fight);
+        Assert.Empty(UnityHost.Errors);
+    }
+
+    // 45: a war we started ends when we retreat, and the other school thinks less of us.
+    [Fact]
+    public void RetreatEndsOurWar()
+    {
+        Play.NewSchool(2, 2);   // a seed with no world event (which forbids wars) in the first ticks
+        Recruit();
+        Dispatch(3, 1);
+        Play.Ticks(15);
+        OpenScene(3);
+        UnityHost.Call("Game", "UI_SceneInfo", "Attack");
+        Assert.Equal(0, GameData.Schools.EnemySchoolId[2]);
+        int relation = GameData.Schools.Relation[0][2];
+
+        UnityHost.Call("Game", "UI_SceneInfo", "Retreat");
+        Assert.True(Shown(1008));
+        Assert.Equal(-1, GameData.Schools.EnemySchoolId[2]);
+        Assert.True(GameData.Schools.Relation[0][2] < relation);
+        Assert.Empty(UnityHost.Errors);
+    }
 }
