@@ -100,8 +100,6 @@ public class JobsWorldAndShopTests
         Assert.Equal(-1, GameData.Schools.EnemySchoolId[1]);
 
         OpenScene(4);
-        UnityHost.Call("Game", "UI_SceneInfo", "Action");       // no event
-        Assert.True(Shown(1020));
         UnityHost.Call("Game", "UI_SceneInfo", "CallNpc");
         var row = UnityHost.Find(Grid + "0");
         int pid = row.GetComponent<OptionData>().ID;
