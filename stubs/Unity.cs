@@ -286,7 +286,7 @@ namespace UnityEngine
                 if (c.frame < frame && c.due <= time + Eps && coroutines.Remove(c) && c.mb && c.mb.gameObject.activeInHierarchy && Step(c)) coroutines.Add(c);
             foreach (var mb in Active().ToList()) if (mb.started && !mb.dead) Send(mb, "LateUpdate");
             foreach (var mb in Active().ToList()) if (mb.started && !mb.dead) Send(mb, "OnGUI");
-            Event.current = new Event(); Input.drag = Vector2.zero;
+            Event.current = new Event(); Input.drag = Vector2.zero; Input.keyUp = null;
             EndOfFrame();
         }
 

@@ -133,10 +133,12 @@ namespace UnityEngine
     public static class Input
     {
         internal static Vector2 drag;
-        public static int touchCount => 0;
-        public static Touch GetTouch(int i) => throw new ArgumentOutOfRangeException(nameof(i));
+        internal static Touch[] touches = new Touch[0];
+        internal static KeyCode? keyUp;
+        public static int touchCount => touches.Length;
+        public static Touch GetTouch(int i) => touches[i];
         public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
+        public static bool GetKeyUp(KeyCode key) => keyUp == key;
         public static Vector3 mousePosition => Vector3.zero;
         public static float GetAxis(string axis) => axis == "Mouse X" ? drag.x : axis == "Mouse Y" ? drag.y : 0;
     }

@@ -134,6 +134,22 @@ public static class UnityHost
         Engine.Frame(Step);
     }
 
+    // Releases a key (the Android Back key is Escape) for one frame.
+    public static void Key(KeyCode key) { Input.keyUp = key; Engine.Frame(Step); }
+
+    // Two fingers on the screen for one frame each step: they begin 200 apart, then move apart (steps > 0)
+    // or together (steps < 0) by 10 a frame; then they lift.
+    public static void Pinch(int steps)
+    {
+        for (int i = 0; i <= Math.Abs(steps); i++)
+        {
+            var phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved;
+            Input.touches = new[] { new Touch { fingerId = 0, phase = phase }, new Touch { fingerId = 1, position = new Vector2(200 + Math.Sign(steps) * 10 * i, 0), phase = phase } };
+            Engine.Frame(Step);
+        }
+        Input.touches = new Touch[0];
+    }
+
     // Runs one typed command line and returns what it prints.
     public static string Command(string line)
     {
@@ -152,6 +168,12 @@ public static class UnityHost
                     return "";
                 case "drag" when w.Length == 3:
                     Drag(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture));
+                    return "";
+                case "key" when w.Length == 2:
+                    Key(Enum.Parse<KeyCode>(w[1]));
+                    return "";
+                case "pinch" when w.Length == 2:
+                    Pinch(int.Parse(w[1]));
                     return "";
                 case "wait" when w.Length == 2:
                     Run(float.Parse(w[1], CultureInfo.InvariantCulture));
