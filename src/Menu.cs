@@ -98,7 +98,7 @@ public class Menu : MonoBehaviour {
 
         UICamera.gameObject.GetComponent<WaterWaveScript>().enabled = true;
         UICamera.gameObject.GetComponent<BlurScript>().enabled = true;
-        GameObject.Find("Canvas/UI/btn_start")?.SetActive(false);
+        GameObject.Find("Canvas/UI/btn_start").gameObject.SetActive(false);
         GameObject.Find("Canvas/UI/btn_language").gameObject.SetActive(false);
         Invoke("ChangeScene", 2);
     }
