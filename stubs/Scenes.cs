@@ -70,6 +70,10 @@ static class Scenes
         // Ranges the head's-order sliders have in the scene (talent 0-4, level 0-12).
         At("Canvas/UI/ui_management/window/ling/img_back/range/talent").GetComponent<Slider>().maxValue = 4;
         At("Canvas/UI/ui_management/window/ling/img_back/range/level").GetComponent<Slider>().maxValue = 12;
+        // The rename boxes of a disciple's and a skill's page: an InputField showing its text in a Text child.
+        foreach (var ui in new[] { "ui_npcinfo", "ui_skillinfo" })
+            At("Canvas/UI/" + ui + "/window/img_back/changename/InputField").AddComponent<InputField>().textComponent =
+                At("Canvas/UI/" + ui + "/window/img_back/changename/InputField/Text").AddComponent<Text>();
     }
 
     // One row per entry of a GameConfig table, named and with OptionData.ID by its index.

@@ -32,7 +32,12 @@ namespace UnityEngine.UI
     public class Text : Graphic { public string text = ""; public Font font; }
     public class Image : Graphic { public Sprite sprite; }
     public class Button : Behaviour { public UnityEvent onClick = new UnityEvent(); }
-    public class InputField : Behaviour { public string text = ""; }
+    public class InputField : Behaviour
+    {
+        string _text = "";
+        public Text textComponent; // shows what is typed, as in Unity
+        public string text { get => _text; set { _text = value ?? ""; if (textComponent) textComponent.text = _text; } }
+    }
     public class Toggle : Behaviour { public bool isOn; }
     public class ToggleGroup : Behaviour
     {
