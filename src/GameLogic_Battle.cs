@@ -570,7 +570,7 @@ public partial class GameLogic
             int add = Mathf.Max(1, (int)(GameConfig.Level.Condition[GameData.Npc.Level[pid]] * DreamlandExpScale));
             AddCultivation(pid, add);
             tip += "\n" + string.Format(LanguageBase.GetString(1166), GameData.Npc.Name[pid], add);
-            if (Random.value < DreamlandTalentProb)
+            if (Random.Range(0f, 1f) < DreamlandTalentProb)
             {
                 float talent = GameData.SetNpcTalent(pid, Random.Range(0.05f, 0.15f));
                 if (talent > 0)
@@ -586,10 +586,11 @@ public partial class GameLogic
     }
     #endregion
 
-    //修为增加：与丹药、闭关相同，加主功法进度（同时加经验）
+    //修为增加：与丹药、闭关相同，加主功法进度（同时加经验）；主功法已到研究上限时只加经验
     static void AddCultivation(int pid, int add)
     {
-        if (GameData.Npc.Skill[0][pid] > -1)
+        int skill = GameData.Npc.Skill[0][pid];
+        if (skill > -1 && GameData.Npc.SkillLevel[0][pid] < GameData.Skill.StudyLevel[skill])
         {
             NpcManager.AddNpcSkillProgress(pid, 0, add);
         }
