@@ -270,8 +270,8 @@ public partial class GameLogic
         int maxLevel = 0;
         for (int i = 0; i < GameData.Npc.Level.Count; i++)
         {
-            if (GameData.Npc.School[i] == 0 && GameData.Npc.Death[i] == 0)
-            {
+            if (GameData.Npc.School[i] == 0 && GameData.Npc.Death[i] == 0 && i != GameData.Schools.HeadId[0])
+            {   //按弟子（不含掌门）的最高境界出难度
                 maxLevel = Mathf.Max(maxLevel, GameData.Npc.Level[i]);
             }
         }
