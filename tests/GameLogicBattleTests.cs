@@ -1,40 +1,10 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 // Battles, outside affairs, the forest tournament and the dreamland, played from a new school.
 public class GameLogicBattleTests
 {
-    static GameObject game;
-
-    static void NewSchool()
-    {
-        UnityHost.Reset(Path.GetTempFileName());
-        PlayerPrefs.DeleteAll();
-        UnityHost.LoadScene(0);
-        UnityHost.Run(4);
-        UnityHost.Call("Game", "UI_Save", "OpenWindow");
-        UnityHost.Call("Game", "Menu", "GameStart", "0");
-        UnityHost.Run(3);
-        UnityHost.Call("Game", "UI_SceneInfo", "OpenWindow", "Canvas/UI/worldmap/scene0");  // a map spot, scene 0
-        UnityHost.Call("Game", "UI_SceneInfo", "ChooseScene");
-        game = UnityHost.Find("Game");
-        CloseTips();
-    }
-
-    // The player reads and closes each tip (a tip stops world time while it is open).
-    static void CloseTips()
-    {
-        for (Transform tips = game.GetComponent<SystemTip>().Tip; tips.childCount > 0;)
-            UnityHost.Call("Game", "SystemTip", "CloseTip", UnityHost.PathOf(tips.GetChild(0)));
-    }
-
-    static void Play(int seconds)
-    {
-        for (int i = 0; i < seconds; i++) { UnityHost.Run(1); CloseTips(); }
-    }
-
     // A recruit, as the hall's recruitment makes one; strong ones hit hard.
     static int Disciple(int level, bool strong)
     {
@@ -51,37 +21,38 @@ public class GameLogicBattleTests
     {
         var row = new GameObject("row");
         row.AddComponent<OptionData>().ID = pid;
-        game.GetComponent<NpcList>().SelectNpc(row);
+        Play.Get<NpcList>().SelectNpc(row);
     }
 
     [Fact]
     public void OutsideAffairMonsterBeatsWeakDiscipleThenFallsToStrongOne()
     {
-        NewSchool();
+        Play.NewSchool();
         int belief = -1;
         for (int t = 0; t < 3000 && belief < 0; t += 60)
         {
-            Play(60);
+            Play.Ticks(60);
             belief = GameData.Belief.State.FindIndex(s => s == 0);
             if (belief > -1 && GameData.Belief.Type[belief] != 0) { GameData.Belief.State[belief] = -1; belief = -1; }
         }
         Assert.True(belief > -1);
         int monster = GameData.Belief.MonsterId[belief];
-        int weak = Disciple(2, false), strong = Disciple(2, true);
+        int weak = Disciple(2, false);
 
         var obj = new GameObject("task"); obj.AddComponent<OptionData>().ID = belief;
-        game.GetComponent<UI_Department>().OpenNpcListToDealAffair(obj);
+        Play.Get<UI_Department>().OpenNpcListToDealAffair(obj);
         Pick(weak);
-        Play(15);
+        Play.Ticks(15);
         Assert.Equal(2, GameData.Belief.State[belief]);     // failed, waiting for another try
         Assert.True(BuffManager.IsNpcHaveBuff(weak, GameConfig.BuffType_Hurt));
         Assert.Equal(0, GameData.Npc.Death[monster]);
         Assert.Equal(GameConfig.NpcState_Study, GameData.Npc.State[weak]);
 
         long money = GameData.Player.Money;
-        game.GetComponent<UI_Department>().OpenNpcListToDealAffair(obj);
+        int strong = Disciple(2, true);
+        Play.Get<UI_Department>().OpenNpcListToDealAffair(obj);
         Pick(strong);
-        Play(40);
+        Play.Ticks(40);
         Assert.Equal(1, GameData.Npc.Death[monster]);
         Assert.Equal(-1, GameData.Belief.State[belief]);   // done, rewarded
         Assert.True(GameData.Player.Money > money);
@@ -92,18 +63,18 @@ public class GameLogicBattleTests
     [Fact]
     public void KunPanelAttackKillsTheKunAndDropsItsReward()
     {
-        NewSchool();
+        Play.NewSchool();
         int pid = Disciple(3, true);
-        game.GetComponent<UI_Kun>().CallStudent();
+        Play.Get<UI_Kun>().CallStudent();
         Pick(pid);
-        Play(30);
+        Play.Ticks(30);
         Assert.Equal(GameDefine.KunSceneId, GameData.Npc.SceneId[pid]);
 
         long money = GameData.Player.Money;
         var kun = new GameObject("kun"); kun.AddComponent<OptionData>().ID = 0;
-        game.GetComponent<UI_Kun>().Attack(kun);
+        Play.Get<UI_Kun>().Attack(kun);
         Assert.Equal(GameConfig.NpcState_Fight, GameData.Npc.State[pid]);
-        Play(25);
+        Play.Ticks(25);
         Assert.Equal(1, GameData.Player.killKunState[0]);
         Assert.True(GameData.Player.Money > money);
         Assert.NotEqual(GameConfig.NpcState_Fight, GameData.Npc.State[pid]);
@@ -112,22 +83,22 @@ public class GameLogicBattleTests
     [Fact]
     public void TournamentEndsWithOneWinnerRewarded()
     {
-        NewSchool();
-        Play(1);
+        Play.NewSchool();
+        Play.Ticks(1);
         GameData.World.Time[0] = GameDefine.worldStartTime[0] + 14;   // the 15th year is about to end
         GameData.World.Time[1] = 60;
-        Play(1);
+        Play.Ticks(1);
         Assert.Equal(1, GameData.Event.KnockoutState);
         int[] mine = { Disciple(2, true), Disciple(2, true) };
         foreach (int pid in mine)
         {
             var empty = new GameObject("slot"); empty.AddComponent<OptionData>().ID = -1;
-            game.GetComponent<UI_Knockout>().ClickNpcIcon(empty);
+            Play.Get<UI_Knockout>().ClickNpcIcon(empty);
             Pick(pid);
         }
         int reward = Base.GetKnockoutRewardItemId();
         int items = GameData.Player.OurItemsCount[reward];
-        Play(400);
+        Play.Ticks(400);
 
         Assert.Equal(-1, GameData.Event.KnockoutState);
         Assert.Single(GameData.Event.KnockoutNpcList_Final);
@@ -139,11 +110,11 @@ public class GameLogicBattleTests
     [Fact]
     public void DreamlandRunRaisesCultivation()
     {
-        NewSchool();
+        Play.NewSchool();
         GameData.Management.StudyFinishState[2] = 1;   // 后山幻境 researched
-        Play(1);
+        Play.Ticks(1);
         Assert.Equal(1, GameData.Event.SchoolDreamland_State);
-        var dreamland = game.GetComponent<UI_SchoolDreamland>();
+        var dreamland = Play.Get<UI_SchoolDreamland>();
         dreamland.OpenWindow();
         var ids = new List<int>();
         for (int i = 0; i < GameDefine.SchoolDreamland_NpcCount; i++)
@@ -157,7 +128,7 @@ public class GameLogicBattleTests
         var exp = ids.ConvertAll(pid => GameData.Npc.Exp[pid] + GameData.Npc.Level[pid] * 1000000);
         dreamland.StartEvent();
         Assert.Equal(2, GameData.Event.SchoolDreamland_State);
-        Play(70);
+        Play.Ticks(70);
 
         Assert.Equal(0, GameData.Event.SchoolDreamland_State);
         for (int i = 0; i < ids.Count; i++)
