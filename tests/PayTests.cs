@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -6,16 +5,12 @@ using Xunit;
 // GarbenixPay against the Android stand-in: billing answers unpaid, ads are watched, codes are refused.
 public class PayTests
 {
-    // A new save in slot 0 of the game scene, with world time stopped.
+    // A new game with its school founded, world time stopped.
     internal static GameObject NewGame()
     {
-        UnityHost.Reset(Path.GetTempFileName());
-        PlayerPrefs.DeleteAll();
-        PlayerPrefs.SetString("SaveIndex", "0");
-        UnityHost.LoadScene(2);
-        UnityHost.Run(1);
+        Play.NewSchool();
         GameLogic.WorldTimePause();
-        return GameObject.Find("Game");
+        return Play.Game;
     }
 
     static bool Shown(int id) => UnityHost.Print("Canvas/UI").Contains(LanguageBase.GetString(id));
@@ -71,7 +66,7 @@ public class PayTests
         UnityHost.Call("Game", "Settings", "GetADAward");
         UnityHost.Call("Game", "GarbenixPay", "ViewAd", "VIDEO_AD_1");
         UnityHost.Run(0.2f);
-        Assert.True(Shown(806) || UnityHost.Print("Canvas/UI").Contains("还需要再等"));
+        Assert.Contains(LanguageBase.GetString(806).Split('{')[0], UnityHost.Print("Canvas/UI"));
         UnityHost.Call("Game", "Settings", "GetADAward");
         Assert.Equal(gem + GameDefine.awardGem, GameData.Player.Gem);
 
