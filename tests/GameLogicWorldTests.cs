@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -9,18 +8,12 @@ public class GameLogicWorldTests
 
     static void NewGameFoundedAt(int scene)
     {
-        UnityHost.Reset(Path.GetTempFileName());
-        PlayerPrefs.DeleteAll();
-        UnityHost.LoadScene(2);
-        UnityHost.Run(0.5f);
-        ClickScene(scene);
-        UnityHost.Call("Game", "UI_SceneInfo", "ChooseScene");
+        Play.NewSchool(scene);
         GameData.Schools.ForbidGoout[0] = 1; //测试中不随机下山游历
     }
 
     static void ClickScene(int scene)
     {
-        UnityHost.Find(Map + scene).GetComponent<OptionData>().ID = scene;
         UnityHost.Call("Game", "UI_SceneInfo", "OpenWindow", Map + scene);
     }
 
