@@ -63,6 +63,8 @@ static class Scenes
         Add(Root("MainCamera"), typeof(Camera), typeof(CameraMove), typeof(BlurScript));
         Disable(Root("MainCamera"), "BlurScript");
         Wire(game);
+        // Each window blurs the scene behind it while it is open.
+        foreach (var c in game.comps.OfType<MonoBehaviour>()) if (c.GetType().GetField("thisUI")?.GetValue(c) is Transform t) Add(t.gameObject, typeof(UI_Blur));
         // Rows the code reads without creating them: UI_Pay's products, the world map's scene buttons.
         Rows("Canvas/UI/ui_pay/window/list/grid", typeof(GameConfig.Pay), "Cost");
         At("Canvas/UI/worldmap", false);
