@@ -70,6 +70,14 @@ static class Scenes
         // Ranges the head's-order sliders have in the scene (talent 0-4, level 0-12).
         At("Canvas/UI/ui_management/window/ling/img_back/range/talent").GetComponent<Slider>().maxValue = 4;
         At("Canvas/UI/ui_management/window/ling/img_back/range/level").GetComponent<Slider>().maxValue = 12;
+        // The halls' rows and slots: policies by id, the head's-order pill toggles, the skill slots' types
+        // (secondary, secondary, ultimate), the second preceptor slot; their sub-windows start closed.
+        Rows("Canvas/UI/ui_management/window/studyList/img_back/list", typeof(GameConfig.ManagementStudy), "NameId");
+        At("Canvas/UI/ui_management/window/ling/img_back/action/group/child", false).AddComponent<Toggle>();
+        for (int i = 0; i < 3; i++) At("Canvas/UI/ui_skill/window/img_back/skill/skill_s/icons/" + i + "/icon").GetComponent<OptionData>().ID2 = i < 2 ? 1 : 2;
+        At("Canvas/UI/ui_department/window/ui_sushi/window/Exorcist/Exorcist02").GetComponent<OptionData>().ID = 1;
+        foreach (var w in new[] { "ui_department/window/ui_belief", "ui_department/window/ui_sushi", "ui_management/window/studyList", "ui_management/window/ling", "ui_weaponmaker/window/makeList", "ui_herb/window/img_back/upgradeList" })
+            At("Canvas/UI/" + w, false);
     }
 
     // One row per entry of a GameConfig table, named and with OptionData.ID by its index.
