@@ -105,7 +105,7 @@ namespace UnityEngine
         public Transform Find(string path)
         {
             Transform t = this;
-            foreach (var n in path.Split('/'))
+            foreach (var n in path.TrimEnd('/').Split('/')) // a trailing slash names the same object, as in Unity
             {
                 var c = t.children.FirstOrDefault(x => x.name == n);
                 if (c == null)
