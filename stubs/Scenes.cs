@@ -78,6 +78,10 @@ static class Scenes
         At("Canvas/UI/ui_department/window/ui_sushi/window/Exorcist/Exorcist02").GetComponent<OptionData>().ID = 1;
         foreach (var w in new[] { "ui_department/window/ui_belief", "ui_department/window/ui_sushi", "ui_management/window/studyList", "ui_management/window/ling", "ui_weaponmaker/window/makeList", "ui_herb/window/img_back/upgradeList" })
             At("Canvas/UI/" + w, false);
+        // The rename boxes of a disciple's and a skill's page: an InputField showing its text in a Text child.
+        foreach (var ui in new[] { "ui_npcinfo", "ui_skillinfo" })
+            At("Canvas/UI/" + ui + "/window/img_back/changename/InputField").AddComponent<InputField>().textComponent =
+                At("Canvas/UI/" + ui + "/window/img_back/changename/InputField/Text").AddComponent<Text>();
     }
 
     // One row per entry of a GameConfig table, named and with OptionData.ID by its index.
