@@ -102,6 +102,7 @@ public partial class GameLogic : MonoBehaviour
         {
             GameData.Player.LastYearMoney = GameData.Player.YearMoney;
             GameData.Player.YearMoney = 0;
+            GetComponent<Settings>().CheckOpenReivewUI();
             if (GameData.CanGetWorldNews())
             {
                 GameNews.SendNewsById(Random.Range(0, GameConfig.News.InfoId.Length));

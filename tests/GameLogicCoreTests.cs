@@ -62,6 +62,18 @@ public class GameLogicCoreTests
     }
 
     [Fact]
+    public void TheReviewWindowOpensByItselfOnceItsYearComes()
+    {
+        Play.NewSchool();
+        var review = Play.Get<UI_Review>().thisUI.gameObject;
+        Play.Ticks(60 * (GameDefine.reviewTime[0] - 2));
+        Assert.False(review.activeSelf);
+        Play.Ticks(60);
+        Assert.True(review.activeSelf);
+        Assert.Equal("yes", PlayerPrefs.GetString("show_reviewUI"));
+    }
+
+    [Fact]
     public void RealTimeSinceAStampIsZeroForAnEmptyStamp()
     {
         Assert.Equal(0, GameLogic.GetRealTimeLong(string.Empty));
