@@ -63,6 +63,8 @@ static class Scenes
         Add(Root("MainCamera"), typeof(Camera), typeof(CameraMove), typeof(BlurScript));
         Disable(Root("MainCamera"), "BlurScript");
         Wire(game);
+        // Each window blurs the scene behind it while it is open.
+        foreach (var c in game.comps.OfType<MonoBehaviour>()) if (c.GetType().GetField("thisUI")?.GetValue(c) is Transform t) Add(t.gameObject, typeof(UI_Blur));
         // Rows the code reads without creating them: UI_Pay's products, the world map's scene buttons.
         Rows("Canvas/UI/ui_pay/window/list/grid", typeof(GameConfig.Pay), "Cost");
         At("Canvas/UI/worldmap", false);
@@ -70,6 +72,18 @@ static class Scenes
         // Ranges the head's-order sliders have in the scene (talent 0-4, level 0-12).
         At("Canvas/UI/ui_management/window/ling/img_back/range/talent").GetComponent<Slider>().maxValue = 4;
         At("Canvas/UI/ui_management/window/ling/img_back/range/level").GetComponent<Slider>().maxValue = 12;
+        // The halls' rows and slots: policies by id, the head's-order pill toggles, the skill slots' types
+        // (secondary, secondary, ultimate), the second preceptor slot; their sub-windows start closed.
+        Rows("Canvas/UI/ui_management/window/studyList/img_back/list", typeof(GameConfig.ManagementStudy), "NameId");
+        At("Canvas/UI/ui_management/window/ling/img_back/action/group/child", false).AddComponent<Toggle>();
+        for (int i = 0; i < 3; i++) At("Canvas/UI/ui_skill/window/img_back/skill/skill_s/icons/" + i + "/icon").GetComponent<OptionData>().ID2 = i < 2 ? 1 : 2;
+        At("Canvas/UI/ui_department/window/ui_sushi/window/Exorcist/Exorcist02").GetComponent<OptionData>().ID = 1;
+        foreach (var w in new[] { "ui_department/window/ui_belief", "ui_department/window/ui_sushi", "ui_management/window/studyList", "ui_management/window/ling", "ui_weaponmaker/window/makeList", "ui_herb/window/img_back/upgradeList" })
+            At("Canvas/UI/" + w, false);
+        // The rename boxes of a disciple's and a skill's page: an InputField showing its text in a Text child.
+        foreach (var ui in new[] { "ui_npcinfo", "ui_skillinfo" })
+            At("Canvas/UI/" + ui + "/window/img_back/changename/InputField").AddComponent<InputField>().textComponent =
+                At("Canvas/UI/" + ui + "/window/img_back/changename/InputField/Text").AddComponent<Text>();
     }
 
     // One row per entry of a GameConfig table, named and with OptionData.ID by its index.

@@ -105,7 +105,7 @@ namespace UnityEngine
         public Transform Find(string path)
         {
             Transform t = this;
-            foreach (var n in path.Split('/'))
+            foreach (var n in path.TrimEnd('/').Split('/')) // a trailing slash names the same object, as in Unity
             {
                 var c = t.children.FirstOrDefault(x => x.name == n);
                 if (c == null)
@@ -286,7 +286,7 @@ namespace UnityEngine
                 if (c.frame < frame && c.due <= time + Eps && coroutines.Remove(c) && c.mb && c.mb.gameObject.activeInHierarchy && Step(c)) coroutines.Add(c);
             foreach (var mb in Active().ToList()) if (mb.started && !mb.dead) Send(mb, "LateUpdate");
             foreach (var mb in Active().ToList()) if (mb.started && !mb.dead) Send(mb, "OnGUI");
-            Event.current = new Event(); Input.drag = Vector2.zero;
+            Event.current = new Event(); Input.drag = Vector2.zero; Input.keyUp = null;
             EndOfFrame();
         }
 
