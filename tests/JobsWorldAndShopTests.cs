@@ -136,4 +136,64 @@ public class JobsWorldAndShopTests
         Assert.True(GameData.Schools.Relation[0][2] < relation);
         Assert.Empty(UnityHost.Errors);
     }
+
+    // 39: an entry can be withdrawn before the bouts, and the open panel follows the rounds as they are fought.
+    [Fact]
+    public void TournamentEntryWithdrawsAndTheOpenPanelFollowsTheRounds()
+    {
+        Play.NewSchool();
+        Recruit();
+        Play.Ticks(1);
+        GameData.World.Time[0] = GameDefine.worldStartTime[0] + 14;   // the 15th year is about to end
+        GameData.World.Time[1] = 60;
+        Play.Ticks(1);
+        Assert.Equal(1, GameData.Event.KnockoutState);
+        const string Round = "Canvas/UI/ui_knockout/window/img_back/";
+        UnityHost.Call("Game", "UI_Knockout", "OpenWindow");
+        string slot = Round + "round1/child(Clone)#" + GameData.Event.KnockoutNpcList_Round1.Count;   // the first empty one
+        UnityHost.Call("Game", "UI_Knockout", "ClickNpcIcon", slot);
+        UnityHost.Call("Game", "NpcList", "SelectNpc", Grid + "0");
+        int pid = GameData.Event.KnockoutNpcList_Round1[^1];
+        Assert.Equal(0, GameData.Npc.School[pid]);
+        Assert.Equal(GameConfig.NpcState_Knockout, GameData.Npc.State[pid]);
+
+        UnityHost.Call("Game", "UI_Knockout", "ClickNpcIcon", slot);
+        Assert.True(UnityHost.Find(Round + "select").activeSelf);
+        UnityHost.Call("Game", "UI_Knockout", "CancelSelect");
+        Assert.DoesNotContain(pid, GameData.Event.KnockoutNpcList_Round1);
+        Assert.Equal(GameConfig.NpcState_Study, GameData.Npc.State[pid]);
+
+        int entrants = GameData.Event.KnockoutNpcList_Round1.Count;
+        for (int i = 0; i < 200 && GameData.Event.KnockoutNpcList_Round2.Count < (entrants + 1) / 2; i++) Play.Ticks(1);
+        foreach (int winner in GameData.Event.KnockoutNpcList_Round2)
+            Assert.Contains(Base.GetKnockoutStudentName(winner), Play.Screen(Round + "round2"));
+        Assert.Empty(UnityHost.Errors);
+    }
+
+    // 41: the dreamland needs its policy and a full team; closing it sends the chosen back to their study.
+    [Fact]
+    public void DreamlandNeedsItsPolicyAndAFullTeam()
+    {
+        Play.NewSchool();
+        int pid = Recruit()[0];
+        GameData.Npc.Level[pid] = GameDefine.SchoolDreamland_NeedLevel;
+        GameData.Npc.Skill[0][pid] = GameConfig.School.Skill[0][0];
+        UnityHost.Call("Game", "UI_SchoolDreamland", "OpenWindow");
+        Assert.True(Shown(933));
+        GameData.Management.StudyFinishState[2] = 1;                   // 后山幻境 researched
+        Play.Ticks(1);
+
+        UnityHost.Call("Game", "UI_SchoolDreamland", "OpenWindow");
+        UnityHost.Call("Game", "UI_SchoolDreamland", "ClickNpc", "Canvas/UI/ui_schooldreamland/window/img_back/npc/scroll/grid/child(Clone)");
+        UnityHost.Call("Game", "NpcList", "SelectNpc", Grid + "0");
+        Assert.Equal(GameConfig.NpcState_SchoolDreamland, GameData.Npc.State[pid]);
+        Assert.Contains(GameData.Npc.Name[pid], Play.Screen("Canvas/UI/ui_schooldreamland"));
+        UnityHost.Call("Game", "UI_SchoolDreamland", "StartEvent");
+        Assert.Contains(string.Format(LanguageBase.GetString(1043), GameDefine.SchoolDreamland_NpcCount), Play.Screen("Canvas/UI/ui_msg"));
+        Assert.Equal(1, GameData.Event.SchoolDreamland_State);
+
+        UnityHost.Call("Game", "UI_SchoolDreamland", "CloseWindow");
+        Assert.Equal(GameConfig.NpcState_Study, GameData.Npc.State[pid]);
+        Assert.Empty(UnityHost.Errors);
+    }
 }
