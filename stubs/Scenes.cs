@@ -45,12 +45,14 @@ static class Scenes
         Wire(game);
     }
 
+    // The Android build: payments go through GarbenixPay and the platform; BuyBtn (the store buttons of another
+    // platform, which credit goods without a payment) is not in this scene.
     static void Game()
     {
         var game = Root("Game");
         Add(game, typeof(GameData), typeof(LanguageBase), typeof(GameLogic), typeof(GameTip), typeof(ItemManager),
             typeof(NpcManager), typeof(RandomEvent), typeof(BuffManager), typeof(GuideTip), typeof(Settings), typeof(SystemMsg),
-            typeof(SystemTip), typeof(UI_Ani), typeof(CATransition), typeof(GarbenixPay), typeof(BuyBtn), typeof(NpcList),
+            typeof(SystemTip), typeof(UI_Ani), typeof(CATransition), typeof(GarbenixPay), typeof(NpcList),
             typeof(NpcInfoMenu), typeof(UI_NpcInfo), typeof(UI_CharacterInfo), typeof(UI_BuffInfo), typeof(UI_SkillInfo),
             typeof(UI_SelectSkill), typeof(UI_Skill), typeof(UI_Management), typeof(UI_WeaponMaker), typeof(UI_Herb),
             typeof(UI_Department), typeof(UI_CloseStudy), typeof(UI_Items), typeof(UI_ItemInfo), typeof(UI_Reward),
