@@ -24,14 +24,6 @@ public class GameLogicWorldTests
         UnityHost.Call("Game", "NpcList", "SelectNpc", "Canvas/UI/row");
     }
 
-    // 首次招收得到3名弟子
-    static int[] Recruit()
-    {
-        UnityHost.Call("Game", "NpcList", "SelectStudent");
-        int n = GameData.Npc.Name.Count;
-        return new[] { n - 3, n - 2, n - 1 };
-    }
-
     // 世界时间走 n 个单位（提示框造成的暂停不算）
     static void Ticks(int n)
     {
@@ -80,7 +72,7 @@ public class GameLogicWorldTests
     public void DispatchedDiscipleArrivesAndRecalledOneComesHome()
     {
         NewGameFoundedAt(0);
-        int pid = Recruit()[0];
+        int pid = Play.Recruit()[0];
         Dispatch(4, pid);
         Assert.Equal(GameConfig.NpcState_Move, GameData.Npc.State[pid]);
 
@@ -100,7 +92,7 @@ public class GameLogicWorldTests
     public void WarTheAttackerWinsTakesTheGodBookAndDestroysTheSchool()
     {
         NewGameFoundedAt(2);
-        Dispatch(3, Recruit()[0]);
+        Dispatch(3, Play.Recruit()[0]);
         Ticks(10);
         //守方只剩破损的大阵，弟子均重伤
         GameData.Schools.ZhenLife[2] = 1;
@@ -123,7 +115,7 @@ public class GameLogicWorldTests
     public void WarTheAttackerLosesSetsItsCoolDownAndSendsTheArmyHome()
     {
         NewGameFoundedAt(2);
-        int pid = Recruit()[0];
+        int pid = Play.Recruit()[0];
         Dispatch(5, pid);
         Ticks(10);
         ClickScene(5);
@@ -143,7 +135,7 @@ public class GameLogicWorldTests
     public void TreasureHuntAddsToTheSchoolsGain()
     {
         NewGameFoundedAt(0);
-        int[] pids = Recruit();
+        int[] pids = Play.Recruit();
         Dispatch(4, pids);
         Ticks(12);
         foreach (int pid in pids)

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -16,13 +15,12 @@ public class JobsHallsTests
     const string Select = "Canvas/UI/ui_selectskill/window/scroll/grid/child(Clone)";
 
     // New disciples, recruited as the roster's button does.
-    static List<int> Recruit()
+    static int[] Recruit()
     {
-        int n = GameData.Npc.Name.Count;
-        Call("NpcList", "SelectStudent");
+        var pids = Play.Recruit();
         UnityHost.Run(CATransition.AniType_Time);
         Play.CloseTips();
-        return Enumerable.Range(n, GameData.Npc.Name.Count - n).Where(p => GameData.Npc.School[p] == 0).ToList();
+        return pids;
     }
 
     // The roster row of a disciple in the list that is open.
@@ -34,7 +32,7 @@ public class JobsHallsTests
     }
 
     // The school has learnt its first main skill and the disciples have been taught it.
-    static List<int> TaughtDisciples()
+    static int[] TaughtDisciples()
     {
         GameData.Skill.StudyLevel[0] = 1;
         var pids = Recruit();

@@ -57,15 +57,6 @@ public class JobsWorldAndShopTests
 
     const string Grid = "Canvas/UI/npclist/img_back/scroll/grid/";
 
-    // The first recruits (three disciples), as the hall's recruit button gives them.
-    static int[] Recruit()
-    {
-        UnityHost.Call("Game", "NpcList", "SelectStudent");
-        Play.CloseTips();
-        int n = GameData.Npc.Name.Count;
-        return new[] { n - 3, n - 2, n - 1 };
-    }
-
     static void OpenScene(int scene) => UnityHost.Call("Game", "UI_SceneInfo", "OpenWindow", "Canvas/UI/worldmap/" + scene);
 
     // Sends the disciples of the first rows of the call list to a scene.
@@ -88,7 +79,7 @@ public class JobsWorldAndShopTests
         OpenScene(0);
         UnityHost.Call("Game", "UI_SceneInfo", "ChooseScene");
         Play.CloseTips();
-        int[] pids = Recruit();
+        int[] pids = Play.Recruit();
 
         long money = GameData.Player.Money;
         OpenScene(1);
@@ -122,7 +113,7 @@ public class JobsWorldAndShopTests
     public void RetreatEndsOurWar()
     {
         Play.NewSchool(2, 2);   // a seed with no world event (which forbids wars) in the first ticks
-        Recruit();
+        Play.Recruit();
         Dispatch(3, 1);
         Play.Ticks(15);
         OpenScene(3);
@@ -142,7 +133,7 @@ public class JobsWorldAndShopTests
     public void TournamentEntryWithdrawsAndTheOpenPanelFollowsTheRounds()
     {
         Play.NewSchool();
-        Recruit();
+        Play.Recruit();
         Play.Ticks(1);
         GameData.World.Time[0] = GameDefine.worldStartTime[0] + 14;   // the 15th year is about to end
         GameData.World.Time[1] = 60;
@@ -175,7 +166,7 @@ public class JobsWorldAndShopTests
     public void DreamlandNeedsItsPolicyAndAFullTeam()
     {
         Play.NewSchool();
-        int pid = Recruit()[0];
+        int pid = Play.Recruit()[0];
         GameData.Npc.Level[pid] = GameDefine.SchoolDreamland_NeedLevel;
         GameData.Npc.Skill[0][pid] = GameConfig.School.Skill[0][0];
         UnityHost.Call("Game", "UI_SchoolDreamland", "OpenWindow");

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 // The tests' shared way in: a fresh game started as the player starts it, tips closed as the player closes them.
@@ -37,6 +38,15 @@ static class Play
     public static void Ticks(int n)
     {
         for (int i = 0; i < n; i++) { UnityHost.Run(GameDefine.perWorldTime); CloseTips(); }
+    }
+
+    // The disciples the roster's recruit button brings in (tips closed, no game time run).
+    public static int[] Recruit()
+    {
+        int n = GameData.Npc.Name.Count;
+        UnityHost.Call("Game", "NpcList", "SelectStudent");
+        CloseTips();
+        return Enumerable.Range(n, GameData.Npc.Name.Count - n).Where(p => GameData.Npc.School[p] == 0).ToArray();
     }
 
     public static string Screen(string path = null) => UnityHost.Print(path);
