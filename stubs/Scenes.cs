@@ -29,8 +29,9 @@ static class Scenes
         Engine.onBlank = g => { if (g.name == "child") { g.active = false; g.GetComponent<OptionData>().ID = -99; } };
         SceneManager.scenes.Clear();
         SceneManager.scenes.Add(("loading", () => Add(Root("Loading"), typeof(Loading), typeof(LanguageBase))));
-        SceneManager.scenes.Add(("menu", Menu));
-        SceneManager.scenes.Add(("game", Game));
+        SceneManager.scenes.Add(("menu", Menu));     // 1: a first run's menu
+        SceneManager.scenes.Add(("menu", Menu));     // 2: a returning player's menu (Loading.EnterGame)
+        SceneManager.scenes.Add(("game", Game));     // loaded by name
     }
 
     static void Menu()
@@ -77,10 +78,11 @@ static class Scenes
         // The halls' rows and slots: policies by id, the head's-order pill toggles, the skill slots' types
         // (secondary, secondary, ultimate), the second preceptor slot; their sub-windows start closed.
         Rows("Canvas/UI/ui_management/window/studyList/img_back/list", typeof(GameConfig.ManagementStudy), "NameId");
-        At("Canvas/UI/ui_management/window/ling/img_back/action/group/child", false).AddComponent<Toggle>();
+        At("Canvas/UI/ui_management/window/ling/img_back/action/group/child", false).AddComponent<Toggle>().group =
+            At("Canvas/UI/ui_management/window/ling/img_back/action/group").GetComponent<ToggleGroup>();
         for (int i = 0; i < 3; i++) At("Canvas/UI/ui_skill/window/img_back/skill/skill_s/icons/" + i + "/icon").GetComponent<OptionData>().ID2 = i < 2 ? 1 : 2;
         At("Canvas/UI/ui_department/window/ui_sushi/window/Exorcist/Exorcist02").GetComponent<OptionData>().ID = 1;
-        foreach (var w in new[] { "ui_department/window/ui_belief", "ui_department/window/ui_sushi", "ui_management/window/studyList", "ui_management/window/ling", "ui_weaponmaker/window/makeList", "ui_herb/window/img_back/upgradeList" })
+        foreach (var w in new[] { "ui_department/window/ui_belief", "ui_department/window/ui_sushi", "ui_management/window/studyList", "ui_management/window/ling", "ui_weaponmaker/window/makeList", "ui_herb/window/img_back/upgradeList", "ui_pay/window/exchange" })
             At("Canvas/UI/" + w, false);
         // The rename boxes of a disciple's and a skill's page: an InputField showing its text in a Text child.
         foreach (var ui in new[] { "ui_npcinfo", "ui_skillinfo" })

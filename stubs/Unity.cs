@@ -142,8 +142,6 @@ namespace UnityEngine
     {
         internal bool awake, started;
         public void Invoke(string method, float time) => Engine.invokes.Add(new Engine.Call { mb = this, method = method, due = Engine.time + time });
-        public void CancelInvoke() => Engine.invokes.RemoveAll(c => c.mb == (object)this);
-        public void CancelInvoke(string method) => Engine.invokes.RemoveAll(c => c.mb == (object)this && c.method == method);
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var c = new Coroutine { mb = this, it = routine };
@@ -286,7 +284,7 @@ namespace UnityEngine
                 if (c.frame < frame && c.due <= time + Eps && coroutines.Remove(c) && c.mb && c.mb.gameObject.activeInHierarchy && Step(c)) coroutines.Add(c);
             foreach (var mb in Active().ToList()) if (mb.started && !mb.dead) Send(mb, "LateUpdate");
             foreach (var mb in Active().ToList()) if (mb.started && !mb.dead) Send(mb, "OnGUI");
-            Event.current = new Event(); Input.drag = Vector2.zero; Input.keyUp = null;
+            Event.current = new Event(); Input.drag = Vector2.zero; Input.mouseDown = false; Input.keyUp = null;
             EndOfFrame();
         }
 

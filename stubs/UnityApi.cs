@@ -133,11 +133,12 @@ namespace UnityEngine
     public static class Input
     {
         internal static Vector2 drag;
+        internal static bool mouseDown;
         internal static Touch[] touches = new Touch[0];
         internal static KeyCode? keyUp;
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int i) => touches[i];
-        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
         public static bool GetKeyUp(KeyCode key) => keyUp == key;
         public static Vector3 mousePosition => Vector3.zero;
         public static float GetAxis(string axis) => axis == "Mouse X" ? drag.x : axis == "Mouse Y" ? drag.y : 0;
@@ -206,7 +207,7 @@ namespace UnityEngine
 
     public class Canvas : Behaviour { public Camera worldCamera; }
 
-    public class RectTransform : Transform { public Vector2 sizeDelta, anchoredPosition; }
+    public class RectTransform : Transform { public Vector2 sizeDelta; }
 
     public static class RectTransformUtility
     {

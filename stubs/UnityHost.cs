@@ -126,10 +126,11 @@ public static class UnityHost
         }
     }
 
-    // Feeds one frame of a mouse drag by (dx, dy) in axis units.
+    // Feeds one frame of a mouse drag by (dx, dy) in axis units; the press that begins it comes on the same frame.
     public static void Drag(float dx, float dy)
     {
         Input.drag = new Vector2(dx, dy);
+        Input.mouseDown = true;
         Event.current = new Event { type = EventType.MouseDrag };
         Engine.Frame(Step);
     }
@@ -150,6 +151,9 @@ public static class UnityHost
         Input.touches = new Touch[0];
     }
 
+    // Callbacks that only the platform calls (through the Android stand-in): typed commands may not reach them.
+    static readonly string[] platformAnswers = { "GarbenixPay.PaySuccess", "GarbenixPay.ExchangeSuccess" };
+
     // Runs one typed command line and returns what it prints.
     public static string Command(string line)
     {
@@ -160,6 +164,7 @@ public static class UnityHost
             switch (w[0])
             {
                 case "call" when w.Length >= 3 && w[2].Contains('.'):
+                    if (platformAnswers.Contains(w[2])) return "error: " + w[2] + " is the platform's answer to a payment or code, not a player's press\n";
                     var dot = w[2].IndexOf('.');
                     Call(w[1], w[2].Substring(0, dot), w[2].Substring(dot + 1), w.Length > 3 ? w[3] : null);
                     return "";

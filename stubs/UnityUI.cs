@@ -38,7 +38,20 @@ namespace UnityEngine.UI
         public Text textComponent; // shows what is typed, as in Unity
         public string text { get => _text; set { _text = value ?? ""; if (textComponent) textComponent.text = _text; } }
     }
-    public class Toggle : Behaviour { public bool isOn; }
+    public class Toggle : Behaviour
+    {
+        bool _isOn;
+        public ToggleGroup group; // as in Unity: turning this toggle on turns the others of its group off
+        public bool isOn
+        {
+            get => _isOn;
+            set
+            {
+                _isOn = value;
+                if (value && group) foreach (var t in group.GetComponentsInChildren<Toggle>(true)) if (t != this && t.group == group) t._isOn = false;
+            }
+        }
+    }
     public class ToggleGroup : Behaviour
     {
         // The toggles under the group that are on.

@@ -127,13 +127,13 @@ public class JobsHallsTests
         Call("UI_Management", "OpenWindow_Ling");
         Call("UI_Management", "Ling_Action");
         Assert.Contains("先选一种丹药", Msg);
-        UnityHost.Set(Ling + "action/group/1", "true");
-        Call("UI_Management", "Ling_Action");
-        Assert.Contains("所选范围弟子数量为0或弟子无法服药", Msg);
-        UnityHost.Set(Ling + "action/group/1", "false");
         UnityHost.Set(Ling + "action/group/3", "true");
         Call("UI_Management", "Ling_Action");
         Assert.Contains("丹药不足", Msg);
+        UnityHost.Set(Ling + "action/group/1", "true");     // turns 3 off: one pill a time
+        Call("UI_Management", "Ling_Action");
+        Assert.EndsWith("所选范围弟子数量为0或弟子无法服药\n", Msg);
+        UnityHost.Set(Ling + "action/group/3", "true");
         GameData.Player.OurItemsCount[29] = 1;
         Call("UI_Management", "Ling_Action");
         Assert.Contains("所选丹药等级过高，弟子无法服用", Msg);

@@ -22,15 +22,16 @@ public class JobsMenuAndSettingsTests
         UnityHost.Run(3.5f);
     }
 
-    // Slot 0 founded and saved (the others empty, as the first run's loading marks them), then the menu scene.
+    // Slot 0 founded and saved (the others empty, as the first run's loading marks them), then the app started
+    // again: loading takes the returning player to the menu.
     static void MenuWithSavedSlot()
     {
         Play.NewSchool();
         PlayerPrefs.SetString("SaveIndex-1", "no");
         PlayerPrefs.SetString("SaveIndex-2", "no");
         GameData.Save();
-        UnityHost.LoadScene(1);
-        UnityHost.Run(0.1f);
+        UnityHost.LoadScene(0);
+        UnityHost.Run(3.6f);
     }
 
     [Fact]
@@ -148,6 +149,10 @@ public class JobsMenuAndSettingsTests
 
         UnityHost.LoadScene(0);
         UnityHost.Run(3.6f);
+        Assert.Equal("menu", UnityHost.ActiveScene);
+        UnityHost.Call("Game", "UI_Save", "OpenWindow");
+        UnityHost.Call("Game", "Menu", "GameStartBySaveIndex", Slots);
+        UnityHost.Run(GameDefine.loadingTime + 0.1f);
 
         Assert.Equal("game", UnityHost.ActiveScene);
         Assert.Equal(money.ToString(), Text("Canvas/UI/mainUI/info/money"));
@@ -246,6 +251,8 @@ public class JobsMenuAndSettingsTests
         UnityHost.Pinch(-19);
         UnityHost.Pinch(-19);
         Assert.Equal(11f, cam.GetComponent<Camera>().orthographicSize, 3);
+        UnityHost.Drag(-5, 0);
+        Assert.Equal(GameDefine.SceneMinPos[0] + 2f, cam.transform.position.x, 3);
         Assert.Empty(UnityHost.Errors);
     }
 

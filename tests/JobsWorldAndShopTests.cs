@@ -46,7 +46,7 @@ public class JobsWorldAndShopTests
         GameTip.SystemTip(LanguageBase.GetString(1165) + "\n" + LanguageBase.GetString(1166));
         UnityHost.Call("Game", "GameData", "SaveGame");
         int records = GameData.Player.EventRecord.Count;
-        UnityHost.LoadScene(2);
+        UnityHost.LoadScene(3);
         Play.CloseTips();
 
         Assert.Equal(records, GameData.Player.EventRecord.Count);

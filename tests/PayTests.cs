@@ -60,7 +60,7 @@ public class PayTests
         GameData.Player.PayedOrderRecord = new System.Collections.Generic.List<string>();   // a new run of the app
         PlayerPrefs.SetString("SaveIndex", "1");
         PlayerPrefs.SetString("SaveIndex-1", "no");
-        UnityHost.LoadScene(2);
+        UnityHost.LoadScene(3);
         long gem = GameData.Player.Gem;
 
         Play.Get<GarbenixPay>().PaySuccess("12345/callback/1");

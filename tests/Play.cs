@@ -14,7 +14,7 @@ static class Play
         UnityHost.Reset(Path.GetTempFileName(), seed);
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetString("SaveIndex", "0");
-        UnityHost.LoadScene(2);
+        UnityHost.LoadScene(3);
         CloseTips();
     }
 
