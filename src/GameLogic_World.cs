@@ -36,7 +36,9 @@ public partial class GameLogic
     partial void WorldTick()
     {
         if (GameData.Schools.HeadId[0] < 0) //尚未建派
+        {
             return;
+        }
         bool newYear = worldYear > -1 && worldYear != GameData.World.Time[0];
         worldYear = GameData.World.Time[0];
 
@@ -45,25 +47,33 @@ public partial class GameLogic
         for (int i = 0; i < GameData.Schools.BattleCoolDown.Count; i++)
         {
             if (GameData.Schools.BattleCoolDown[i] > 0)
+            {
                 GameData.Schools.BattleCoolDown[i]--;
+            }
         }
         SchoolWarTick();
         OtherSchoolAttack();
         WorldEventTick();
         if (newYear)
+        {
             OtherSchoolYear();
+        }
     }
 
     // 建派：我派掌门，他派掌门与弟子
     public static void InitSchool()
     {
         if (GameData.Schools.HeadId[0] > -1)
+        {
             return;
+        }
         schoolWars.Clear();
         for (int s = 0; s < GameData.Scene.SchoolId.Count; s++)
         {
             if (GameData.Scene.SchoolId[s] > -1)
+            {
                 GameData.Schools.SceneId[GameData.Scene.SchoolId[s]] = s;
+            }
         }
         GameData.Schools.HeadId[0] = NpcManager.CreateNpc(0, -1, 0);   //掌门模板类型0，职务3
 
@@ -76,17 +86,23 @@ public partial class GameLogic
             for (int p = 0; p < GameConfig.NpcPrefab.Type.Length; p++)
             {
                 if (GameConfig.NpcPrefab.Type[p] == 1 && GameConfig.NpcPrefab.SceneId[p] == GameData.Schools.SceneId[i])
+                {
                     prefab = p;
+                }
             }
             GameData.Schools.HeadId[i] = NpcManager.CreateNpc_(prefab, i);
             for (int j = 0; j < OtherSchoolStudentCount; j++)
+            {
                 AddOtherSchoolStudent(i, Random.Range(0, 2 + i));
+            }
             GameData.Schools.Power[i] = GameData.GetNpcsPower(GetSchoolNpcs(i, -1, false));
         }
         for (int i = 0; i < GameData.Schools.ZhenLevel.Count; i++)
         {
             if (GameData.Schools.ZhenLevel[i] > -1)
+            {
                 GameData.Schools.ZhenLife[i] = GameConfig.Zhen.Life[GameData.Schools.ZhenLevel[i]];
+            }
         }
         Camp.InitSchoolGodBook();
         GameData.InitSceneNpcList();
@@ -98,7 +114,9 @@ public partial class GameLogic
     {
         int pid = NpcManager.CreateNpc(GameConfig.NpcPrefabType_OtherStudent, level, school);
         if (pid > -1)
+        {
             NpcManager.ResetNpcAttributeByLevel(pid, level);
+        }
         return pid;
     }
 
@@ -109,11 +127,17 @@ public partial class GameLogic
         for (int i = 0; i < GameData.Npc.School.Count; i++)
         {
             if (GameData.Npc.School[i] != school || GameData.Npc.Death[i] == 1)
+            {
                 continue;
+            }
             if (scene > -1 && (GameData.Npc.SceneId[i] != scene || GameData.Npc.State[i] == GameConfig.NpcState_Move))
+            {
                 continue;
+            }
             if (healthy && GameData.Npc.State[i] != GameConfig.NpcState_Study)
+            {
                 continue;
+            }
             list.Add(i);
         }
         return list;
@@ -126,7 +150,9 @@ public partial class GameLogic
         for (int s = 0; s < GameData.Scene.SchoolId.Count; s++)
         {
             if (s != except && s != GameDefine.KunSceneId && GameData.Scene.SchoolId[s] == -1 && GameData.Scene.WorldEvent[s] == 0)
+            {
                 list.Add(s);
+            }
         }
         return list.Count > 0 ? list[Random.Range(0, list.Count)] : -1;
     }
@@ -135,7 +161,9 @@ public partial class GameLogic
     public static void MakeNpcMove(int pid, int targetSceneId)
     {
         if (GameData.Npc.SceneId[pid] == targetSceneId && GameData.Npc.State[pid] != GameConfig.NpcState_Move)
+        {
             return;
+        }
         GameData.Npc.TargetSceneId[pid] = targetSceneId;
         GameData.Npc.State[pid] = GameConfig.NpcState_Move;
         GameData.InitSceneNpcList();
@@ -154,7 +182,9 @@ public partial class GameLogic
         for (int i = 0; i < GameData.Npc.State.Count; i++)
         {
             if (GameData.Npc.Death[i] == 1 || GameData.Npc.State[i] != GameConfig.NpcState_Move)
+            {
                 continue;
+            }
             int target = GameData.Npc.TargetSceneId[i];
             float dx = GameConfig.Scene.Pos_X[target] - GameData.Npc.Pos_X[i];
             float dy = GameConfig.Scene.Pos_Y[target] - GameData.Npc.Pos_Y[i];
@@ -176,7 +206,9 @@ public partial class GameLogic
             arrived = true;
         }
         if (arrived)
+        {
             RefreshScene();
+        }
     }
 
     //======================== 游历 ========================
@@ -186,20 +218,26 @@ public partial class GameLogic
         for (int i = 0; i < GameData.Npc.State.Count; i++)
         {
             if (GameData.Npc.School[i] != 0 || GameData.Npc.Death[i] == 1)
+            {
                 continue;
+            }
             int state = GameData.Npc.State[i];
             if (GameData.Npc.OutsideState[i] == 0)
             {
                 GameData.Npc.OutsideLeftTime[i] -= GameDefine.perWorldTime;
                 if (GameData.Npc.OutsideLeftTime[i] <= 0 && state != GameConfig.NpcState_Move && state != GameConfig.NpcState_Fight)
+                {
                     StudentOutsideFinish(i);
+                }
             }
             else if (GameData.Schools.ForbidGoout[0] == 0 && Base.GetPolicyEffectByType(2) == 0 && GameData.Npc.Position[i] == 0 && state == GameConfig.NpcState_Study
                      && GameData.Npc.SceneId[i] == home && Random.Range(0, TravelChance) == 0)
             {
                 int scene = RandomFreeScene(home);
                 if (scene < 0)
+                {
                     continue;
+                }
                 GameData.Npc.OutsideState[i] = 0;
                 GameData.Npc.OutsideTime[i] = TravelTime;
                 GameData.Npc.OutsideLeftTime[i] = TravelTime;
@@ -219,12 +257,18 @@ public partial class GameLogic
         int need = GameConfig.Level.Condition[GameData.Npc.Level[pid]];
         int gain = (int)(need * TravelGainScale * spent / Mathf.Max(GameData.Npc.OutsideTime[pid], 1f));
         if (GameData.Npc.Skill[0][pid] > -1)
+        {
             NpcManager.AddNpcSkillProgress(pid, 0, gain);
+        }
         else
+        {
             NpcManager.AddNpcExp(pid, gain);
+        }
         string tip = string.Format(LanguageBase.GetString(1126), GameData.Npc.Name[pid], gain, (gain * 100f / need).ToString("f1"));
         if (done)
+        {
             tip += TravelReward(pid);
+        }
 
         MakeNpcMove(pid, GameData.Schools.SceneId[0]);
         GameTip.SystemTip(tip);
@@ -237,7 +281,9 @@ public partial class GameLogic
         for (int i = 1; i < GameData.Schools.Death.Count; i++)
         {
             if (GameData.Schools.Death[i] == 0)
+            {
                 others.Add(i);
+            }
         }
         int other = others.Count > 0 ? others[Random.Range(0, others.Count)] : -1;
         int book = System.Array.IndexOf(GameData.World.GodBook_School, -1);
@@ -268,7 +314,9 @@ public partial class GameLogic
             case 6:
                 int mate = NpcManager.CreateNpc(GameConfig.NpcPrefabType_Student, 0, 0);
                 if (mate < 0)
+                {
                     return string.Empty;
+                }
                 return string.Format(LanguageBase.GetString(1134), name, otherName, GameData.Npc.Name[mate], GameData.Npc.Name[mate]);
             case 7:
                 GameData.World.GodBook_School[book] = 0;
@@ -286,7 +334,9 @@ public partial class GameLogic
             && GameData.Schools.EnemySchoolId[target] == -1 && GameData.Schools.EnemySchoolId[school] == -1
             && !GameData.Schools.EnemySchoolId.Contains(school) && !GameData.Schools.EnemySchoolId.Contains(target);
         if (!can && school == 0)
+        {
             GameTip.SystemMsg(LanguageBase.GetString(1152));
+        }
         return can;
     }
 
@@ -295,10 +345,14 @@ public partial class GameLogic
         GameData.Schools.EnemySchoolId[target] = attacker;
         GameData.Schools.State[target] = 1;
         for (int i = 0; i < GameData.Schools.Help.Count; i++)
+        {
             GameData.Schools.Help[i][target] = 0;
+        }
         //护山大阵迎敌
         if (GameData.Schools.ZhenLevel[target] > -1 && GameData.Schools.ZhenLife[target] > 0 && GameData.Schools.ZhenState[target] == 0)
+        {
             GameData.Schools.ZhenState[target] = target == 0 ? 5 : 4;
+        }
         schoolWars[target] = new int[2];
 
         string tip = string.Format(LanguageBase.GetString(1154), GameData.GetSchoolName(attacker), GameData.GetSchoolName(target));
@@ -313,7 +367,9 @@ public partial class GameLogic
         {
             if (GameData.Npc.School[i] == 0 && GameData.Npc.Death[i] == 0 && GameData.Npc.Position[i] != 3
                 && GameData.Npc.Allegiance[i] < GameDefine.StudentLowAllegiance_Out && NpcManager.NpcDie(i))
+            {
                 fled++;
+            }
         }
         if (fled > 0)
         {
@@ -322,13 +378,17 @@ public partial class GameLogic
         }
         GameTip.SystemTip(tip);
         if (target == 0)
+        {
             GameTip.SystemMsg(LanguageBase.GetString(823));
+        }
     }
 
     static int[] GetWar(int target)
     {
         if (!schoolWars.ContainsKey(target))
+        {
             schoolWars[target] = new int[2];
+        }
         return schoolWars[target];
     }
 
@@ -339,7 +399,9 @@ public partial class GameLogic
         {
             int a = GameData.Schools.EnemySchoolId[t];
             if (a < 0)
+            {
                 continue;
+            }
             int scene = GameData.Schools.SceneId[t];
             int[] war = GetWar(t);
             war[0]++;
@@ -348,7 +410,9 @@ public partial class GameLogic
             for (int i = 0; i < GameData.Npc.State.Count && a == 0; i++)
             {
                 if (GameData.Npc.School[i] == 0 && GameData.Npc.State[i] == GameConfig.NpcState_Move && GameData.Npc.TargetSceneId[i] == scene)
+                {
                     coming = true;
+                }
             }
             if ((a == 0 && army.Count == 0 && !coming) || war[0] > WarMaxTime || war[1] >= WarMaxLoss)
             {
@@ -357,7 +421,9 @@ public partial class GameLogic
             }
             int power = Base.GetSchoolBattlePower(a, t);
             if (a == 0) //玩家以出征弟子代替全派实力
+            {
                 power += GameData.GetNpcsPower(army) - GameData.Schools.Power[0];
+            }
             power = Mathf.Max(power, 1);
 
             if (GameData.Schools.ZhenState[t] == 4 || GameData.Schools.ZhenState[t] == 5)
@@ -365,7 +431,9 @@ public partial class GameLogic
                 int zhenAttack = GameConfig.Zhen.Attack[GameData.Schools.ZhenLevel[t]];
                 GameData.Schools.ZhenLife[t] -= Mathf.Max(power / ZhenDamageDiv, 1);
                 if (Random.Range(0, zhenAttack + power) < zhenAttack)
+                {
                     HitAttacker(a, army, war);
+                }
                 if (GameData.Schools.ZhenLife[t] <= 0)
                 {
                     GameData.Schools.ZhenLife[t] = 0;
@@ -383,18 +451,26 @@ public partial class GameLogic
             }
             int guardPower = GameData.GetNpcsPower(guards);
             if (Random.Range(0, power + guardPower) < power)
+            {
                 BuffManager.AddBuff(guards[Random.Range(0, guards.Count)], GameConfig.BuffType_Hurt);
+            }
             else
+            {
                 HitAttacker(a, army, war);
+            }
         }
     }
 
     static void HitAttacker(int attacker, List<int> army, int[] war)
     {
         if (attacker == 0 && army.Count > 0)
+        {
             BuffManager.AddBuff(army[Random.Range(0, army.Count)], GameConfig.BuffType_Hurt);
+        }
         else
+        {
             war[1]++;
+        }
     }
 
     void SchoolBattleWin(int attacker, int target)
@@ -404,7 +480,9 @@ public partial class GameLogic
         for (int i = 0; i < GameData.World.GodBook_School.Length; i++)
         {
             if (GameData.World.GodBook_School[i] == target && (book == -1 || GameData.Schools.GodBook[i][attacker] == 0))
+            {
                 book = i;
+            }
         }
         if (book > -1)
         {
@@ -420,7 +498,9 @@ public partial class GameLogic
         {
             GameData.Schools.Death[target] = 1;
             foreach (int pid in GetSchoolNpcs(target, -1, false))
+            {
                 NpcManager.NpcDie(pid);
+            }
             GameData.InitSceneNpcList();
             tip += "\n" + string.Format(LanguageBase.GetString(996), GameData.GetSchoolName(target));
         }
@@ -432,7 +512,9 @@ public partial class GameLogic
     {
         int target = GameData.Schools.EnemySchoolId.IndexOf(school);
         if (target < 0)
+        {
             return;
+        }
         string tip = string.Format(LanguageBase.GetString(1158), GameData.GetSchoolName(school), GameData.GetSchoolName(target));
         int dead = WarDeaths(school, GameData.Schools.SceneId[target]);
         Camp.RelationChange(school, target, -WarRelation);
@@ -447,7 +529,9 @@ public partial class GameLogic
         foreach (int pid in GetSchoolNpcs(school, scene, false))
         {
             if (GameData.Npc.State[pid] == GameConfig.NpcState_Injury && GameData.Npc.Position[pid] != 3 && Random.Range(0, 3) == 0 && NpcManager.NpcDie(pid))
+            {
                 dead++;
+            }
         }
         return dead;
     }
@@ -457,31 +541,45 @@ public partial class GameLogic
         GameData.Schools.EnemySchoolId[target] = -1;
         GameData.Schools.State[target] = 0;
         if (GameData.Schools.ZhenState[target] == 4 || GameData.Schools.ZhenState[target] == 5)
+        {
             GameData.Schools.ZhenState[target] = 0;
+        }
         GameData.Schools.BattleCoolDown[attacker] = WarCoolDown;
         schoolWars.Remove(target);
         if (attacker != 0)
+        {
             return;
+        }
         //出征弟子返回门派
         int scene = GameData.Schools.SceneId[target];
         for (int i = 0; i < GameData.Npc.State.Count; i++)
         {
             int state = GameData.Npc.State[i];
             if (GameData.Npc.School[i] != 0 || GameData.Npc.Death[i] == 1 || state == GameConfig.NpcState_Fight)
+            {
                 continue;
+            }
             if ((state == GameConfig.NpcState_Move && GameData.Npc.TargetSceneId[i] == scene) || (state != GameConfig.NpcState_Move && GameData.Npc.SceneId[i] == scene))
+            {
                 MakeNpcMove(i, GameData.Schools.SceneId[0]);
+            }
         }
     }
 
     static void ShowWarTip(int attacker, int target, string tip, int dead)
     {
         if (dead > 0)
+        {
             tip += (tip.EndsWith("。") ? "" : "。") + string.Format(LanguageBase.GetString(1157), dead);
+        }
         if (attacker == 0 || target == 0)
+        {
             GameTip.SystemTip(tip);
+        }
         else
+        {
             GameTip.SystemMsg_Special_Record(tip);
+        }
     }
 
     // 出兵援助被攻打的门派，失败返回空
@@ -492,16 +590,22 @@ public partial class GameLogic
         helpers.Remove(GameData.Schools.HeadId[helper]);
         int power = GameData.GetNpcsPower(helpers);
         if (attacker < 0 || power <= 0)
+        {
             return string.Empty;
+        }
         int enemyPower = Mathf.Max(Base.GetSchoolBattlePower(attacker, target), 1);
         int hurt = 0;
         for (int i = 0; i < Mathf.Min(helpers.Count, HelpMaxHits); i++)
         {
             if (Random.Range(0, power + enemyPower) < power)
+            {
                 hurt++;
+            }
         }
         if (hurt == 0)
+        {
             return string.Empty;
+        }
         GameData.Schools.Help[helper][target] = 1;
         GetWar(target)[1] += hurt;
         Camp.RelationChange(helper, target, HelpRelation);
@@ -513,23 +617,33 @@ public partial class GameLogic
     void OtherSchoolAttack()
     {
         if (GameData.Event.KnockoutState == 1 || GameData.Event.WorldEventType > -1 || Base.GetWorldPastTime() < WarStartYear)
+        {
             return;
+        }
         for (int a = 1; a < GameData.Schools.Death.Count; a++)
         {
             if (GameData.Schools.Death[a] == 1 || GameData.Schools.BattleCoolDown[a] > 0 || Random.Range(0, WarChance) != 0)
+            {
                 continue;
+            }
             List<int> targets = new List<int>();
             for (int t = 0; t < GameData.Schools.Death.Count; t++)
             {
                 if (t != a && GameData.Schools.Death[t] == 0 && Base.GetSchoolsRelaitionType(a, t) <= GameConfig.Relation_Bad
                     && Base.SchoolHaveGodBook(t) && GameData.Schools.Power[a] > Base.GetSchoolsAttackCost(a, t))
+                {
                     targets.Add(t);
+                }
             }
             if (targets.Count == 0)
+            {
                 continue;
+            }
             int target = targets[Random.Range(0, targets.Count)];
             if (!CanStartSchoolBattle(a, target))
+            {
                 continue;
+            }
             GameData.Schools.Power[a] -= Base.GetSchoolsAttackCost(a, target);
             SchoolBattle_Start(a, target);
         }
@@ -542,15 +656,21 @@ public partial class GameLogic
         for (int i = 1; i < count; i++)
         {
             if (GameData.Schools.Death[i] == 1)
+            {
                 continue;
+            }
             List<int> members = GetSchoolNpcs(i, -1, false);
             foreach (int pid in members)
             {
                 if (GameData.Npc.Position[pid] != 3 && GameData.Npc.State[pid] == GameConfig.NpcState_Study && GameData.Npc.Level[pid] < GameConfig.Level.NameId.Length - 1 && Random.Range(0, 5) == 0)
+                {
                     NpcManager.ResetNpcAttributeByLevel(pid, GameData.Npc.Level[pid] + 1);
+                }
             }
             if (members.Count <= OtherSchoolStudentCount)
+            {
                 AddOtherSchoolStudent(i, Random.Range(0, 2 + Base.GetOtherSchoolSkillGrade()));
+            }
             GameData.Schools.Power[i] = Mathf.Max(GameData.Schools.Power[i], GameData.GetNpcsPower(GetSchoolNpcs(i, -1, false)));
             if (GameData.Schools.EnemySchoolId[i] == -1 && GameData.Schools.ZhenLevel[i] > -1)
             {
@@ -563,7 +683,9 @@ public partial class GameLogic
             for (int j = i + 1; j < count; j++)
             {
                 if (GameData.Schools.Death[i] == 0 && GameData.Schools.Death[j] == 0)
+                {
                     Camp.RelationChange(i, j, Random.Range(-RelationDrift, RelationDrift + 1) + (Base.GetSchoolFriendParam(i) + Base.GetSchoolFriendParam(j)) / 2);
+                }
             }
         }
         for (int i = 1; i < count; i++)
@@ -584,33 +706,45 @@ public partial class GameLogic
         if (GameData.Event.WorldEventType < 0)
         {
             if (GameData.Event.KnockoutState != 1 && Random.Range(0, WorldEventChance) == 0)
+            {
                 WorldEventStart();
+            }
             return;
         }
         GameData.Event.WorldEventLeftTime -= GameDefine.perWorldTime;
         if (GameData.Event.WorldEventLeftTime < GameDefine.WorldEventStartTime)
         {
             if (GameData.Event.WorldEventType == 1)
+            {
                 TreasureTick(GameData.Event.WorldEventSceneId);
+            }
             else
+            {
                 BossTick(GameData.Event.WorldEventSceneId);
+            }
         }
         if (GameData.Event.WorldEventType > -1 && GameData.Event.WorldEventLeftTime <= 0)
+        {
             WorldEventEnd();
+        }
     }
 
     void WorldEventStart()
     {
         int scene = RandomFreeScene(-1);
         if (scene < 0)
+        {
             return;
+        }
         int type = Random.Range(0, 2);
         GameData.Event.WorldEventType = type;
         GameData.Event.WorldEventSceneId = scene;
         GameData.Event.WorldEventLeftTime = GameDefine.WorldEventStartTime + WorldEventLeadTime;
         GameData.Scene.WorldEvent[scene] = 1;
         for (int i = 0; i < GameData.Schools.WorldEvent_Gain.Count; i++)
+        {
             GameData.Schools.WorldEvent_Gain[i] = 0;
+        }
         if (type == 0)
         {
             //妖兽：按年代挑选头目
@@ -618,7 +752,9 @@ public partial class GameLogic
             for (int p = 0; p < GameConfig.NpcPrefab.Type.Length; p++)
             {
                 if (GameConfig.NpcPrefab.Type[p] == GameConfig.NpcPrefabType_Boss)
+                {
                     bosses.Add(p);
+                }
             }
             int boss = NpcManager.CreateNpc_(bosses[Mathf.Min(Base.GetOtherSchoolSkillGrade(), bosses.Count - 1)], -1);
             GameData.Npc.SceneId[boss] = scene;
@@ -636,11 +772,15 @@ public partial class GameLogic
         for (int i = 1; i < GameData.Schools.Death.Count; i++)
         {
             if (GameData.Schools.Death[i] == 1 || GameData.Schools.EnemySchoolId[i] > -1 || GameData.Schools.EnemySchoolId.Contains(i))
+            {
                 continue;
+            }
             List<int> list = GetSchoolNpcs(i, GameData.Schools.SceneId[i], true);
             list.Remove(GameData.Schools.HeadId[i]);
             for (int j = 0; j < list.Count && j < WorldEventArmyCount; j++)
+            {
                 MakeNpcMove(list[j], scene);
+            }
         }
         GameData.InitSceneNpcList();
         GameTip.SystemTip(string.Format(LanguageBase.GetString(1139), LanguageBase.GetString(GameConfig.Scene.NameId[scene])));
@@ -654,10 +794,14 @@ public partial class GameLogic
         {
             int school = GameData.Npc.School[pid];
             if (school < 0 || GameData.Event.WorldEventParam02 <= 0)
+            {
                 continue;
+            }
             int hunting = school == 0 ? GameConfig.NpcState_Treasure : GameConfig.NpcState_Study;
             if (GameData.Npc.State[pid] != hunting || Random.Range(0f, 1f) >= TreasureFindProb * (1 + GameData.Npc.Level[pid] / 4f))
+            {
                 continue;
+            }
             GameData.Event.WorldEventParam02--;
             GameData.Schools.WorldEvent_Gain[school]++;
             if (school == 0)
@@ -669,7 +813,9 @@ public partial class GameLogic
         if (GameData.Event.WorldEventParam02 <= 0)
         {
             if (GameData.Schools.WorldEvent_Gain[0] > 0)
+            {
                 GameTip.SystemTip(LanguageBase.GetString(1142));
+            }
             WorldEventEnd();
         }
     }
@@ -713,17 +859,23 @@ public partial class GameLogic
         GameData.Event.WorldEventParam02 = 0;
         GameData.Event.WorldEventLeftTime = -1;
         if (boss > -1 && GameData.Npc.Death[boss] == 0)
+        {
             NpcManager.NpcDie(boss);
+        }
         for (int i = 0; i < GameData.Npc.State.Count; i++)
         {
             int state = GameData.Npc.State[i];
             int school = GameData.Npc.School[i];
             if (school < 0 || GameData.Npc.Death[i] == 1 || state == GameConfig.NpcState_Fight || GameData.Npc.OutsideState[i] == 0)
+            {
                 continue;
+            }
             if ((state == GameConfig.NpcState_Move && GameData.Npc.TargetSceneId[i] == scene) || (state != GameConfig.NpcState_Move && GameData.Npc.SceneId[i] == scene))
             {
                 if (state == GameConfig.NpcState_Treasure)
+                {
                     GameData.Npc.State[i] = GameConfig.NpcState_Study;
+                }
                 MakeNpcMove(i, GameData.Schools.SceneId[school]);
             }
         }
