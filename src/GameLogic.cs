@@ -10,6 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public partial class GameLogic : MonoBehaviour
 {
+    public Sprite[] IconSprites;            //图标（Inspector 中按图标Id排列）
     public static Sprite[] Icons;
     public static Transform GameUI;
     public static bool TimeGo;
@@ -29,34 +30,7 @@ public partial class GameLogic : MonoBehaviour
         TimeGo = true;
         OpenUICount = 0;
         IsGetBigMoney = false;
-
-        //占位图标：按用到的最大图标Id建数组
-        int max = MaxId(190, CATransition.AniType_Icons);//190：妖怪头像 Random.Range(185,191)
-        max = MaxId(max, new int[] { GameDefine.HeadIconId, GameDefine.SkillInitIconId, GameDefine.ItemBackgroundIconId, GameDefine.DepartmentNpcBackgroundIconId, GameDefine.WorldEventTreasureIconId });
-        max = MaxId(max, GameDefine.Belief_TypeIconId);
-        max = MaxId(max, GameConfig.Skill.IconId);
-        max = MaxId(max, GameConfig.Item.IconId);
-        max = MaxId(max, GameConfig.Buff.IconId);
-        max = MaxId(max, GameConfig.NpcPrefab.IconId);
-        max = MaxId(max, GameConfig.NpcCharacter.IconId);
-        max = MaxId(max, GameConfig.HeadIcon.IconId);
-        max = MaxId(max, GameConfig.ManagementStudy.IconId);
-        max = MaxId(max, GameConfig.Herb.Icon);
-        Texture2D tex = new Texture2D(1, 1);
-        Icons = new Sprite[max + 1];
-        for (int i = 0; i < Icons.Length; i++)
-        {
-            Icons[i] = Sprite.Create(tex, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
-        }
-    }
-
-    static int MaxId(int max, System.Collections.IEnumerable ids)
-    {
-        foreach (object id in ids)
-        {
-            max = Mathf.Max(max, System.Convert.ToInt32(id));
-        }
-        return max;
+        Icons = IconSprites;
     }
 
     //GameData.Start 已读档或建档（GameData 是 Game 上的第一个组件）
@@ -157,7 +131,7 @@ public partial class GameLogic : MonoBehaviour
                     GameData.Npc.TeachedTime[i] = -1;
                     int level = GameData.Npc.Level[i];
                     int add = GameDefine.CloseStudy_Effect[level];
-                    NpcManager.AddNpcSkillProgress(i, 0, add);
+                    AddCultivation(i, add);
                     string tip = string.Format(LanguageBase.GetString(1124), GameData.Npc.Name[i], add, ((float)add / GameConfig.Level.Condition[level] * 100).ToString("f1"));
                     GameTip.SystemMsg_Special_Record(tip);
                 }
@@ -528,10 +502,6 @@ public partial class GameLogic : MonoBehaviour
 
     public static void RefreshInformation()
     {
-        if (GameUI == null)
-        {
-            return;
-        }
         Transform info = GameUI.Find("mainUI/info");
         info.Find("money").GetComponent<Text>().text = GameData.Player.Money.ToString();
         GameTip.ColorMoney(info.Find("money").gameObject);
@@ -544,10 +514,7 @@ public partial class GameLogic : MonoBehaviour
     public static bool CheckCanChou()
     {
         bool can = GameData.Player.ChouLeftTime <= 0;
-        if (GameUI != null)
-        {
-            GameUI.Find("mainUI/btn_mystery/tip").gameObject.SetActive(can && GameData.Player.Gem >= GameDefine.ChouCostGem);
-        }
+        GameUI.Find("mainUI/btn_mystery/tip").gameObject.SetActive(can && GameData.Player.Gem >= GameDefine.ChouCostGem);
         return can;
     }
 

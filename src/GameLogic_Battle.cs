@@ -28,7 +28,8 @@ public partial class GameLogic
         public bool Lethal;                     //true：真实战斗，倒下的敌人死亡并掉落；false：迷仙林比试
         public bool Show;                       //有本派弟子参战时显示战斗信息
         public int Round;
-        public System.Action<bool> OnEnd;
+        public List<int> Winners;               //迷仙林：胜者进入的名单
+        public int A = -1, B = -1, C = -1;      //迷仙林：A对B；C>-1时A、B联手对C
     }
     List<Battle> battles = new List<Battle>();
     float beliefTimer;
@@ -36,14 +37,12 @@ public partial class GameLogic
 
     public void CreateBattle(List<int> myIds, List<int> enemyIds, bool b)
     {
-        StartBattle(myIds, enemyIds, b, null);
+        StartBattle(new Battle(), myIds, enemyIds, b);
     }
 
-    void StartBattle(List<int> myIds, List<int> enemyIds, bool lethal, System.Action<bool> onEnd)
+    void StartBattle(Battle battle, List<int> myIds, List<int> enemyIds, bool lethal)
     {
-        Battle battle = new Battle();
         battle.Lethal = lethal;
-        battle.OnEnd = onEnd;
         battle.Side0 = GetFighters(myIds);
         battle.Side1 = GetFighters(enemyIds);
         foreach (int pid in battle.Side0) LockFighter(battle, pid);
@@ -141,7 +140,15 @@ public partial class GameLogic
 
     List<int> GetAlive(List<int> side)
     {
-        return side.FindAll(pid => GameData.Npc.CurLife[pid] > 0);
+        List<int> list = new List<int>();
+        foreach (int pid in side)
+        {
+            if (GameData.Npc.CurLife[pid] > 0)
+            {
+                list.Add(pid);
+            }
+        }
+        return list;
     }
 
     float GetLifeRatio(List<int> side)
@@ -208,12 +215,19 @@ public partial class GameLogic
         }
         if (battle.Show)
         {
-            bool mine = battle.Side0.Exists(pid => GameData.Npc.School[pid] == 0) ? win : !win;
+            bool mine = !win;
+            foreach (int pid in battle.Side0)
+            {
+                if (GameData.Npc.School[pid] == 0)
+                {
+                    mine = win;
+                }
+            }
             GameTip.SystemMsg_Battle(LanguageBase.GetString(mine ? 1138 : 1137));
         }
-        if (battle.OnEnd != null)
+        if (battle.Winners != null)
         {
-            battle.OnEnd(win);
+            KnockoutBattleEnd(battle, win);
             GetComponent<UI_Knockout>().RefreshNpcList();   //迷仙林：晋级名单即时显示
         }
         UpdatePower();
@@ -371,7 +385,7 @@ public partial class GameLogic
                 KnockoutStart();
             }
         }
-        if (GameData.Event.KnockoutState != 1 || battles.Exists(x => !x.Lethal))
+        if (GameData.Event.KnockoutState != 1 || KnockoutFighting())
         {   //比试进行中，计时暂停
             return;
         }
@@ -463,9 +477,55 @@ public partial class GameLogic
                 next.Add(a);
                 break;
             }
-            int b = round[i + 1];
-            StartBattle(new List<int> { a }, new List<int> { b }, false, win => next.Add(win ? a : b));
+            KnockoutBattle(a, round[i + 1], -1, next);
         }
+    }
+
+    //迷仙林比试：a对b（c>-1时a、b联手对c），胜者进入winners
+    void KnockoutBattle(int a, int b, int c, List<int> winners)
+    {
+        Battle battle = new Battle();
+        battle.A = a;
+        battle.B = b;
+        battle.C = c;
+        battle.Winners = winners;
+        if (c > -1)
+        {
+            StartBattle(battle, new List<int> { a, b }, new List<int> { c }, false);
+        }
+        else
+        {
+            StartBattle(battle, new List<int> { a }, new List<int> { b }, false);
+        }
+    }
+
+    //迷仙林比试结束：胜者进入名单；三人决战时联手获胜的两人再比一场
+    void KnockoutBattleEnd(Battle battle, bool win)
+    {
+        if (battle.C < 0)
+        {
+            battle.Winners.Add(win ? battle.A : battle.B);
+            return;
+        }
+        if (!win)
+        {
+            battle.Winners.Add(battle.C);
+            return;
+        }
+        GameTip.SystemMsg(string.Format(LanguageBase.GetString(1150), Base.GetKnockoutStudentName(battle.A), Base.GetKnockoutStudentName(battle.B), Base.GetKnockoutStudentName(battle.C)));
+        KnockoutBattle(battle.A, battle.B, -1, battle.Winners);
+    }
+
+    bool KnockoutFighting()
+    {
+        foreach (Battle battle in battles)
+        {
+            if (!battle.Lethal)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     //最终决战：三人时先两人联手击败第三人，再决出胜者
@@ -489,22 +549,11 @@ public partial class GameLogic
         }
         else if (round.Count == 2)
         {
-            int a = round[0], b = round[1];
-            StartBattle(new List<int> { a }, new List<int> { b }, false, win => final.Add(win ? a : b));
+            KnockoutBattle(round[0], round[1], -1, final);
         }
         else if (round.Count >= 3)
         {
-            int a = round[0], b = round[1], c = round[2];
-            StartBattle(new List<int> { a, b }, new List<int> { c }, false, win =>
-            {
-                if (!win)
-                {
-                    final.Add(c);
-                    return;
-                }
-                GameTip.SystemMsg(string.Format(LanguageBase.GetString(1150), Base.GetKnockoutStudentName(a), Base.GetKnockoutStudentName(b), Base.GetKnockoutStudentName(c)));
-                StartBattle(new List<int> { a }, new List<int> { b }, false, win2 => final.Add(win2 ? a : b));
-            });
+            KnockoutBattle(round[0], round[1], round[2], final);
         }
     }
 
@@ -588,7 +637,7 @@ public partial class GameLogic
     #endregion
 
     //修为增加：与丹药、闭关相同，加主功法进度（同时加经验）；主功法已到研究上限时只加经验
-    static void AddCultivation(int pid, int add)
+    public static void AddCultivation(int pid, int add)
     {
         int skill = GameData.Npc.Skill[0][pid];
         if (skill > -1 && GameData.Npc.SkillLevel[0][pid] < GameData.Skill.StudyLevel[skill])

@@ -63,10 +63,6 @@ public partial class GameLogic
     // 建派：我派掌门，他派掌门与弟子
     public static void InitSchool()
     {
-        if (GameData.Schools.HeadId[0] > -1)
-        {
-            return;
-        }
         schoolWars.Clear();
         for (int s = 0; s < GameData.Scene.SchoolId.Count; s++)
         {
@@ -107,7 +103,6 @@ public partial class GameLogic
         Camp.InitSchoolGodBook();
         GameData.InitSceneNpcList();
         UpdatePower();
-        SchoolPowerRank = Base.GetSchoolPowerRank();
     }
 
     static int AddOtherSchoolStudent(int school, int level)
@@ -256,14 +251,7 @@ public partial class GameLogic
 
         int need = GameConfig.Level.Condition[GameData.Npc.Level[pid]];
         int gain = (int)(need * TravelGainScale * spent / Mathf.Max(GameData.Npc.OutsideTime[pid], 1f));
-        if (GameData.Npc.Skill[0][pid] > -1)
-        {
-            NpcManager.AddNpcSkillProgress(pid, 0, gain);
-        }
-        else
-        {
-            NpcManager.AddNpcExp(pid, gain);
-        }
+        AddCultivation(pid, gain);
         string tip = string.Format(LanguageBase.GetString(1126), GameData.Npc.Name[pid], gain, (gain * 100f / need).ToString("f1"));
         if (done)
         {
@@ -866,7 +854,7 @@ public partial class GameLogic
         {
             int state = GameData.Npc.State[i];
             int school = GameData.Npc.School[i];
-            if (school < 0 || GameData.Npc.Death[i] == 1 || state == GameConfig.NpcState_Fight || GameData.Npc.OutsideState[i] == 0)
+            if (school < 0 || GameData.Npc.Death[i] == 1 || GameData.Npc.OutsideState[i] == 0)
             {
                 continue;
             }

@@ -115,7 +115,7 @@ public class UI_GodBook : MonoBehaviour
             int level = GameData.Npc.Level[pid];
             int add = (int)(GameDefine.CloseStudy_Effect[level] * (1 + GameConfig.GodBook.Effect1[Base.GetAllGodBookCount(0)]));
             int money = (int)(add * Random.Range(0.05f, 0.1f));
-            NpcManager.AddNpcSkillProgress(pid, 0, add);
+            GameLogic.AddCultivation(pid, add);
             GameData.SetMoney(money);
             GameData.Npc.State[pid] = GameConfig.NpcState_Study;
 
@@ -133,14 +133,19 @@ public class UI_GodBook : MonoBehaviour
         int num = 0;
         for (int i = 0; i < GameData.Npc.School.Count; i++)
         {
-            if (GameData.Npc.School[i] == 0 && GameData.Npc.Death[i] == 0 && i != GameData.Schools.HeadId[0]
-                && GameData.Npc.Level[i] >= GameConfig.Level.NameId.Length - 1
-                && GameData.Npc.State[i] == GameConfig.NpcState_Study && GameData.Npc.SceneId[i] == GameData.Schools.SceneId[0])
+            if (IsFeishengStudent(i))
             {
                 num++;
             }
         }
         return num;
+    }
+    // 在门派中学习的大乘弟子（掌门除外）
+    bool IsFeishengStudent(int i)
+    {
+        return GameData.Npc.School[i] == 0 && GameData.Npc.Death[i] == 0 && i != GameData.Schools.HeadId[0]
+            && GameData.Npc.Level[i] >= GameConfig.Level.NameId.Length - 1
+            && GameData.Npc.State[i] == GameConfig.NpcState_Study && GameData.Npc.SceneId[i] == GameData.Schools.SceneId[0];
     }
     // 参悟飞升之法
     public void Feisheng()
@@ -157,6 +162,14 @@ public class UI_GodBook : MonoBehaviour
         }
         GameData.Player.AllDone = 1;
         GameData.Player.Feisheng_Time = Mathf.Max(GameData.Player.Feisheng_Time, 0) + 1;
+        // 大乘弟子随掌门飞升成仙，离开门派（NpcDie 同时更新势力）
+        for (int i = 0; i < GameData.Npc.School.Count; i++)
+        {
+            if (IsFeishengStudent(i))
+            {
+                NpcManager.NpcDie(i);
+            }
+        }
         // 所有升仙残页均化为灰烬
         for (int i = 0; i < GameData.Schools.GodBook.Count; i++)
         {

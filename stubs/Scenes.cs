@@ -66,6 +66,11 @@ static class Scenes
         Add(Root("MainCamera"), typeof(Camera), typeof(CameraMove), typeof(BlurScript));
         Disable(Root("MainCamera"), "BlurScript");
         Wire(game);
+        // The icons the Inspector gives GameLogic: a blank sprite for each id up to the highest that the tables, the
+        // transitions and NpcManager's monster portraits (185-190) name.
+        var iconIds = new Array[] { new[] { 190 }, CATransition.AniType_Icons, GameDefine.Belief_TypeIconId, GameConfig.Skill.IconId, GameConfig.Item.IconId,
+            GameConfig.Buff.IconId, GameConfig.NpcPrefab.IconId, GameConfig.NpcCharacter.IconId, GameConfig.HeadIcon.IconId, GameConfig.ManagementStudy.IconId, GameConfig.Herb.Icon };
+        game.GetComponent<GameLogic>().IconSprites = Enumerable.Range(0, iconIds.SelectMany(a => a.Cast<int>()).Max() + 1).Select(i => new Sprite()).ToArray();
         // Each window blurs the scene behind it while it is open.
         foreach (var c in game.comps.OfType<MonoBehaviour>()) if (c.GetType().GetField("thisUI")?.GetValue(c) is Transform t) Add(t.gameObject, typeof(UI_Blur));
         // Rows the code reads without creating them: UI_Pay's products, the world map's scene buttons.

@@ -151,9 +151,7 @@ namespace UnityEngine
         public static Event current = new Event();
     }
 
-    public class Sprite : Object { public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite(); }
-    public class Texture2D : Object { public Texture2D(int width, int height) { } }
-    public struct Rect { public float x, y, width, height; public Rect(float x, float y, float w, float h) { this.x = x; this.y = y; width = w; height = h; } }
+    public class Sprite : Object { }
     public class AudioClip : Object { }
     public class Font : Object { }
     public class Shader : Object { public bool isSupported => true; }

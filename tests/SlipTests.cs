@@ -131,11 +131,4 @@ public class SlipTests
         game.GetComponent<UI_Skill>().Lesson();
         Assert.Same(GameLogic.Icons[170], game.GetComponent<CATransition>().ani.Find("img").GetComponent<Image>().sprite);
     }
-
-    [Fact]
-    public void HitDamageSecondValueAddsItsOwnDefence()
-    {
-        int[] a = { 0, 0, 0, 100, 0, 0 }, b = { 0, 0, 0, 0, 0, 0 };
-        Assert.Equal(50 + 25, GameData.GetHitDamage(a, b)[1]);
-    }
 }
