@@ -23,22 +23,23 @@ public class GameLogicCoreTests
         Assert.Equal("第2年", UnityHost.Find("Canvas/UI/mainUI/info/year").GetComponent<UnityEngine.UI.Text>().text);
     }
 
+    // 采集仙石: the main screen's button collects by the year's scale; once policy 21 is done, each tick collects.
     [Fact]
-    public void PolicyResearchFinishesUnlocksTheHerbGardenAndIsRecordedWithTheYear()
+    public void SpiritStonesAreCollectedByTheButtonAndEachTickOncePolicy21IsDone()
     {
         Play.NewSchool();
-        UnityHost.Call("Game", "UI_Management", "OpenWindow_PolicyList");
-        UnityHost.Call("Game", "UI_Management", "SelectPolicy", "Canvas/UI/ui_management/window/studyList/img_back/list/1");
-        UnityHost.Call("Game", "UI_Management", "StudyPolicy");
-        Assert.Equal(1, GameData.Management.StudyPolicyId);
+        int add = (int)(10 * GameData.GetMoneyScale());
+        long money = GameData.Player.Money, all = GameData.Player.AllMoney;
+        UnityHost.Call("Game", "GameLogic", "ClickGetMoney");
+        Assert.Equal(money + add, GameData.Player.Money);
+        Assert.Equal(all + add, GameData.Player.AllMoney);
+        Assert.Equal((money + add).ToString(), UnityHost.Find("Canvas/UI/mainUI/info/money").GetComponent<UnityEngine.UI.Text>().text);
 
-        Play.Ticks((int)GameConfig.ManagementStudy.NeedTime[1]);
-
-        Assert.Equal(-1, GameData.Management.StudyPolicyId);
-        Assert.Equal(1, GameData.Management.StudyFinishState[GameDefine.PolicyId_UnlockHerb]);
-        Assert.Equal("【第1年】 【草堂】已解锁", Base.GetEventRecord(1, 1));
-        UnityHost.Call("Game", "UI_Herb", "OpenWindow");
-        Assert.True(UnityHost.Find("Canvas/UI/ui_herb").activeSelf);
+        Play.Ticks(3);
+        Assert.Equal(all + add, GameData.Player.AllMoney);
+        GameData.Management.StudyFinishState[21] = 1;
+        Play.Ticks(3);
+        Assert.Equal(all + 4 * add, GameData.Player.AllMoney);
         Assert.Empty(UnityHost.Errors);
     }
 

@@ -1,11 +1,9 @@
 using UnityEngine;
 using Xunit;
 
-// 世界地图：建派、派遣召回、门派战、寻宝（经 UI_SceneInfo / NpcList 的按钮）
+// 世界地图：建派、门派战、世界事件（经 UI_SceneInfo / NpcList 的按钮）
 public class GameLogicWorldTests
 {
-    const string Map = "Canvas/UI/worldmap/";
-
     static void NewGameFoundedAt(int scene)
     {
         Play.NewSchool(scene);
@@ -14,36 +12,7 @@ public class GameLogicWorldTests
 
     static void ClickScene(int scene)
     {
-        UnityHost.Call("Game", "UI_SceneInfo", "OpenWindow", Map + scene);
-    }
-
-    // 以 NpcList 的行按钮选中弟子
-    static void SelectRow(int pid)
-    {
-        UnityHost.Find("Canvas/UI/row").GetComponent<OptionData>().ID = pid;
-        UnityHost.Call("Game", "NpcList", "SelectNpc", "Canvas/UI/row");
-    }
-
-    // 世界时间走 n 个单位（提示框造成的暂停不算）
-    static void Ticks(int n)
-    {
-        for (int i = 0; i < n; i++)
-        {
-            int month = GameData.World.Time[1];
-            for (int f = 0; f < 20 && GameData.World.Time[1] == month; f++)
-            {
-                GameLogic.TimeGo = true;
-                UnityHost.Run(0.1f);
-            }
-        }
-    }
-
-    static void Dispatch(int scene, params int[] pids)
-    {
-        ClickScene(scene);
-        UnityHost.Call("Game", "UI_SceneInfo", "CallNpc");
-        foreach (int pid in pids)
-            SelectRow(pid);
+        UnityHost.Call("Game", "UI_SceneInfo", "OpenWindow", "Canvas/UI/worldmap/" + scene);
     }
 
     [Fact]
@@ -69,31 +38,11 @@ public class GameLogicWorldTests
     }
 
     [Fact]
-    public void DispatchedDiscipleArrivesAndRecalledOneComesHome()
-    {
-        NewGameFoundedAt(0);
-        int pid = Play.Recruit()[0];
-        Dispatch(4, pid);
-        Assert.Equal(GameConfig.NpcState_Move, GameData.Npc.State[pid]);
-
-        Ticks(15);
-        Assert.Equal(4, GameData.Npc.SceneId[pid]);
-        Assert.Equal(GameConfig.NpcState_Study, GameData.Npc.State[pid]);
-        Assert.Contains(pid, GameData.GetSchoolNpcListByScene(4)[0]);
-
-        UnityHost.Call("Game", "UI_SceneInfo", "OpenNpcList");
-        SelectRow(pid);
-        Ticks(15);
-        Assert.Equal(0, GameData.Npc.SceneId[pid]);
-        Assert.Contains(pid, GameData.Scene.NpcList[0]);
-    }
-
-    [Fact]
     public void WarTheAttackerWinsTakesTheGodBookAndDestroysTheSchool()
     {
         NewGameFoundedAt(2);
-        Dispatch(3, Play.Recruit()[0]);
-        Ticks(10);
+        Play.Dispatch(3, Play.Recruit()[0]);
+        Play.Ticks(10);
         //守方只剩破损的大阵，弟子均重伤
         GameData.Schools.ZhenLife[2] = 1;
         foreach (int pid in GameData.GetSchoolNpcListByScene(3)[2])
@@ -102,7 +51,7 @@ public class GameLogicWorldTests
         ClickScene(3);
         UnityHost.Call("Game", "UI_SceneInfo", "Attack");
         Assert.Equal(0, GameData.Schools.EnemySchoolId[2]);
-        Ticks(3);
+        Play.Ticks(3);
 
         Assert.Equal(-1, GameData.Schools.EnemySchoolId[2]);
         Assert.Equal(0, GameData.World.GodBook_School[2]);
@@ -116,14 +65,14 @@ public class GameLogicWorldTests
     {
         NewGameFoundedAt(2);
         int pid = Play.Recruit()[0];
-        Dispatch(5, pid);
-        Ticks(10);
+        Play.Dispatch(5, pid);
+        Play.Ticks(10);
         ClickScene(5);
         UnityHost.Call("Game", "UI_SceneInfo", "Attack");
         Assert.Equal(4, GameData.Schools.ZhenState[3]);
 
         for (int i = 0; i < 300 && GameData.Schools.EnemySchoolId[3] == 0; i++)
-            Ticks(1);
+            Play.Ticks(1);
 
         Assert.Equal(-1, GameData.Schools.EnemySchoolId[3]);
         Assert.Equal(3, GameData.World.GodBook_School[3]);
@@ -131,29 +80,54 @@ public class GameLogicWorldTests
         Assert.True(GameData.Npc.Death[pid] == 1 || GameData.Npc.TargetSceneId[pid] == 2 || GameData.Npc.SceneId[pid] == 2);
     }
 
+    // 世界事件进行中（预告已过）：type 0 妖兽（param01 为妖兽），type 1 寻宝（param02 为宝物数）
+    static void WorldEventAt(int scene, int type, int param01, int param02)
+    {
+        GameData.Event.WorldEventType = type;
+        GameData.Event.WorldEventSceneId = scene;
+        GameData.Event.WorldEventParam01 = param01;
+        GameData.Event.WorldEventParam02 = param02;
+        GameData.Event.WorldEventLeftTime = GameDefine.WorldEventStartTime - 1;
+        GameData.Scene.WorldEvent[scene] = 1;
+    }
+
     [Fact]
-    public void TreasureHuntAddsToTheSchoolsGain()
+    public void BossFightersGoHomeWhenTheEventEndsAndATreasureHuntAddsToTheSchoolsGain()
     {
         NewGameFoundedAt(0);
         int[] pids = Play.Recruit();
-        Dispatch(4, pids);
-        Ticks(12);
+        Play.Dispatch(4, pids);
+        Play.Ticks(12);
+        int boss = NpcManager.CreateNpc_(27, -1);
+        GameData.Npc.SceneId[boss] = 4;
+        GameData.Npc.CurLife[boss] = GameData.Npc.MaxLife[boss] = 1000000000;
+        foreach (int pid in pids)
+            GameData.Npc.CurLife[pid] = GameData.Npc.MaxLife[pid] = 1000000;
+        WorldEventAt(4, 0, boss, 1);
+
+        ClickScene(4);
+        UnityHost.Call("Game", "UI_SceneInfo", "Action");
+        Assert.Equal(GameConfig.NpcState_Fight, GameData.Npc.State[pids[0]]);
+        GameData.Event.WorldEventLeftTime = GameDefine.perWorldTime;   //下一刻事件结束
+        Play.Ticks(1);
+        Assert.Equal(-1, GameData.Event.WorldEventType);
+        foreach (int pid in pids)
+            Assert.Equal((GameConfig.NpcState_Move, 0), (GameData.Npc.State[pid], GameData.Npc.TargetSceneId[pid]));
+
+        Play.Ticks(12);
+        Play.Dispatch(4, pids);
+        Play.Ticks(12);
         foreach (int pid in pids)
             GameData.Npc.Level[pid] = 8;
-        GameData.Event.WorldEventType = 1;
-        GameData.Event.WorldEventSceneId = 4;
-        GameData.Event.WorldEventParam01 = 4;
-        GameData.Event.WorldEventParam02 = GameDefine.WorldEventTreasureCount;
-        GameData.Event.WorldEventLeftTime = GameDefine.WorldEventStartTime - 1;
-        GameData.Scene.WorldEvent[4] = 1;
-
+        WorldEventAt(4, 1, 4, GameDefine.WorldEventTreasureCount);
         ClickScene(4);
         UnityHost.Call("Game", "UI_SceneInfo", "Action");
         Assert.Equal(GameConfig.NpcState_Treasure, GameData.Npc.State[pids[0]]);
         for (int i = 0; i < 110 && GameData.Schools.WorldEvent_Gain[0] == 0; i++)
-            Ticks(1);
+            Play.Ticks(1);
 
         Assert.True(GameData.Schools.WorldEvent_Gain[0] > 0);
         Assert.True(GameData.Event.WorldEventParam02 < GameDefine.WorldEventTreasureCount);
+        Assert.Empty(UnityHost.Errors);
     }
 }

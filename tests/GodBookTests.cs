@@ -32,6 +32,7 @@ public class GodBookTests
 
         for (int i = 0; i < 1000 && GameData.Player.GodBookSpace_State == 0; i++) UnityHost.Call("Game", "UI_GodBook", "AddMana");
         long money = GameData.Player.Money;
+        GameData.Npc.SkillLevel[0][pid] = GameData.Skill.StudyLevel[GameData.Npc.Skill[0][pid]];   // main skill at the school's level
         int exp = GameData.Npc.Exp[pid];
         Play.Ticks(GameData.Player.GodBookSpace_LeftTime - 1);
         Assert.Equal(GameConfig.NpcState_CloseStudy, GameData.Npc.State[pid]);
@@ -61,11 +62,14 @@ public class GodBookTests
         Assert.False(UnityHost.Find("Canvas/UI/ui_over").activeSelf);
         Assert.Equal(0, GameData.Player.AllDone);
 
-        for (int i = 0; i < 10; i++) GameData.Npc.Level[NpcManager.CreateNpc(GameConfig.NpcPrefabType_Student, 0, 0)] = GameConfig.Level.NameId.Length - 1;
+        var dacheng = Enumerable.Range(0, 10).Select(i => NpcManager.CreateNpc(GameConfig.NpcPrefabType_Student, 0, 0)).ToList();
+        foreach (int pid in dacheng) GameData.Npc.Level[pid] = GameConfig.Level.NameId.Length - 1;
         UnityHost.Call("Game", "UI_GodBook", "Feisheng");
         Assert.True(UnityHost.Find("Canvas/UI/ui_over").activeSelf);
         Assert.Equal(1, GameData.Player.AllDone);
         Assert.Equal(0, Base.GetAllGodBookCount(0));
+        Assert.All(dacheng, pid => Assert.Equal(-1, GameData.Npc.School[pid]));     // they crossed with the head
+        Assert.Equal(0, GameData.Npc.School[GameData.Schools.HeadId[0]]);
     }
 
     [Fact]

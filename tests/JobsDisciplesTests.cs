@@ -15,18 +15,24 @@ public class JobsDisciplesTests
     static string Msgs => Play.Screen("Canvas/UI/ui_msg");
     static bool Shown(string path) => UnityHost.Find(path)?.activeInHierarchy == true;
 
-    // A founded school that has just recruited its first students; the newest one's page is open, as recruiting leaves it.
-    static int Recruit()
+    // A founded school that has just recruited its first students: the newest one, whose page recruiting leaves open.
+    static int NewestRecruit()
     {
         Play.NewSchool();
         Call("NpcList", "OpenWindow_All");
-        Call("NpcList", "SelectStudent");
-        UnityHost.Run(CATransition.AniType_Time);
+        Play.Recruit();
         return Play.Get<UI_NpcInfo>().PId;
     }
 
-    // The roster row (of the list open now) that shows the disciple.
-    static string Row(int pid) => "Canvas/UI/npclist/img_back/scroll/grid/" + Play.Get<NpcList>().list_curnpcs.IndexOf(pid);
+    // A main skill at the school's research level: what raises the disciple is experience alone.
+    static int AtResearchLevel(int pid)
+    {
+        if (GameData.Npc.Skill[0][pid] < 0) GameData.Npc.Skill[0][pid] = 0;
+        GameData.Npc.SkillLevel[0][pid] = GameData.Skill.StudyLevel[GameData.Npc.Skill[0][pid]];
+        return Cultivation(pid);
+    }
+
+    static int Cultivation(int pid) => GameData.Npc.Level[pid] * 1000000 + GameData.Npc.Exp[pid];
 
     static void DoubleClick(string path)
     {
@@ -38,7 +44,16 @@ public class JobsDisciplesTests
     [Fact]
     public void RecruitingBringsTheFirstStudentsAndOpensTheNewestOnesPage()
     {
-        int pid = Recruit();
+        const string guide = "Canvas/UI/npclist/img_back/student/btn_select/guide";
+        Play.NewSchool();
+        Call("NpcList", "OpenWindow_All");
+        GameData.Player.GuideTipIndex = 7;                      // the guide has come to the recruit button
+        UnityHost.Run(0.7f);
+        Assert.True(UnityHost.Find(guide).activeSelf);
+        Play.Recruit();
+        int pid = Play.Get<UI_NpcInfo>().PId;
+        Assert.False(UnityHost.Find(guide).activeSelf);
+        Assert.Equal(8, GameData.Player.GuideTipIndex);
 
         Assert.Equal(GameDefine.SelectStudentCount_FirstTime, GameData.GetStudentNum());
         Assert.Equal(1, GameData.Npc.NewStudent[pid]);
@@ -51,7 +66,7 @@ public class JobsDisciplesTests
     [Fact]
     public void RecruitingWaitsForItsCooldownAndForHousing()
     {
-        Recruit();
+        NewestRecruit();
         Call("NpcList", "SelectStudent");
         Assert.Contains(S(759), Msgs);
 
@@ -70,7 +85,7 @@ public class JobsDisciplesTests
     [Fact]
     public void RosterSortsBothWaysAndAPageStepsThroughIt()
     {
-        Recruit();
+        NewestRecruit();
         Call("UI_NpcInfo", "CloseWindow");
         var list = Play.Get<NpcList>().list_curnpcs;
         Call("NpcList", "ShowNpcList", "1");
@@ -80,7 +95,7 @@ public class JobsDisciplesTests
         Assert.Equal(byTalent.AsEnumerable().Reverse(), Play.Get<NpcList>().list_curnpcs);
 
         list = Play.Get<NpcList>().list_curnpcs;
-        Call("NpcList", "ViewNpc", Row(list[1]));
+        Call("NpcList", "ViewNpc", Play.Row(list[1]));
         Assert.Contains("name: " + GameData.Npc.Name[list[1]], Play.Screen(Page));
         Call("UI_NpcInfo", "ViewAnotherNpcInfo", "false");
         Call("UI_NpcInfo", "ViewAnotherNpcInfo", "false");
@@ -97,7 +112,7 @@ public class JobsDisciplesTests
     [Fact]
     public void TeachingGivesANewStudentTheMainSkillThenCostsTheHeadEnergy()
     {
-        int pid = Recruit();
+        int pid = NewestRecruit();
         Call("UI_NpcInfo", "Teach");
         Assert.Contains(S(976), Msgs);
 
@@ -116,13 +131,18 @@ public class JobsDisciplesTests
         UnityHost.Run(CATransition.AniType_Time);
         Assert.Contains(S(980), Msgs);
         Assert.Contains("btn_teach/Text: " + S(972), Play.Screen(Page));
+
+        int before = AtResearchLevel(pid);
+        Play.Ticks((int)GameDefine.TeachNeedTime);
+        Assert.Contains(GameData.Npc.Name[pid] + "领悟了掌门的指导", Msgs);
+        Assert.True(Cultivation(pid) > before);
         Assert.Empty(UnityHost.Errors);
     }
 
     [Fact]
     public void TeachingRefusesATaughtDiscipleATiredHeadAndOneAwayFromHome()
     {
-        int pid = Recruit();
+        int pid = NewestRecruit();
         GameData.Npc.NewStudent[pid] = 0;
         GameData.Npc.TeachedTime[pid] = 5;
         Call("UI_NpcInfo", "Teach");
@@ -143,7 +163,7 @@ public class JobsDisciplesTests
     [Fact]
     public void AnInnerDiscipleGainsAllegianceAndCanBeMadePlainAgain()
     {
-        int pid = Recruit();
+        int pid = NewestRecruit();
         GameData.Npc.Allegiance[pid] = 50;
         Call("UI_NpcInfo", "ToVip");
         Assert.Equal(1, GameData.Npc.Vip[pid]);
@@ -160,7 +180,7 @@ public class JobsDisciplesTests
     [Fact]
     public void NoMoreInnerDisciplesThanTheLimit()
     {
-        int pid = Recruit();
+        int pid = NewestRecruit();
         for (int i = 0; i < GameDefine.MaxVip; i++)
             GameData.Npc.Vip[NpcManager.CreateNpc(GameConfig.NpcPrefabType_Student, 0, 0)] = 1;
         Call("UI_NpcInfo", "ToVip");
@@ -171,7 +191,7 @@ public class JobsDisciplesTests
     [Fact]
     public void RenamingADiscipleAndASkillTakesTheTypedNameAndRefusesAnEmptyOne()
     {
-        int pid = Recruit();
+        int pid = NewestRecruit();
         string old = GameData.Npc.Name[pid];
         Call("UI_NpcInfo", "OpenWindow_ChangeName");
         Call("UI_NpcInfo", "ChangeNpcName", Page + "changename/InputField/Text");
@@ -199,7 +219,7 @@ public class JobsDisciplesTests
     [Fact]
     public void ExpellingAfterTheConfirmationTakesTheDiscipleOffTheRoster()
     {
-        int pid = Recruit();
+        int pid = NewestRecruit();
         Call("UI_NpcInfo", "Fire");
         Assert.Contains("txt_tip: " + S(985), Play.Screen(Tip));
 
@@ -216,9 +236,9 @@ public class JobsDisciplesTests
     [Fact]
     public void ADeadDisciplesPageDoesNotOpen()
     {
-        int pid = Recruit();
+        int pid = NewestRecruit();
         Call("UI_NpcInfo", "CloseWindow");
-        string row = Row(pid);
+        string row = Play.Row(pid);
         GameData.Npc.Death[pid] = 1;
         Call("NpcList", "ViewNpc", row);
         Assert.Contains(S(969), Msgs);
@@ -226,50 +246,60 @@ public class JobsDisciplesTests
     }
 
     [Fact]
-    public void ADisciplePostedAwayIsCalledBackHome()
+    public void ADisciplePostedAwayArrivesAndIsCalledBackHome()
     {
-        int pid = Recruit();
+        int pid = NewestRecruit();
         int home = GameData.Schools.SceneId[0];
         Call("UI_NpcInfo", "CloseWindow");
-        Call("UI_SceneInfo", "OpenWindow", "Canvas/UI/worldmap/1");
-        Call("UI_SceneInfo", "CallNpc");
-        Call("NpcList", "SelectNpc", Row(pid));
-        for (int i = 0; i < 60 && GameData.Npc.SceneId[pid] != 1; i++) Play.Ticks(1);
+        Play.Dispatch(4, pid);
+        Assert.Equal(GameConfig.NpcState_Move, GameData.Npc.State[pid]);
+        for (int i = 0; i < 60 && GameData.Npc.SceneId[pid] != 4; i++) Play.Ticks(1);
         Assert.Equal(GameConfig.NpcState_Study, GameData.Npc.State[pid]);
+        Assert.Contains(pid, GameData.GetSchoolNpcListByScene(4)[0]);
 
         Call("NpcList", "OpenWindow_All");
-        Call("NpcList", "ViewNpc", Row(pid));
+        Call("NpcList", "ViewNpc", Play.Row(pid));
         Assert.True(Shown(Page + "btn_callback"));
         Call("UI_NpcInfo", "CallBackNpc");
         Assert.Equal(GameConfig.NpcState_Move, GameData.Npc.State[pid]);
         Assert.Equal(home, GameData.Npc.TargetSceneId[pid]);
         Assert.Contains(S(988), Msgs);
+        for (int i = 0; i < 60 && GameData.Npc.State[pid] == GameConfig.NpcState_Move; i++) Play.Ticks(1);
+        Assert.Equal(home, GameData.Npc.SceneId[pid]);
+        Assert.Contains(pid, GameData.Scene.NpcList[home]);
         Assert.Empty(UnityHost.Errors);
     }
 
     [Fact]
-    public void RecallingFromAScenesListSkipsThoseHomeOrOnTheRoad()
+    public void RecallingFromAScenesListSkipsThoseHomeOrOnTheRoadAndCallsTheOthersHome()
     {
-        int pid = Recruit();
+        int pid = NewestRecruit();
         Call("UI_NpcInfo", "CloseWindow");
         Call("UI_SceneInfo", "OpenWindow", "Canvas/UI/worldmap/" + GameData.Schools.SceneId[0]);
         Call("UI_SceneInfo", "CallStudent");
-        Call("NpcList", "SelectNpc", Row(pid));
+        Call("NpcList", "SelectNpc", Play.Row(pid));
         Assert.Contains(S(731), Msgs);
 
         GameData.Npc.SceneId[pid] = 1;
         GameData.Npc.State[pid] = GameConfig.NpcState_Move;
-        Call("NpcList", "SelectNpc", Row(pid));
+        Call("NpcList", "SelectNpc", Play.Row(pid));
         Assert.Contains(S(726), Msgs);
         Call("NpcList", "RecallAllNpc");
         Assert.Contains(S(890), Msgs);
         Assert.Equal(1, GameData.Npc.SceneId[pid]);
+
+        GameData.Npc.State[pid] = GameConfig.NpcState_Study;    // arrived: now the row calls it home
+        Call("UI_SceneInfo", "OpenWindow", "Canvas/UI/worldmap/1");
+        Call("UI_SceneInfo", "CallStudent");
+        Call("NpcList", "SelectNpc", Play.Row(pid));
+        Assert.Contains(S(732), Msgs);
+        Assert.Equal((GameConfig.NpcState_Move, GameData.Schools.SceneId[0]), (GameData.Npc.State[pid], GameData.Npc.TargetSceneId[pid]));
     }
 
     [Fact]
-    public void CallingBackEndsClosedDoorStudyAndScouting()
+    public void CallingBackEndsClosedDoorStudyScoutingAndTravelWithItsGain()
     {
-        int pid = Recruit();
+        int pid = NewestRecruit();
         GameData.Npc.State[pid] = GameConfig.NpcState_CloseStudy;
         Call("UI_NpcInfo", "CallBackNpc");
         Assert.Equal(GameConfig.NpcState_Study, GameData.Npc.State[pid]);
@@ -280,13 +310,23 @@ public class JobsDisciplesTests
         Call("UI_NpcInfo", "CallBackNpc");
         Assert.Equal(GameConfig.NpcState_Study, GameData.Npc.State[pid]);
         Assert.DoesNotContain(pid, GameData.Player.Journalists);
+
+        int before = AtResearchLevel(pid);
+        GameData.Npc.OutsideState[pid] = 0;                     // half-way through a journey
+        GameData.Npc.OutsideTime[pid] = 120;
+        GameData.Npc.OutsideLeftTime[pid] = 60;
+        GameData.Npc.SceneId[pid] = 4;
+        Call("UI_NpcInfo", "CallBackNpc");
+        Assert.Equal(-1, GameData.Npc.OutsideState[pid]);
+        Assert.True(Cultivation(pid) > before);
+        Assert.Contains(GameData.Npc.Name[pid] + "下山游历归来", Play.Screen(Tip));
         Assert.Empty(UnityHost.Errors);
     }
 
     [Fact]
     public void ATreasureIsEquippedAndAPillTakenByDoubleClick()
     {
-        int pid = Recruit();
+        int pid = NewestRecruit();
         GameData.Npc.Allegiance[pid] = 50;
         Call("UI_NpcInfo", "ViewItem", Page + "item/scroll/grid/child(Clone)");
         Assert.Contains("window/tip: " + S(936), Play.Screen("Canvas/UI/ui_items"));
@@ -314,7 +354,7 @@ public class JobsDisciplesTests
     [Fact]
     public void TreasuresAndPillsAskForLevelMainSkillAndRoomInIt()
     {
-        int pid = Recruit();
+        int pid = NewestRecruit();
         Call("UI_NpcInfo", "OpenItemList", "0");
         DoubleClick(Items + "3");
         Assert.Contains(S(941), Msgs);
@@ -340,7 +380,7 @@ public class JobsDisciplesTests
     [Fact]
     public void ATreasureIsTakenBackAfterTheConfirmationUnlessTheDiscipleIsBusy()
     {
-        int pid = Recruit();
+        int pid = NewestRecruit();
         Call("UI_NpcInfo", "ViewItem", Page + "item/scroll/grid/child(Clone)");
         DoubleClick(Items + "0");
         int allegiance = GameData.Npc.Allegiance[pid];
@@ -433,19 +473,19 @@ public class JobsDisciplesTests
     [Fact]
     public void AHallHeadIsAppointedMovedToElderAndDismissed()
     {
-        int pid = Recruit();
+        int pid = NewestRecruit();
         GameData.Npc.Level[pid] = GameDefine.ToBeHeadCondition_MinLevel;
         Call("UI_NpcInfo", "CloseWindow");
         Call("UI_Skill", "OpenWindow");
         Call("UI_Skill", "ViewHead");
-        Call("NpcList", "SelectNpc", Row(pid));
+        Call("NpcList", "SelectNpc", Play.Row(pid));
         Assert.Equal(pid, GameData.Skill.HeadId);
         Assert.Equal(2, GameData.Npc.Position[pid]);
         Assert.Contains("head/name: " + GameData.Npc.Name[pid], Play.Screen("Canvas/UI/ui_skill"));
 
         const string elder = "Canvas/UI/ui_skill/window/img_back/elder/scroll/grid/child(Clone)";
         Call("UI_Skill", "ViewElder", elder);
-        Call("NpcList", "SelectNpc", Row(pid));
+        Call("NpcList", "SelectNpc", Play.Row(pid));
         Assert.Contains(string.Format(S(741), GameData.Npc.Name[pid]), Play.Screen(Tip));
         Call("NpcList", "ChangePosition");
         Call("SystemTip", "CloseTip", Tip + "UI_systemTip_changeposition(Clone)");
@@ -462,20 +502,20 @@ public class JobsDisciplesTests
     [Fact]
     public void PostsAskForLevelAndPresenceAndHoldTheirHolder()
     {
-        int pid = Recruit();
+        int pid = NewestRecruit();
         Call("UI_NpcInfo", "CloseWindow");
         Call("UI_Herb", "ViewHead");
-        Call("NpcList", "SelectNpc", Row(pid));
+        Call("NpcList", "SelectNpc", Play.Row(pid));
         Assert.Contains(string.Format(S(742), S(GameConfig.Level.NameId[GameDefine.ToBeHeadCondition_MinLevel])), Msgs);
         GameData.Npc.Level[pid] = GameDefine.ToBeHeadCondition_MinLevel;
         GameData.Npc.SceneId[pid] = 1;
-        Call("NpcList", "SelectNpc", Row(pid));
+        Call("NpcList", "SelectNpc", Play.Row(pid));
         Assert.Contains(S(724), Msgs);
         Assert.Equal(-1, GameData.Herb.HeadId);
 
         GameData.Npc.SceneId[pid] = GameData.Schools.SceneId[0];
         Call("UI_Skill", "ViewHead");
-        Call("NpcList", "SelectNpc", Row(pid));
+        Call("NpcList", "SelectNpc", Play.Row(pid));
         Call("UI_NpcInfo", "OpenWindow2", pid.ToString());
         Call("UI_NpcInfo", "Fire");
         Assert.Contains(S(984), Msgs);

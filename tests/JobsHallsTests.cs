@@ -14,34 +14,17 @@ public class JobsHallsTests
     const string SkillUI = "Canvas/UI/ui_skill/window/img_back/skill/";
     const string Select = "Canvas/UI/ui_selectskill/window/scroll/grid/child(Clone)";
 
-    // New disciples, recruited as the roster's button does.
-    static int[] Recruit()
-    {
-        var pids = Play.Recruit();
-        UnityHost.Run(CATransition.AniType_Time);
-        Play.CloseTips();
-        return pids;
-    }
-
-    // The roster row of a disciple in the list that is open.
-    static string Row(int pid)
-    {
-        foreach (Transform t in UnityHost.Find("Canvas/UI/npclist/img_back/scroll/grid").transform)
-            if (t.gameObject.activeSelf && t.GetComponent<OptionData>().ID == pid) return UnityHost.PathOf(t);
-        return null;
-    }
-
     // The school has learnt its first main skill and the disciples have been taught it.
     static int[] TaughtDisciples()
     {
         GameData.Skill.StudyLevel[0] = 1;
-        var pids = Recruit();
+        var pids = Play.Recruit();
         foreach (int p in pids) { GameData.Npc.Skill[0][p] = 0; GameData.Npc.SkillLevel[0][p] = 0; GameData.Npc.NewStudent[p] = 0; }
         return pids;
     }
 
     [Fact]
-    public void PolicyResearchIsCancelledWithARefundAndAFinishedPolicyRevoked()
+    public void PolicyResearchIsCancelledWithARefundOrFinishesUnlockingTheHerbGardenAndIsRevoked()
     {
         Play.NewSchool();
         Call("UI_Management", "OpenWindow");
@@ -57,12 +40,22 @@ public class JobsHallsTests
         Assert.Equal(money, GameData.Player.Money);
         Assert.Contains("取消研究了已返还研究花费的仙石", Msg);
 
+        int herb = GameDefine.PolicyId_UnlockHerb;
         Call("UI_Management", "OpenWindow_PolicyList");
-        Call("UI_Management", "SelectPolicy", Policy(5));
+        Call("UI_Management", "SelectPolicy", Policy(herb));
         Call("UI_Management", "StudyPolicy");
-        Play.Ticks((int)GameConfig.ManagementStudy.NeedTime[5]);
-        Assert.Equal(1, GameData.Management.StudyFinishState[5]);
+        Play.Ticks((int)GameConfig.ManagementStudy.NeedTime[herb]);
+        Assert.Equal(-1, GameData.Management.StudyPolicyId);
+        Assert.Equal(1, GameData.Management.StudyFinishState[herb]);
+        Assert.Equal("【第1年】 【草堂】已解锁", Base.GetEventRecord(1, 1));
+        Call("UI_Herb", "OpenWindow");
+        Assert.True(UnityHost.Find("Canvas/UI/ui_herb").activeSelf);
+        Call("UI_Herb", "CloseWindow");
         Call("UI_Management", "OpenWindow_PolicyList");
+        Call("UI_Management", "SelectPolicy", Policy(herb));
+        Call("UI_Management", "CancelPolicy");                 // an unlock stays
+        Assert.Equal(1, GameData.Management.StudyFinishState[herb]);
+        GameData.Management.StudyFinishState[5] = 1;
         Call("UI_Management", "SelectPolicy", Policy(5));
         Call("UI_Management", "CancelPolicy");
         Assert.Equal(0, GameData.Management.StudyFinishState[5]);
@@ -199,7 +192,7 @@ public class JobsHallsTests
     public void ALessonStartsWithAHeadAndAnElderOfTheSkillHall()
     {
         Play.NewSchool();
-        var pids = Recruit();
+        var pids = Play.Recruit();
         Call("UI_Skill", "Lesson");
         Assert.Contains("没有首座，不能授道", Msg);
         GameData.Skill.HeadId = pids[0];
@@ -221,7 +214,7 @@ public class JobsHallsTests
     {
         Play.NewSchool();
         GameData.Management.StudyFinishState[GameDefine.PolicyId_UnlockWeaponMaker] = 1;
-        GameData.WeaponMaker.HeadId = Recruit()[0];
+        GameData.WeaponMaker.HeadId = Play.Recruit()[0];
         Call("UI_WeaponMaker", "OpenWindow");
         Call("UI_WeaponMaker", "OpenWindow_MakeList");
         int material = GameData.Player.OurItemsCount[42];
@@ -250,7 +243,7 @@ public class JobsHallsTests
         Call("UI_WeaponMaker", "OpenWindow_MakeList");
         Call("UI_WeaponMaker", "Make");
         Assert.Contains("没有首座，无法炼制", Msg);
-        GameData.WeaponMaker.HeadId = Recruit()[0];
+        GameData.WeaponMaker.HeadId = Play.Recruit()[0];
         Call("UI_WeaponMaker", "Make2");
         Assert.Contains("材料不足", Msg);
         GameData.Player.OurItemsCount[42] = 15;
@@ -269,7 +262,7 @@ public class JobsHallsTests
     {
         Play.NewSchool();
         GameData.Management.StudyFinishState[GameDefine.PolicyId_UnlockHerb] = 1;
-        GameData.Herb.HeadId = Recruit()[0];
+        GameData.Herb.HeadId = Play.Recruit()[0];
         GameData.Player.OurItemsCount[43] = 5;
         var products = GameConfig.HerbRecipe.ProductId[0];
         int had = products.Sum(i => GameData.Player.OurItemsCount[i]);
@@ -295,7 +288,7 @@ public class JobsHallsTests
         const string up = "Canvas/UI/ui_herb/window/img_back/upgradeList/img_back/scroll/grid/child(Clone)#";
         Call("UI_Herb", "UpgradeHerb", up + 1);
         Assert.Contains("没有首座，无法升级", Msg);
-        GameData.Herb.HeadId = Recruit()[0];
+        GameData.Herb.HeadId = Play.Recruit()[0];
         Call("UI_Herb", "HerbMake");
         Assert.Contains("灵草不足2个，无法炼制", Msg);
         Call("UI_Herb", "UpgradeHerb", up + 2);
@@ -367,14 +360,14 @@ public class JobsHallsTests
     public void ScoutsAreSentFromTheAffairsHallAndLeaveTheListOfThoseAtHome()
     {
         Play.NewSchool();
-        var pids = Recruit();
+        var pids = Play.Recruit();
         const string slot = "Canvas/UI/ui_department/window/img_back/journalist/scroll/grid/child(Clone)#";
         Call("UI_Department", "OpenWindow");
         Call("UI_Department", "ViewJournalist", slot + 0);
-        Call("NpcList", "SelectNpc", Row(pids[1]));
+        Call("NpcList", "SelectNpc", Play.Row(pids[1]));
         Call("UI_Department", "ViewJournalist", slot + 1);
-        Assert.Null(Row(pids[1]));
-        Call("NpcList", "SelectNpc", Row(pids[2]));
+        Assert.Null(Play.Row(pids[1]));
+        Call("NpcList", "SelectNpc", Play.Row(pids[2]));
 
         Assert.Equal(new[] { pids[1], pids[2] }, GameData.Player.Journalists);
         Assert.Equal(GameConfig.NpcState_Journalist, GameData.Npc.State[pids[1]]);
@@ -383,27 +376,52 @@ public class JobsHallsTests
         Assert.Empty(UnityHost.Errors);
     }
 
+    // A monster affair: a disciple below its level is not listed, a weak one fails and is hurt, a strong one slays
+    // the monster and earns the reward.
     [Fact]
-    public void AnOutsideAffairIsTakenByADiscipleOfTheLevelItNeeds()
+    public void AnOutsideAffairIsTakenByADiscipleOfTheLevelItNeedsAndDoneByAStrongOne()
     {
         Play.NewSchool();
-        var pids = Recruit();
-        Play.Ticks(60);
-        int id = GameData.Belief.State.IndexOf(0);
+        var pids = Play.Recruit();
+        int id = -1;
+        for (int t = 0; t < 3000 && id < 0; t += 60)
+        {
+            Play.Ticks(60);
+            id = GameData.Belief.State.IndexOf(0);
+            if (id > -1 && GameData.Belief.Type[id] != 0) { GameData.Belief.State[id] = -1; id = -1; }   // only monster affairs
+        }
         Assert.True(id > -1);
+        int monster = GameData.Belief.MonsterId[id];
         Call("UI_Department", "OpenWindow");
         Call("UI_Department", "OpenWindow_Belief");
         const string row = "Canvas/UI/ui_department/window/ui_belief/window/list/scroll/grid/child(Clone)";
         Call("UI_Department", "OpenNpcListToDealAffair", row);
-        Assert.Null(Row(pids[0]));
-        GameData.Npc.Level[pids[1]] = GameDefine.Belief_NeedStudentLevel;
+        Assert.Null(Play.Row(pids[0]));
+        foreach (int p in pids) GameData.Npc.Level[p] = GameDefine.Belief_NeedStudentLevel;
+        GameData.Npc.Attack[pids[1]] = 0;
+        GameData.Npc.MaxLife[pids[1]] = GameData.Npc.CurLife[pids[1]] = 1;
         Call("UI_Department", "OpenNpcListToDealAffair", row);
-        Call("NpcList", "SelectNpc", Row(pids[1]));
+        Call("NpcList", "SelectNpc", Play.Row(pids[1]));
 
         Assert.Equal((1, pids[1]), (GameData.Belief.State[id], GameData.Belief.NpcId[id]));
         Assert.Equal(GameConfig.NpcState_Belief, GameData.Npc.State[pids[1]]);
         Assert.Contains(GameData.Npc.Name[pids[1]] + "已经前去处理了", Msg);
-        UnityHost.Run(CATransition.AniType_Time);
+        Play.Ticks(15);
+        Assert.Equal(2, GameData.Belief.State[id]);     // failed, waiting for another try
+        Assert.True(BuffManager.IsNpcHaveBuff(pids[1], GameConfig.BuffType_Hurt));
+        Assert.Equal(0, GameData.Npc.Death[monster]);
+        Assert.Equal(GameConfig.NpcState_Study, GameData.Npc.State[pids[1]]);
+
+        long money = GameData.Player.Money;
+        GameData.Npc.Attack[pids[2]] = GameData.Npc.MaxLife[pids[2]] = GameData.Npc.CurLife[pids[2]] = 100000;
+        Call("UI_Department", "OpenNpcListToDealAffair", row);
+        Call("NpcList", "SelectNpc", Play.Row(pids[2]));
+        Play.Ticks(40);
+        Assert.Equal(1, GameData.Npc.Death[monster]);
+        Assert.Equal(-1, GameData.Belief.State[id]);   // done, rewarded
+        Assert.True(GameData.Player.Money > money);
+        Assert.False(BuffManager.IsNpcHaveBuff(pids[2], GameConfig.BuffType_Hurt));
+        Assert.Equal(GameConfig.NpcState_Study, GameData.Npc.State[pids[2]]);
         Assert.Empty(UnityHost.Errors);
     }
 
@@ -422,7 +440,7 @@ public class JobsHallsTests
     public void APreceptorAndAMerchantAreAppointedAndTheMerchantSentToTrade()
     {
         Play.NewSchool();
-        var pids = Recruit();
+        var pids = Play.Recruit();
         foreach (int p in pids) GameData.Npc.Level[p] = GameDefine.BusinessNeedLevel;
         const string sushi = "Canvas/UI/ui_department/window/ui_sushi/window/";
         Call("UI_Department", "OpenWindow");
@@ -430,9 +448,9 @@ public class JobsHallsTests
         Call("UI_Department", "GoToBusiness");
         Assert.Contains("先挑选一个弟子", Msg);
         Call("UI_Department", "ViewGuoShi", sushi + "Exorcist/Exorcist01");
-        Call("NpcList", "SelectNpc", Row(pids[0]));
+        Call("NpcList", "SelectNpc", Play.Row(pids[0]));
         Call("UI_Department", "ViewBusiness", sushi + "Business/Businessman01");
-        Call("NpcList", "SelectNpc", Row(pids[1]));
+        Call("NpcList", "SelectNpc", Play.Row(pids[1]));
         Assert.Equal(pids[0], GameData.Exorcist.ExorcistId[0]);
         Assert.Equal(pids[1], GameData.Business.Businessman[0]);
         Assert.Contains(GameData.Npc.Name[pids[1]] + "准备去买卖灵药了", Play.Screen("Canvas/UI/tip"));
@@ -452,7 +470,7 @@ public class JobsHallsTests
         int pid = TaughtDisciples()[0];
         Call("UI_CloseStudy", "OpenWindow");
         Play.CloseTips();
-        Call("NpcList", "SelectNpc", Row(pid));
+        Call("NpcList", "SelectNpc", Play.Row(pid));
         Assert.Contains(GameData.Npc.Name[pid], Play.Screen("Canvas/UI/ui_closestudy"));
         Call("UI_CloseStudy", "PointerDown");
         UnityHost.Run(GameDefine.CloseStudy_NeedClickCount * GameDefine.CloseStudy_ClickCoolDown + 1);
@@ -469,15 +487,15 @@ public class JobsHallsTests
     public void ClosedDoorStudyNeedsADiscipleWithTheMainSkillBelowTheSchoolsLevel()
     {
         Play.NewSchool();
-        var pids = Recruit();
+        var pids = Play.Recruit();
         Call("UI_CloseStudy", "OpenWindow");
-        Call("NpcList", "SelectNpc", Row(pids[0]));
+        Call("NpcList", "SelectNpc", Play.Row(pids[0]));
         Assert.Contains("该弟子还未学会主攻法，请先传授主攻法", Msg);
         GameData.Npc.Skill[0][pids[1]] = 0;
         GameData.Npc.SkillLevel[0][pids[1]] = 0;
         GameData.Skill.StudyLevel[0] = 0;
         Call("UI_CloseStudy", "OpenWindow");
-        Call("NpcList", "SelectNpc", Row(pids[1]));
+        Call("NpcList", "SelectNpc", Play.Row(pids[1]));
         Assert.Contains("主攻法已修炼到当前最高，不需要闭关", Msg);
         Assert.False(UnityHost.Find("Canvas/UI/ui_closestudy").activeSelf);
     }

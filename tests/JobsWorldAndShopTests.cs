@@ -59,15 +59,6 @@ public class JobsWorldAndShopTests
 
     static void OpenScene(int scene) => UnityHost.Call("Game", "UI_SceneInfo", "OpenWindow", "Canvas/UI/worldmap/" + scene);
 
-    // Sends the disciples of the first rows of the call list to a scene.
-    static void Dispatch(int scene, int rows)
-    {
-        OpenScene(scene);
-        UnityHost.Call("Game", "UI_SceneInfo", "CallNpc");
-        for (int i = 0; i < rows; i++) UnityHost.Call("Game", "NpcList", "SelectNpc", Grid + "0");
-        UnityHost.Call("Game", "NpcList", "CloseWindow");
-    }
-
     // 43-45, 40: the mistakes the map checks leave everything as it was and say why.
     [Fact]
     public void WorldMapRefusesWhatItChecks()
@@ -113,8 +104,7 @@ public class JobsWorldAndShopTests
     public void RetreatEndsOurWar()
     {
         Play.NewSchool(2, 2);   // a seed with no world event (which forbids wars) in the first ticks
-        Play.Recruit();
-        Dispatch(3, 1);
+        Play.Dispatch(3, Play.Recruit()[0]);
         Play.Ticks(15);
         OpenScene(3);
         UnityHost.Call("Game", "UI_SceneInfo", "Attack");
@@ -128,12 +118,14 @@ public class JobsWorldAndShopTests
         Assert.Empty(UnityHost.Errors);
     }
 
-    // 39: an entry can be withdrawn before the bouts, and the open panel follows the rounds as they are fought.
+    // 39: an entry can be withdrawn before the bouts; the open panel follows the rounds as they are fought, and
+    // the one winner, a strong disciple of ours, is rewarded.
     [Fact]
-    public void TournamentEntryWithdrawsAndTheOpenPanelFollowsTheRounds()
+    public void TournamentEntryWithdrawsAndTheOpenPanelFollowsTheRoundsToOneWinnerRewarded()
     {
         Play.NewSchool();
-        Play.Recruit();
+        int[] mine = Play.Recruit();
+        foreach (int p in mine) GameData.Npc.Attack[p] = GameData.Npc.MaxLife[p] = GameData.Npc.CurLife[p] = 100000;
         Play.Ticks(1);
         GameData.World.Time[0] = GameDefine.worldStartTime[0] + 14;   // the 15th year is about to end
         GameData.World.Time[1] = 60;
@@ -143,7 +135,7 @@ public class JobsWorldAndShopTests
         UnityHost.Call("Game", "UI_Knockout", "OpenWindow");
         string slot = Round + "round1/child(Clone)#" + GameData.Event.KnockoutNpcList_Round1.Count;   // the first empty one
         UnityHost.Call("Game", "UI_Knockout", "ClickNpcIcon", slot);
-        UnityHost.Call("Game", "NpcList", "SelectNpc", Grid + "0");
+        UnityHost.Call("Game", "NpcList", "SelectNpc", Play.Row(mine[0]));
         int pid = GameData.Event.KnockoutNpcList_Round1[^1];
         Assert.Equal(0, GameData.Npc.School[pid]);
         Assert.Equal(GameConfig.NpcState_Knockout, GameData.Npc.State[pid]);
@@ -153,11 +145,26 @@ public class JobsWorldAndShopTests
         UnityHost.Call("Game", "UI_Knockout", "CancelSelect");
         Assert.DoesNotContain(pid, GameData.Event.KnockoutNpcList_Round1);
         Assert.Equal(GameConfig.NpcState_Study, GameData.Npc.State[pid]);
+        for (int k = 0; k < 2; k++)
+        {
+            UnityHost.Call("Game", "UI_Knockout", "ClickNpcIcon", slot);
+            UnityHost.Call("Game", "NpcList", "SelectNpc", Play.Row(mine[k]));
+            slot = Round + "round1/child(Clone)#" + GameData.Event.KnockoutNpcList_Round1.Count;
+        }
+        int reward = Base.GetKnockoutRewardItemId();
+        int items = GameData.Player.OurItemsCount[reward];
 
         int entrants = GameData.Event.KnockoutNpcList_Round1.Count;
         for (int i = 0; i < 200 && GameData.Event.KnockoutNpcList_Round2.Count < (entrants + 1) / 2; i++) Play.Ticks(1);
         foreach (int winner in GameData.Event.KnockoutNpcList_Round2)
             Assert.Contains(Base.GetKnockoutStudentName(winner), Play.Screen(Round + "round2"));
+        for (int i = 0; i < 400 && GameData.Event.KnockoutState == 1; i++) Play.Ticks(1);
+
+        Assert.Equal(-1, GameData.Event.KnockoutState);
+        Assert.Single(GameData.Event.KnockoutNpcList_Final);
+        Assert.Contains(GameData.Event.KnockoutNpcList_Final[0], mine);
+        Assert.Equal(items + 1, GameData.Player.OurItemsCount[reward]);
+        foreach (int p in GameData.Event.KnockoutNpcList_Round1) Assert.NotEqual(GameConfig.NpcState_Knockout, GameData.Npc.State[p]);
         Assert.Empty(UnityHost.Errors);
     }
 

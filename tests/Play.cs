@@ -40,13 +40,31 @@ static class Play
         for (int i = 0; i < n; i++) { UnityHost.Run(GameDefine.perWorldTime); CloseTips(); }
     }
 
-    // The disciples the roster's recruit button brings in (tips closed, no game time run).
+    // The disciples the roster's recruit button brings in, once its transition has played (tips closed).
     public static int[] Recruit()
     {
         int n = GameData.Npc.Name.Count;
         UnityHost.Call("Game", "NpcList", "SelectStudent");
+        UnityHost.Run(CATransition.AniType_Time);
         CloseTips();
         return Enumerable.Range(n, GameData.Npc.Name.Count - n).Where(p => GameData.Npc.School[p] == 0).ToArray();
+    }
+
+    // The row of the open disciple list that shows the disciple, or null.
+    public static string Row(int pid)
+    {
+        foreach (Transform t in UnityHost.Find("Canvas/UI/npclist/img_back/scroll/grid").transform)
+            if (t.gameObject.activeSelf && t.GetComponent<OptionData>().ID == pid) return UnityHost.PathOf(t);
+        return null;
+    }
+
+    // Sends disciples to a scene of the world map, as its call button and the list's rows do.
+    public static void Dispatch(int scene, params int[] pids)
+    {
+        UnityHost.Call("Game", "UI_SceneInfo", "OpenWindow", "Canvas/UI/worldmap/" + scene);
+        UnityHost.Call("Game", "UI_SceneInfo", "CallNpc");
+        foreach (int pid in pids) UnityHost.Call("Game", "NpcList", "SelectNpc", Row(pid));
+        UnityHost.Call("Game", "NpcList", "CloseWindow");
     }
 
     public static string Screen(string path = null) => UnityHost.Print(path);
