@@ -177,6 +177,9 @@ public static class UnityHost
                 case "key" when w.Length == 2:
                     Key(Enum.Parse<KeyCode>(w[1]));
                     return "";
+                case "pause" when w.Length == 2 && (w[1] == "true" || w[1] == "false"):
+                    Pause(w[1] == "true");
+                    return "";
                 case "pinch" when w.Length == 2:
                     Pinch(int.Parse(w[1]));
                     return "";

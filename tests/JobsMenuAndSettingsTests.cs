@@ -160,6 +160,41 @@ public class JobsMenuAndSettingsTests
         Assert.Empty(UnityHost.Errors);
     }
 
+    // The app sent to the background (a typed `pause true`) saves the slot and stamps the leave time; the next
+    // launch continues it from the menu.
+    [Fact]
+    public void LeavingTheAppSavesTheSlotForTheNextLaunch()
+    {
+        FirstRun();
+        var prefs = System.Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS");
+        UnityHost.Command("call Game Menu.GameStart 0");
+        UnityHost.Run(2.1f);
+        Play.CloseTips();
+        UnityHost.Command("call Game UI_SceneInfo.OpenWindow Canvas/UI/worldmap/0");
+        UnityHost.Command("call Game UI_SceneInfo.ChooseScene");
+        Play.CloseTips();
+        string[] Ours() => Enumerable.Range(0, GameData.Npc.Name.Count).Where(p => GameData.Npc.School[p] == 0).Select(p => GameData.Npc.Name[p]).ToArray();
+        Assert.Equal(3, Play.Recruit().Length);
+        var names = Ours();
+        string school = GameData.Player.Name;
+        Assert.Equal("", UnityHost.Command("pause true"));
+
+        UnityHost.Reset(prefs);
+        Assert.NotEqual("", PlayerPrefs.GetString("LeaveGame_Time"));
+        UnityHost.LoadScene(0);
+        UnityHost.Run(3.6f);
+        UnityHost.Call("Game", "UI_Save", "OpenWindow");
+        Assert.Equal(school, Text(Slots + "/name"));
+        UnityHost.Call("Game", "Menu", "GameStartBySaveIndex", Slots);
+        UnityHost.Run(GameDefine.loadingTime + 0.1f);
+        Assert.Equal("game", UnityHost.ActiveScene);
+        Assert.Equal(names, Ours());
+
+        Assert.Equal("", UnityHost.Command("pause false"));
+        UnityHost.Run(2);
+        Assert.Empty(UnityHost.Errors);
+    }
+
     [Fact]
     public void ContactShowsTheCreditsTipAndQuitEndsTheApp()
     {
