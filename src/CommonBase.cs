@@ -45,6 +45,14 @@ public class PostEffectBase : MonoBehaviour {
 		}
 		return null;
 	}
+
+	void OnDestroy()
+	{
+		if (_material)
+		{
+			DestroyImmediate(_material);
+		}
+	}
 }
 
 public class WaterWaveScript : PostEffectBase {

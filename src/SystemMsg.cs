@@ -40,7 +40,7 @@ public class SystemMsg : MonoBehaviour {
 		{
 			lefttime = 0;
 		}
-		Transform tra = GameObject.Instantiate(SysMsg_Skill, new Vector3(0,0,0), SysMsg_Tip.rotation) as Transform;
+		Transform tra = GameObject.Instantiate(SysMsg_Skill, new Vector3(0,0,0), SysMsg_Skill.rotation) as Transform;
 		tra.SetParent(UI_Msg, false);
 		tra.Find("msg").GetComponent<UnityEngine.UI.Text>().text = msg;
 		tra.GetComponent<Ani_SkillMsg>().DelayShow(lefttime);

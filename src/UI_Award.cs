@@ -55,13 +55,14 @@ public class UI_Award : MonoBehaviour {
 			
 			thisUI.Find("window/txt_tip1").gameObject.SetActive(true);
 			string str = string.Format(LanguageBase.GetString(746), lefttime.ToString("f0"));
-			if(GameData.Player.ADAward_Count >= GameDefine.MaxGetAwardGemCount_OneDay)
+			bool isMax = GameData.Player.ADAward_Count >= GameDefine.MaxGetAwardGemCount_OneDay && GameData.Player.ADAward_TimeRecord == System.DateTime.Today.ToString("yyyy-MM-dd");
+			if(isMax)
 			{
 				str = LanguageBase.GetString(748);
 			}
 			thisUI.Find("window/txt_tip1").GetComponent<UnityEngine.UI.Text>().text = str;
 			
-			if(lefttime <= 0)
+			if(lefttime <= 0 && !isMax)
 			{
 				thisUI.Find("window/btn_get").gameObject.SetActive(true);
 				thisUI.Find("window/txt_tip1").gameObject.SetActive(false);

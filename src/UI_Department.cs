@@ -301,7 +301,7 @@ public class UI_Department : MonoBehaviour
         {
             if (GameData.Schools.ZhenLevel[0] < GameConfig.Zhen.Life.Length - 1)
             {
-                if (GameData.Player.Money > GameConfig.Zhen.Cost[1 + GameData.Schools.ZhenLevel[0]])     //这里阵法取等级而不用UI上显示的等级是因为UI上显示的等级数字总是比阵法等级大1
+                if (GameData.Player.Money >= GameConfig.Zhen.Cost[1 + GameData.Schools.ZhenLevel[0]])     //这里阵法取等级而不用UI上显示的等级是因为UI上显示的等级数字总是比阵法等级大1
                 {
                     tip1 = true;
                 }

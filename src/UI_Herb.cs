@@ -204,7 +204,7 @@ public class UI_Herb : MonoBehaviour {
                 _show_upgrade_btn = false;
                 _upgrade_state = LanguageBase.GetString(791);
             }
-            if (_show_upgrade_btn && GameData.Player.Money > GameConfig.Herb.UpgradeCost[GameData.Herb.HerbLevel + 1])
+            if (_show_upgrade_btn && GameData.Player.Money >= GameConfig.Herb.UpgradeCost[GameData.Herb.HerbLevel + 1])
             {
                 _show_upgrade_tip = true;
             }

@@ -54,14 +54,14 @@ public class UI_Kun : MonoBehaviour
             child.Find("info").GetComponent<Text>().text = LanguageBase.GetString(GameConfig.NpcPrefab.InfoId[prefabid]);
             child.Find("power/num").GetComponent<Text>().text = GameConfig.NpcPrefab.Lifespan[prefabid].ToString();
             int dropId = GameConfig.NpcPrefab.DropId[prefabid][0];
-            child.Find("reward/money/num").GetComponent<Text>().text = GameConfig.Drop.Money_Max[dropId].ToString();
-            child.Find("reward/gem/num").GetComponent<Text>().text = GameConfig.Drop.Gem_Max[dropId].ToString();
             if (dropId == -1)
             {
                 child.Find("reward/items").gameObject.SetActive(false);
             }
             else
             {
+                child.Find("reward/money/num").GetComponent<Text>().text = GameConfig.Drop.Money_Max[dropId].ToString();
+                child.Find("reward/gem/num").GetComponent<Text>().text = GameConfig.Drop.Gem_Max[dropId].ToString();
                 for (int j = 0; j < GameConfig.Drop.Item2Id[dropId].Length; j++)
                 {
                     int item = GameConfig.Drop.Item2Id[dropId][j];

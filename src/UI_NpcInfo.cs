@@ -338,7 +338,7 @@ public class UI_NpcInfo : MonoBehaviour
 		}
 	
 		//天赋
-		if (GameData.Npc.School [PId] == 0 && GameData.Npc.Position [PId] != 3) {
+		if (GameData.Npc.School [PId] == 0) {
 			foreach (Transform Child in thisUI.Find("window/img_back/Talent/star")) {
 				int childId = Child.GetComponent<OptionData> ().ID;
 				

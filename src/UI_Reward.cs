@@ -18,6 +18,8 @@ public class UI_Reward : MonoBehaviour {
 		LoadData ();
 		if (PlayerPrefs.GetString ("SoundOn") == "yes") {
 			thisUI.Find ("window").GetComponent<AudioSource> ().mute = false;
+		} else {
+			thisUI.Find ("window").GetComponent<AudioSource> ().mute = true;
 		}
 		thisUI.gameObject.SetActive (true);
 	}

@@ -125,6 +125,7 @@ public class UI_SceneInfo : MonoBehaviour
             int id = child.GetComponent<OptionData>().ID;
             if (id != -99)
             {
+                child.name = string.Empty;  // 销毁前改名，RefreshForce 不再按名字找到它
                 Destroy(child.gameObject);
             }
         }
@@ -141,7 +142,7 @@ public class UI_SceneInfo : MonoBehaviour
     // 首次选点
     public void OpenWindow_Choose()
     {
-        chooseSceneUI.Find("window/img_back/name").GetComponent<Text>().text = LanguageBase.GetString(GameConfig.Scene.NameId[SceneId]);
+        LoadData_Choose();
         chooseSceneUI.gameObject.SetActive(true);
     }
     public void CloseWindow_Choose()

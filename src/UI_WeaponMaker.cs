@@ -207,6 +207,10 @@ public class UI_WeaponMaker : MonoBehaviour
     private void RefreshMakeListProduce()
     {
         float othereffect = GameData.GetNpcMakeFabaoLuckyUp(0) + GameData.GetNpcMakeFabaoLuckyUp(1);
+        if (GameConfig.Scene.EffectType[GameData.Schools.SceneId[0]] == 2)
+        {
+            othereffect += GameConfig.Scene.Effect[GameData.Schools.SceneId[0]];
+        }
         float[] produceprobs = GetProducePercent(GetProduceProb(curRecipe, luckyItemCount,othereffect));
         foreach (Transform child in make_produceList)
         {

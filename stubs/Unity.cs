@@ -21,6 +21,7 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
         public static void Destroy(Object o) { if (o) Engine.destroyQueue.Add(o); }
+        public static void DestroyImmediate(Object o) { if (o) o.dead = true; }   // an asset such as a material
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent);

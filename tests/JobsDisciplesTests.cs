@@ -106,8 +106,16 @@ public class JobsDisciplesTests
         Assert.Contains("name: " + S(GameConfig.NpcCharacter.NameId[c]), Play.Screen("Canvas/UI/ui_characterinfo"));
         Call("NpcList", "ChangeList", "false");
         Assert.Equal(3, Play.Get<NpcList>().list_curnpcs.Count);
+
+        // The head's page (position 3) shows its talent stars once, however often it opens.
+        Call("UI_NpcInfo", "OpenWindow2", GameData.Schools.HeadId[0].ToString());
+        int stars = Stars();
+        Call("UI_NpcInfo", "OpenWindow2", GameData.Schools.HeadId[0].ToString());
+        Assert.Equal(stars, Stars());
         Assert.Empty(UnityHost.Errors);
     }
+
+    static int Stars() => UnityHost.Find(Page + "Talent/star").transform.Cast<UnityEngine.Transform>().Count(t => t.name == "lv(Clone)");
 
     [Fact]
     public void TeachingGivesANewStudentTheMainSkillThenCostsTheHeadEnergy()
