@@ -491,13 +491,13 @@ public class Base : MonoBehaviour {
 	
 	//获取两学校的关系类型
 	public static int GetSchoolsRelaitionType(int school1, int school2){
-		// Bands are tested in order: at or below the archenemy level, then below 0, then up to and
-		// including the friend level, then below the best-friend level, and otherwise best friend.
+		// Bands are tested in order: at or below the archenemy level, then below 0, then below the
+		// friend level, then below the best-friend level, and otherwise best friend.
 		if(GameData.Schools.Relation[school1][school2] <= GameDefine.RelationLevel_Archenemy)
 			return GameConfig.Relation_Archenemy;
 		else if(GameData.Schools.Relation[school1][school2] < 0)
 			return GameConfig.Relation_Bad;
-		else if(GameData.Schools.Relation[school1][school2] <= GameDefine.RelationLevel_Friend)
+		else if(GameData.Schools.Relation[school1][school2] < GameDefine.RelationLevel_Friend)
 			return GameConfig.Relation_Peace;
 		else if(GameData.Schools.Relation[school1][school2] < GameDefine.RelationLevel_BestFriend)
 			return GameConfig.Relation_Friend;

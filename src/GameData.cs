@@ -1226,8 +1226,8 @@ public class GameData : MonoBehaviour
         //2、双方净防御力除以自身攻击力 得到双方的比例
         int e_HM = Mathf.Max(1, (int)((e_atts[3] - GetRealDefenceScale(f_atts) * f_atts[2] * GameDefine.CalculateDamageParam_Defence) * 0.5f)) + (int)(e_atts[3] * 0.25f);//让人看起来单段伤害多一些，符合配色
         // The second value swaps the roles, setting the attacker's defence against the defender's
-        // attack; its bonus term also reads a quarter of e_atts[3].
-        int f_HM = Mathf.Max(1, (int)((f_atts[3] - GetRealDefenceScale(e_atts) * e_atts[2] * GameDefine.CalculateDamageParam_Defence) * 0.5f)) + (int)(e_atts[3] * 0.25f);//让人看起来单段伤害多一些，符合配色
+        // attack; its bonus term reads a quarter of its own side's defence, f_atts[3].
+        int f_HM = Mathf.Max(1, (int)((f_atts[3] - GetRealDefenceScale(e_atts) * e_atts[2] * GameDefine.CalculateDamageParam_Defence) * 0.5f)) + (int)(f_atts[3] * 0.25f);//让人看起来单段伤害多一些，符合配色
 
         return new int[] { e_HM, f_HM };
     }

@@ -187,7 +187,7 @@ public class GameTip : MonoBehaviour {
         {
             if (n >= 1000000000)
             {
-                nn = (n / 1000000000f).ToString("f2");
+                nn = (n / 1000000000f).ToString("f2", System.Globalization.CultureInfo.InvariantCulture);
                 string[] arr = nn.Split('.');
                 if (arr[1] == "00")
                 {
@@ -197,7 +197,7 @@ public class GameTip : MonoBehaviour {
             }
             else if (n >= 1000000)
             {
-                nn = (n / 1000000f).ToString("f2");
+                nn = (n / 1000000f).ToString("f2", System.Globalization.CultureInfo.InvariantCulture);
                 string[] arr = nn.Split('.');
                 if (arr[1] == "00")
                 {
@@ -210,7 +210,7 @@ public class GameTip : MonoBehaviour {
         {
             if (n >= 100000000)
             {
-                nn = (n / 100000000f).ToString("f2");
+                nn = (n / 100000000f).ToString("f2", System.Globalization.CultureInfo.InvariantCulture);
                 string[] arr = nn.Split('.');
                 if (arr[1] == "00")
                 {
@@ -220,7 +220,7 @@ public class GameTip : MonoBehaviour {
             }
             else if (n >= 100000)
             {
-                nn = (n / 10000f).ToString("f2");
+                nn = (n / 10000f).ToString("f2", System.Globalization.CultureInfo.InvariantCulture);
                 string[] arr = nn.Split('.');
                 if (arr[1] == "00")
                 {

@@ -253,7 +253,8 @@ public class ItemManager : MonoBehaviour {
                 {
                     int curSkillId = GameData.Npc.Skill[i][PId];
                     if(GameConfig.Skill.Type[curSkillId] == 1 &&
-                    GameData.Npc.SkillLevel[i][PId] < GameConfig.Skill.AttributeId[curSkillId].Length - 1)
+                    GameData.Npc.SkillLevel[i][PId] < GameConfig.Skill.AttributeId[curSkillId].Length - 1 &&
+                    GameData.Npc.SkillLevel[i][PId] < GameData.Skill.StudyLevel[curSkillId])
                     {
                         NpcManager.AddNpcSkillProgress(PId, i, randomAdd);
                         skillId = curSkillId;

@@ -1,11 +1,11 @@
 /*
  * Serves the game's player-facing text from a jagged table indexed first by language and then by
  * string ID, through a static lookup that reads the shared Language field. Start loads that field
- * from the "Language" preference. When the "DearPlayer" preference is not "yes" and the stored
- * value is 0, Start asks the device's system language instead. Switching language writes the
- * preference, calls GameData.Save in the "game" scene and loads the "loading" scene, so the choice reaches Language
- * only when a Start of this component runs again. The lookup does no range or fallback checks, so
- * the table layout and the IDs callers pass must stay in step.
+ * from the "Language" preference. While no language has been stored, Start asks the device's
+ * system language instead. Switching language writes the preference, calls GameData.Save in the
+ * "game" scene and loads the "loading" scene, so the choice reaches Language only when a Start of
+ * this component runs again. The lookup does no range or fallback checks, so the table layout and
+ * the IDs callers pass must stay in step.
  */
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -788,7 +788,7 @@ public class LanguageBase : MonoBehaviour {
         "{0}成功領悟了九部昇仙殘頁，參悟出飛升之法","一時狂風大作，電閃雷鳴",
         "{0}掌門率領數十名大乘境界弟子一同迎上雷劫","歷經百般歷練，終於度過雷劫",
         "天空瞬間平靜如初，並出現了一道大門\n\n此乃仙界天門","渡劫眾人紛紛進入天門，羽化成仙",
-        "隨後天門關閉，一切如常","然而所有昇仙殘頁均化為灰燼","門中眾人皆感嘆此番盛",
+        "隨後天門關閉，一切如常","然而所有昇仙殘頁均化為灰燼","門中眾人皆感嘆此番盛景不知何時能再現……",
 
         "開啟新存檔依然可以收徒，無需再充值。","可以選擇存檔",
 
@@ -1138,8 +1138,7 @@ public class LanguageBase : MonoBehaviour {
     /// Only persists the choice. It does not change Language, call GameData.Save or reload, so
     /// current text stays as it is until a later Start reads the key. Any int is stored without a
     /// check. A value with no matching row becomes Language at the next Start and makes every
-    /// GetString call throw. A stored 0 can still be replaced by the device language under Start's
-    /// rule.
+    /// GetString call throw. Once a value is stored, Start no longer asks the device language.
     /// </summary>
     public static void SetLanguage(int LanguageID) {
         // Start and SetLanguage1 read and write this same "Language" key, so it must be spelled
@@ -1150,7 +1149,7 @@ public class LanguageBase : MonoBehaviour {
 
     /// <summary>
     /// Handles a language option chosen in the interface. It reads the option's ID, stops if that
-    /// ID already equals the stored preference, and otherwise stores it, calls GameData.Save (in the
+    /// ID already equals the language in use, and otherwise stores it, calls GameData.Save (in the
     /// "game" scene only, where a slot is loaded) and reloads the "loading" scene. This order matters: the preference must be written before the
     /// reload, so that Start in the new scene can read it.
     /// </summary>
@@ -1160,12 +1159,10 @@ public class LanguageBase : MonoBehaviour {
         // and reading ID then throws NullReferenceException before anything is stored. No range
         // check is made, so the option IDs have to be 0 or 1 to match the table's rows.
         int language = lanObj.GetComponent<OptionData>().ID;
-        // The comparison is against the stored preference, not against the Language field
-        // currently in use. PlayerPrefs.GetInt returns 0 for a key that was never written. So
-        // before any choice has been stored, picking an option whose ID is 0 counts as unchanged,
-        // and the method returns without saving or reloading. Picking the already stored value
-        // also avoids a needless reload.
-        if (PlayerPrefs.GetInt("Language") == language) return;
+        // The comparison is against the Language field currently in use, which may come from the
+        // device when nothing is stored yet. Picking the language already shown avoids a needless
+        // reload; any other choice is stored, so Simplified can be picked on a Traditional device.
+        if (Language == language) return;
         // Written before the save and the reload, so the new value is already in PlayerPrefs when
         // Start runs in the scene loaded next.
         PlayerPrefs.SetInt("Language", language);
@@ -1218,15 +1215,12 @@ public class LanguageBase : MonoBehaviour {
 	/// to run earlier, sees the previous Language value, which is 0 at launch.
 	/// </summary>
 	void Start () {
-        // A missing key reads as 0, so at this point "never chosen" and "chose Simplified" look
-        // the same.
+        // A missing key reads as 0, so HasKey tells "never chosen" from "chose Simplified".
         Language = PlayerPrefs.GetInt("Language");
-        // The device language is used only while the "DearPlayer" preference is not "yes" and the
-        // stored language is 0. A stored 1 is always kept. Worked case: with no preferences saved,
-        // on a ChineseTraditional device Language reads 0, the flag is not "yes", and
-        // GetDeviceLanguage returns 1, so the Traditional row is used. Once the flag reads "yes",
-        // a stored 0 is used as it is. This class never writes that flag.
-        if (PlayerPrefs.GetString("DearPlayer") != "yes" && Language == 0) {
+        // The device language is used only while no language is stored. A stored 0 or 1 is always
+        // kept. Worked case: with no preferences saved, on a ChineseTraditional device
+        // GetDeviceLanguage returns 1, so the Traditional row is used, in the menu and in the game.
+        if (!PlayerPrefs.HasKey("Language")) {
             // The detected value goes only into the static field and is not written to the
             // "Language" preference. Each later Start repeats the detection for as long as the
             // same conditions hold.

@@ -838,7 +838,7 @@ public class NpcList : MonoBehaviour
                 break;
             }
         }
-        if (!isOk)
+        if (!isOk || GameData.Npc.Skill[0][pid] == -1)
         {
             GameTip.SystemMsg(LanguageBase.GetString(730));
             Game.GetComponent<UI_NpcInfo>().OpenWindow2(pid);

@@ -751,7 +751,8 @@ public class NpcManager : MonoBehaviour
 			   state == GameConfig.NpcState_Business
 			   )
 			{
-				NpcDie(PId);
+				if(!NpcDie(PId))
+					return;
 				string str = string.Format(LanguageBase.GetString(1196),GameData.Npc.Name[PId]);
 				GameTip.SystemTip(str);
 			}
@@ -771,10 +772,13 @@ public class NpcManager : MonoBehaviour
 		
 		if(GameData.Npc.School[PId] == 0)
 		{	//如果是主角学校的
-			int fabaoIndex = GameData.Npc.Fabao[0][PId];
-			if(fabaoIndex >-1)
-			{	//弟子身上法宝归还
-				GameData.Player.OurItemsCount[fabaoIndex]++;			
+			for(int i = 0; i < GameData.Npc.Fabao.Count; i++)
+			{
+				int fabaoIndex = GameData.Npc.Fabao[i][PId];
+				if(fabaoIndex >-1)
+				{	//弟子身上法宝归还
+					GameData.Player.OurItemsCount[fabaoIndex]++;			
+				}
 			}
 			NpcManager.Game.GetComponent<NpcInfoMenu>().curPId = PId;
 			NpcManager.Game.GetComponent<NpcInfoMenu>().NpcLeave();

@@ -56,7 +56,7 @@ public class Settings : MonoBehaviour {
                 bool isShow = true;
                 // The red dot shows only while today's claim count is below the daily cap and both
                 // the award panel and its parent are active.
-                if (GameData.Player.ADAward_Count >= GameDefine.MaxGetAwardGemCount_OneDay)
+                if (GameData.Player.ADAward_Count >= GameDefine.MaxGetAwardGemCount_OneDay && GameData.Player.ADAward_TimeRecord == System.DateTime.Today.ToString("yyyy-MM-dd"))
                 {
                     isShow = false;
                 }

@@ -356,6 +356,19 @@ public class JobsDisciplesTests
         DoubleClick(Items + "41");
         Assert.Equal(7, GameData.Player.OurItemsCount[41]);
         Assert.Contains(S(1179).Split('{')[0], Msgs);
+
+        // A martial progress pill goes to the martial skill below the school's level, the one its message measures.
+        GameData.Npc.Level[pid] = GameConfig.Item.Level[32];
+        GameData.Skill.StudyLevel[3] = 1;
+        GameData.Skill.StudyLevel[4] = GameData.Npc.SkillLevel[2][pid] = 2;
+        GameData.Npc.Skill[1][pid] = 3;
+        GameData.Npc.Skill[2][pid] = 4;
+        GameData.Player.OurItemsCount[32] = 1;
+        Call("UI_NpcInfo", "OpenItemList", "1");
+        DoubleClick(Items + "32");
+        int add = GameConfig.Item.Attribute[32][1];
+        float share = add / (float)GameConfig.Skill.Progress[3][GameData.Npc.SkillLevel[1][pid]] * 100f;
+        Assert.Contains(string.Format(S(1191), GameData.Npc.Name[pid], add, share.ToString("f1")), Msgs);
         Assert.Empty(UnityHost.Errors);
     }
 

@@ -491,6 +491,10 @@ public class JobsHallsTests
         Call("UI_CloseStudy", "OpenWindow");
         Call("NpcList", "SelectNpc", Play.Row(pids[0]));
         Assert.Contains("该弟子还未学会主攻法，请先传授主攻法", Msg);
+        GameData.Npc.Skill[1][pids[2]] = 2;                 // a secondary skill, no main skill
+        Call("UI_CloseStudy", "OpenWindow");
+        Call("NpcList", "SelectNpc", Play.Row(pids[2]));
+        Assert.Equal(pids[2], Play.Get<UI_NpcInfo>().PId);
         GameData.Npc.Skill[0][pids[1]] = 0;
         GameData.Npc.SkillLevel[0][pids[1]] = 0;
         GameData.Skill.StudyLevel[0] = 0;

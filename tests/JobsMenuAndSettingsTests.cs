@@ -116,6 +116,23 @@ public class JobsMenuAndSettingsTests
         Assert.Equal(1, PlayerPrefs.GetInt("Language"));
         Assert.Equal("新遊戲", Text(Slots + "/name"));
         Assert.Empty(UnityHost.Errors);
+
+        // A Traditional device with nothing chosen stays Traditional in the game, until Simplified is picked there.
+        System.Environment.SetEnvironmentVariable("UNITY_LANGUAGE", "ChineseTraditional");
+        try
+        {
+            FirstRun();
+            UnityHost.Call("Game", "Menu", "GameStart", "0");
+            UnityHost.Run(3);
+            Assert.Contains("現在選擇一個地圖作為門派所在地", Play.Screen("Canvas/UI/tip"));
+            UnityHost.Call("Game", "UI_Language", "OpenWindow");
+            UnityHost.Call("Game", "LanguageBase", "SetLanguage1", option);
+            Assert.Equal("loading", UnityHost.ActiveScene);
+            UnityHost.Run(3.6f);
+            UnityHost.Call("Game", "UI_Save", "OpenWindow");
+            Assert.Equal("新游戏", Text(Slots + "#1/name"));
+        }
+        finally { System.Environment.SetEnvironmentVariable("UNITY_LANGUAGE", null); }
     }
 
     [Fact]

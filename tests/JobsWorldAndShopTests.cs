@@ -35,6 +35,11 @@ public class JobsWorldAndShopTests
         Assert.Equal(0, GameData.Npc.School[npcs]);
         Assert.True(Shown(993));
         Assert.Contains(GameData.Npc.Name[npcs], Play.Screen("Canvas/UI/ui_npcinfo"));
+
+        GameData.Npc.Lifespan[npcs] = 0;                   // this student's years run out, and it stays
+        UnityHost.Run(2 * GameDefine.perWorldTime);
+        Assert.Equal(0, GameData.Npc.Death[npcs]);
+        Assert.DoesNotContain(string.Format(LanguageBase.GetString(1196), GameData.Npc.Name[npcs]), Play.Screen("Canvas/UI/tip"));
         Assert.Empty(UnityHost.Errors);
     }
 
