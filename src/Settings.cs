@@ -56,7 +56,7 @@ public class Settings : MonoBehaviour {
                 bool isShow = true;
                 // The red dot shows only while today's claim count is below the daily cap and both
                 // the award panel and its parent are active.
-                if (GameData.Player.ADAward_Count >= GameDefine.MaxGetAwardGemCount_OneDay && GameData.Player.ADAward_TimeRecord == System.DateTime.Today.ToString("yyyy-MM-dd"))
+                if (IsADAwardMaxToday())
                 {
                     isShow = false;
                 }
@@ -156,6 +156,12 @@ public class Settings : MonoBehaviour {
             Game.GetComponent<UI_Award>().CloseChoice();
             Game.GetComponent<UI_Award>().RefreshUI();
         }
+    }
+
+    // 今日领取次数已达上限（按 GetADAward 记录的日期，昨天的次数不算）
+    public static bool IsADAwardMaxToday()
+    {
+        return GameData.Player.ADAward_Count >= GameDefine.MaxGetAwardGemCount_OneDay && GameData.Player.ADAward_TimeRecord == System.DateTime.Today.ToString("yyyy-MM-dd");
     }
 
     public static bool IsADRemoved()

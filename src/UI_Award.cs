@@ -55,7 +55,7 @@ public class UI_Award : MonoBehaviour {
 			
 			thisUI.Find("window/txt_tip1").gameObject.SetActive(true);
 			string str = string.Format(LanguageBase.GetString(746), lefttime.ToString("f0"));
-			bool isMax = GameData.Player.ADAward_Count >= GameDefine.MaxGetAwardGemCount_OneDay && GameData.Player.ADAward_TimeRecord == System.DateTime.Today.ToString("yyyy-MM-dd");
+			bool isMax = Settings.IsADAwardMaxToday();
 			if(isMax)
 			{
 				str = LanguageBase.GetString(748);

@@ -206,11 +206,7 @@ public class UI_WeaponMaker : MonoBehaviour
     }
     private void RefreshMakeListProduce()
     {
-        float othereffect = GameData.GetNpcMakeFabaoLuckyUp(0) + GameData.GetNpcMakeFabaoLuckyUp(1);
-        if (GameConfig.Scene.EffectType[GameData.Schools.SceneId[0]] == 2)
-        {
-            othereffect += GameConfig.Scene.Effect[GameData.Schools.SceneId[0]];
-        }
+        float othereffect = GetOtherEffect();
         float[] produceprobs = GetProducePercent(GetProduceProb(curRecipe, luckyItemCount,othereffect));
         foreach (Transform child in make_produceList)
         {
@@ -414,11 +410,7 @@ public class UI_WeaponMaker : MonoBehaviour
     }
     private int GetWeaponMakeProduce()
     {
-        float othereffect = GameData.GetNpcMakeFabaoLuckyUp(0) + GameData.GetNpcMakeFabaoLuckyUp(1);
-        if (GameConfig.Scene.EffectType[GameData.Schools.SceneId[0]] == 2)
-        {
-            othereffect += GameConfig.Scene.Effect[GameData.Schools.SceneId[0]];
-        }
+        float othereffect = GetOtherEffect();
         float[] probs = GetProduceProb(GameData.WeaponMaker.MakeId, GameData.WeaponMaker.LuckyItemCount, othereffect);
         int index = 0;
         List<int> indexs = new List<int>();
@@ -444,6 +436,16 @@ public class UI_WeaponMaker : MonoBehaviour
         }
         int itemId = GameConfig.WeaponMaker.ProductId[GameData.WeaponMaker.MakeId][index];
         return itemId;
+    }
+    // 炼器人员的加成与门派所在地的加成（地图效果类型2），显示的概率与实际炼制共用
+    private float GetOtherEffect()
+    {
+        float othereffect = GameData.GetNpcMakeFabaoLuckyUp(0) + GameData.GetNpcMakeFabaoLuckyUp(1);
+        if (GameConfig.Scene.EffectType[GameData.Schools.SceneId[0]] == 2)
+        {
+            othereffect += GameConfig.Scene.Effect[GameData.Schools.SceneId[0]];
+        }
+        return othereffect;
     }
     private float[] GetProduceProb(int recipe,int luckyItemCount,float othereffect)
     {
