@@ -2,9 +2,9 @@ using System.Linq;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 12-24 of the player (recruiting, the roster and a disciple's page, teaching, inner disciples, renaming,
-// expelling, recalling, treasures and pills, the inventory, decomposing, gifts, hall posts), run as buttons run them.
-public class JobsDisciplesTests
+// Recruiting, the roster and a disciple's page, teaching, inner disciples, renaming, expelling, recalling,
+// treasures and pills, the inventory, decomposing, gifts and hall posts, run as buttons run them.
+public class DisciplesTests
 {
     const string Page = "Canvas/UI/ui_npcinfo/window/img_back/";
     const string Items = "Canvas/UI/ui_items/window/img_back/scroll/grid/";

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 39-50 of the design notes (world map, tournament, shop side) as the player runs them, and the rules they rest on.
-public class JobsWorldAndShopTests
+// The world map, the tournament and the shop side as the player runs them, and the rules they rest on.
+public class WorldAndShopTests
 {
     static bool Shown(int id) => Play.Screen("Canvas/UI").Contains(LanguageBase.GetString(id));
 

@@ -4,9 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1-11 and 51-56 of the design notes: the menu's slots and language, settings, saving, help, records,
-// the map camera, share, review, focus code, system tips, the ascension ending and the stub panels.
-public class JobsMenuAndSettingsTests
+// The menu's slots and language, settings, saving, help, records, the map camera, share, review, focus code,
+// system tips, the ascension ending and the stub panels.
+public class MenuAndSettingsTests
 {
     const string Slots = "Canvas/UI/ui_save/window/scroll/grid/child(Clone)";
 

@@ -2,10 +2,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 25-38 of the halls (policies, head's order, skills, lesson, forge, herb garden, affairs hall, array,
-// scouts, outside affairs, preceptor & merchant, closed-door study, wandering shop, mystery draw), each run
+// The halls (policies, head's order, skills, lesson, forge, herb garden, affairs hall, array, scouts,
+// outside affairs, preceptor & merchant, closed-door study, wandering shop, mystery draw), each run
 // as its buttons call it on a new game with a founded school; then the checks they rest on.
-public class JobsHallsTests
+public class HallsTests
 {
     static void Call(string comp, string method, string arg = null) => UnityHost.Call("Game", comp, method, arg);
     static string Msg => Play.Screen("Canvas/UI/ui_msg");
