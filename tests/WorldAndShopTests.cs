@@ -6,7 +6,7 @@ public class WorldAndShopTests
 {
     static bool Shown(int id) => Play.Screen("Canvas/UI").Contains(LanguageBase.GetString(id));
 
-    // 49: the recharge reward asks for a recharge first, then gives its student once.
+    // The recharge reward asks for a recharge first, then gives its student once.
     [Fact]
     public void RechargeRewardGivesItsStudentOnceAfterPaying()
     {
@@ -64,7 +64,7 @@ public class WorldAndShopTests
 
     static void OpenScene(int scene) => UnityHost.Call("Game", "UI_SceneInfo", "OpenWindow", "Canvas/UI/worldmap/" + scene);
 
-    // 43-45, 40: the mistakes the map checks leave everything as it was and say why.
+    // The mistakes the map checks leave everything as it was and say why.
     [Fact]
     public void WorldMapRefusesWhatItChecks()
     {
@@ -104,7 +104,7 @@ public class WorldAndShopTests
         Assert.Empty(UnityHost.Errors);
     }
 
-    // 45: a war we started ends when we retreat, and the other school thinks less of us.
+    // A war we started ends when we retreat, and the other school thinks less of us.
     [Fact]
     public void RetreatEndsOurWar()
     {
@@ -123,7 +123,7 @@ public class WorldAndShopTests
         Assert.Empty(UnityHost.Errors);
     }
 
-    // 39: an entry can be withdrawn before the bouts; the open panel follows the rounds as they are fought, and
+    // An entry can be withdrawn before the bouts; the open panel follows the rounds as they are fought, and
     // the one winner, a strong disciple of ours, is rewarded.
     [Fact]
     public void TournamentEntryWithdrawsAndTheOpenPanelFollowsTheRoundsToOneWinnerRewarded()
@@ -173,7 +173,7 @@ public class WorldAndShopTests
         Assert.Empty(UnityHost.Errors);
     }
 
-    // 41: the dreamland needs its policy and a full team; closing it sends the chosen back to their study.
+    // The dreamland needs its policy and a full team; closing it sends the chosen back to their study.
     [Fact]
     public void DreamlandNeedsItsPolicyAndAFullTeam()
     {
