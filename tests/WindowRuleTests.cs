@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The plain slips of issue 10, one test each, grouped by class.
-public class SlipTests
+// Single rules of the game's windows and settings, one test each.
+public class WindowRuleTests
 {
     static GameObject Option(string name, int id)
     {
