@@ -1,4 +1,4 @@
-// Walks GameConfig's tables: a parallel array of the wrong length or an id past its table fails here, not in a job far away.
+// Walks GameConfig's tables: a parallel array of the wrong length or an id past its table fails here, not in a test far away.
 using System;
 using System.Collections.Generic;
 using System.Linq;
