@@ -9,7 +9,6 @@ using UnityEngine;
 namespace UnityEngine.SceneManagement
 {
     public struct Scene { public string name; public int buildIndex; }
-    public class AsyncOperation { public bool isDone; }
 
     public static class SceneManager
     {

@@ -153,6 +153,7 @@ namespace UnityEngine
 
     public sealed class Coroutine { internal MonoBehaviour mb; internal IEnumerator it; internal double due; internal int frame; }
     public sealed class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+    public class AsyncOperation { public bool isDone; }
     public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
     public class ExecuteInEditMode : Attribute { }
 
