@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (namespace UnityEngine): the object tree, components, the MonoBehaviour
-// lifecycle, Invoke and coroutines by game time, PlayerPrefs in a file, Random, maths types. No rendering.
+// lifecycle, Invoke and coroutines by game time. No rendering.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (namespace UnityEngine), its services and plain holders: Time, PlayerPrefs,
-// Random, Mathf, vectors, Input/Event (no input unless the host feeds a drag), Application, Resources, Debug,
+// Random, Mathf, vectors, Input/Event (no input unless the host feeds it), Application, Resources, Debug,
 // and AudioSource, Animator, ParticleSystem, SpriteRenderer, Camera, Canvas, Material, Shader, RenderTexture.
 using System;
 using System.Collections.Generic;
