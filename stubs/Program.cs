@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's launch: loads scene 0, then runs the typed commands from standard input
-// (one a line: call, set, drag, wait, print, quit; see README.md). End of input quits.
+// (one a line: call, set, drag, pinch, key, pause, wait, print, quit; see README.md). End of input quits.
 using System;
 
 static class Program

@@ -1,6 +1,5 @@
 // Stand-in for the Unity scenes of the build (the scene files are not in the repo): the objects each scene
-// holds, their components and the public fields
-// the Inspector would have set.
+// holds, their components and the public fields the Inspector would have set.
 using System;
 using System.Linq;
 using System.Reflection;
