@@ -34,7 +34,7 @@ public class UI_RandomShop : MonoBehaviour {
 			int itemId = GameConfig.RandomShop.ItemId[i];
 			int goodscount = GameConfig.RandomShop.Count[i];
 
-			Transform tran = (Transform)Instantiate(ItemList.Find("child"));
+			Transform tran = Instantiate(ItemList.Find("child"));
 			tran.SetParent(ItemList,false);
 			tran.GetComponent<OptionData>().ID = i;
 			tran.Find("icon").GetComponent<Image>().sprite = GameLogic.Icons[GameConfig.Item.IconId[itemId]];

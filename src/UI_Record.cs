@@ -41,7 +41,7 @@ public class UI_Record : MonoBehaviour {
 		}
 
 		for (int i = 0; i < recordlist.Count; i++) {
-			Transform tran = (Transform)Instantiate(record_list.Find ("child"));
+			Transform tran = Instantiate(record_list.Find ("child"));
 			tran.SetParent(record_list,false);
 			tran.GetComponent<OptionData>().ID = i;
 			tran.Find ("record").GetComponent<Text> ().text = recordlist[i];

@@ -61,7 +61,7 @@ public class UI_Reward : MonoBehaviour {
 			int itemId = items_temp[i][0];
 			int goodscount = items_temp[i][1];
 			
-			Transform tran = (Transform)Instantiate(itemList.Find("child"));
+			Transform tran = Instantiate(itemList.Find("child"));
 			tran.SetParent(itemList,false);
 			tran.GetComponent<OptionData>().ID = itemId;
 

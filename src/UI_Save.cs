@@ -21,7 +21,7 @@ public class UI_Save : MonoBehaviour {
 		Transform grid = thisUI.Find ("window/scroll/grid");
 
 		for (int i = 0; i < GameDefine.MaxSaveIndex; i++) {
-			Transform tran = (Transform)Instantiate(grid.Find ("child"));
+			Transform tran = Instantiate(grid.Find ("child"));
 			tran.SetParent(grid,false);
 			tran.GetComponent<OptionData>().ID = i;
 
