@@ -226,9 +226,9 @@ public class UI_WeaponMaker : MonoBehaviour
             int id = child.GetComponent<OptionData>().ID;
             if (id != -99) { Destroy(child.gameObject); }
         }
-        DeleteElder_ProduceList();
+        DeleteProduceList();
     }
-    private void DeleteElder_ProduceList()
+    private void DeleteProduceList()
     {
         foreach (Transform child in make_produceList)
         {
@@ -245,7 +245,7 @@ public class UI_WeaponMaker : MonoBehaviour
     {
         make_recipeList.Find(curRecipe.ToString() + "/selected").gameObject.SetActive(false);
         curRecipe = obj.GetComponent<OptionData>().ID;
-        DeleteElder_ProduceList();
+        DeleteProduceList();
         LoadMakeListProduce();
     }
     public void ViewProduce(GameObject obj)
