@@ -51,10 +51,10 @@ public class UI_WeaponMaker : MonoBehaviour
     }
     private void LoadHead()
     {
-        string playerName = string.Empty;
+        string headName = string.Empty;
         Base.SetNpcHeadIcon(GameData.WeaponMaker.HeadId, headInfo.Find("back_icon/icon"));
-        if (GameData.WeaponMaker.HeadId > -1) { playerName = GameData.Npc.Name[GameData.WeaponMaker.HeadId]; }
-        headInfo.Find("name").GetComponent<Text>().text = playerName;
+        if (GameData.WeaponMaker.HeadId > -1) { headName = GameData.Npc.Name[GameData.WeaponMaker.HeadId]; }
+        headInfo.Find("name").GetComponent<Text>().text = headName;
     }
     private void LoadElder()
     {
