@@ -66,7 +66,7 @@ public class UI_SkillInfo : MonoBehaviour
 	void LoadData ()
 	{
 		bool npcSkill = false;
-		bool ch = false;
+		bool schoolSkill = false;
 		string info = string.Empty;
 		if (openType == 0) {
 			npcSkill = true;
@@ -77,16 +77,16 @@ public class UI_SkillInfo : MonoBehaviour
 				info = Base.GetSkillInfo (SkillId, SkillLevel);
 			}
 		} else {
-			ch = true;
+			schoolSkill = true;
 			SkillLevel = GameData.Skill.StudyLevel [SkillId];
 			info = Base.GetSkillInfo_ShowNext (SkillId, SkillLevel);
 		}
 		Info.Find ("name").GetComponent<Text> ().text = GameData.Skill.SkillName [SkillId];
 		Info.Find ("icon").GetComponent<Image> ().sprite = GameLogic.Icons [GameConfig.Skill.IconId [SkillId]];
 		Info.Find ("info").GetComponent<Text> ().text = info;
-		Info.Find ("btn_upgrade").gameObject.SetActive (ch);
-		Info.Find ("btn_replace").gameObject.SetActive (ch);
-		Info.Find ("btn_changename").gameObject.SetActive (ch);
+		Info.Find ("btn_upgrade").gameObject.SetActive (schoolSkill);
+		Info.Find ("btn_replace").gameObject.SetActive (schoolSkill);
+		Info.Find ("btn_changename").gameObject.SetActive (schoolSkill);
 
 		Info.Find ("exp").gameObject.SetActive (npcSkill);
 
