@@ -8,7 +8,7 @@ public class UI_SchoolDreamland : MonoBehaviour
     public Transform Game;
 
     Transform CurInfo;
-    Transform NpcList;
+    Transform npcList;
 
     List<int> List_NpcId = new List<int>();
 
@@ -68,8 +68,8 @@ public class UI_SchoolDreamland : MonoBehaviour
         {
             List_NpcId.Add(-1);
 
-            Transform child = GameObject.Instantiate(NpcList.Find("child"));
-            child.SetParent(NpcList, false);
+            Transform child = GameObject.Instantiate(npcList.Find("child"));
+            child.SetParent(npcList, false);
             child.GetComponent<OptionData>().ID = i;
             child.gameObject.SetActive(true);
         }
@@ -77,7 +77,7 @@ public class UI_SchoolDreamland : MonoBehaviour
     // 刷新参赛成员
     void RefreshNpc()
     {
-        foreach (Transform child in NpcList)
+        foreach (Transform child in npcList)
         {
             int id = child.GetComponent<OptionData>().ID;
             if (id != -99)
@@ -102,7 +102,7 @@ public class UI_SchoolDreamland : MonoBehaviour
     // 还原Npc的状态
     void DealWithData()
     {
-        foreach (Transform child in NpcList)
+        foreach (Transform child in npcList)
         {
             int id = child.GetComponent<OptionData>().ID;
             if (id != -99)
@@ -177,7 +177,7 @@ public class UI_SchoolDreamland : MonoBehaviour
     void Start()
     {
         CurInfo = thisUI.Find("window/img_back");
-        NpcList = thisUI.Find("window/img_back/npc/scroll/grid");
+        npcList = thisUI.Find("window/img_back/npc/scroll/grid");
     }
 
     // Update is called once per frame
