@@ -6,13 +6,13 @@ public class UI_Record : MonoBehaviour {
 
 	public Transform thisUI;
 	Transform record_list;
-	int index;
+	int recordType;
 	List<string> recordlist = new List<string>();
 
 	#region base
 	public void OpenWindow(int record_type){
 		recordlist = new List<string>();
-		index = record_type;
+		recordType = record_type;
 		DealWithData ();
 		LoadData ();
 		thisUI.gameObject.SetActive (true);
@@ -32,7 +32,7 @@ public class UI_Record : MonoBehaviour {
 
 	void LoadData(){
 		for (int i = GameData.Player.EventRecord.Count - 1; i >= 0; i--) {
-			if(GameData.Player.EventRecordType[i] == index){
+			if(GameData.Player.EventRecordType[i] == recordType){
 				recordlist.Add(GameData.Player.EventRecord[i]);
 			}
 			if(recordlist.Count >= 100){
