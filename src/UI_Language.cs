@@ -53,8 +53,8 @@ public class UI_Language : MonoBehaviour
         Transform gridTsf = thisUI.Find("window/scroll/grid");
         foreach (Transform item in gridTsf)
         {
-            var node = item.GetComponent<OptionData>().ID;
-            if (node != -99)
+            var index = item.GetComponent<OptionData>().ID;
+            if (index != -99)
             {
                 Destroy(item.gameObject);
             }
