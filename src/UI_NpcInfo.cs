@@ -183,11 +183,11 @@ public class UI_NpcInfo : MonoBehaviour
 		for (int i = 0; i < GameData.Npc.Buff.Count; i++) {
 			int val = GameData.Npc.Buff [i] [PId];
 			if (val > -1 && BuffList.Find (val.ToString ()) == null) {
-				int val2 = GameData.Buff.PrefabId [val];
+				int prefabId = GameData.Buff.PrefabId [val];
 				Transform Obj = Instantiate (BuffList.Find ("child"));
 				Obj.SetParent (BuffList, false);
 				Obj.GetComponent<OptionData> ().ID = val;
-				Obj.GetComponent<Image> ().sprite = GameLogic.Icons [GameConfig.Buff.IconId [val2]];
+				Obj.GetComponent<Image> ().sprite = GameLogic.Icons [GameConfig.Buff.IconId [prefabId]];
 				Obj.name = val.ToString ();
 				Obj.gameObject.SetActive (true);
 			}
