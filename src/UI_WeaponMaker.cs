@@ -51,10 +51,10 @@ public class UI_WeaponMaker : MonoBehaviour
     }
     private void LoadHead()
     {
-        string playerName = string.Empty;
+        string headName = string.Empty;
         Base.SetNpcHeadIcon(GameData.WeaponMaker.HeadId, headInfo.Find("back_icon/icon"));
-        if (GameData.WeaponMaker.HeadId > -1) { playerName = GameData.Npc.Name[GameData.WeaponMaker.HeadId]; }
-        headInfo.Find("name").GetComponent<Text>().text = playerName;
+        if (GameData.WeaponMaker.HeadId > -1) { headName = GameData.Npc.Name[GameData.WeaponMaker.HeadId]; }
+        headInfo.Find("name").GetComponent<Text>().text = headName;
     }
     private void LoadElder()
     {
@@ -226,9 +226,9 @@ public class UI_WeaponMaker : MonoBehaviour
             int id = child.GetComponent<OptionData>().ID;
             if (id != -99) { Destroy(child.gameObject); }
         }
-        DeleteElder_ProduceList();
+        DeleteProduceList();
     }
-    private void DeleteElder_ProduceList()
+    private void DeleteProduceList()
     {
         foreach (Transform child in make_produceList)
         {
@@ -245,7 +245,7 @@ public class UI_WeaponMaker : MonoBehaviour
     {
         make_recipeList.Find(curRecipe.ToString() + "/selected").gameObject.SetActive(false);
         curRecipe = obj.GetComponent<OptionData>().ID;
-        DeleteElder_ProduceList();
+        DeleteProduceList();
         LoadMakeListProduce();
     }
     public void ViewProduce(GameObject obj)
