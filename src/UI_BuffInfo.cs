@@ -36,7 +36,7 @@ public class UI_BuffInfo : MonoBehaviour {
 		Info.Find("name").GetComponent<UnityEngine.UI.Text>().text = LanguageBase.GetString(GameConfig.Buff.NameId[BuffPrefabId]);
 		float lefttime = GameData.Buff.LeftTime[BuffId];
 		Info.Find("time").GetComponent<UnityEngine.UI.Text>().text = Base.GetCountdown(lefttime);
-		Info.Find("icon").GetComponent<UnityEngine.UI.Image>().sprite = GameLogic.Icons[(int)GameConfig.Buff.IconId[BuffPrefabId]];
+		Info.Find("icon").GetComponent<UnityEngine.UI.Image>().sprite = GameLogic.Icons[GameConfig.Buff.IconId[BuffPrefabId]];
 		Info.Find("info").GetComponent<UnityEngine.UI.Text>().text = LanguageBase.GetString(GameConfig.Buff.InfoId[BuffPrefabId]);
 		RefreshUI();
 	}

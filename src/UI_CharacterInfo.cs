@@ -14,7 +14,7 @@ public class UI_CharacterInfo : MonoBehaviour {
 	{
 		CharacterIndex = child.GetComponent<OptionData>().ID;
 		PId = child.GetComponent<OptionData>().ID2;
-		CharacterId = (int)GameData.Npc.Character[CharacterIndex][PId];
+		CharacterId = GameData.Npc.Character[CharacterIndex][PId];
 		
 		DealWithData();
 		LoadData();
@@ -24,7 +24,7 @@ public class UI_CharacterInfo : MonoBehaviour {
 	{
 		CharacterIndex = Index;
 		PId = pid;
-		CharacterId = (int)GameData.Npc.Character[CharacterIndex][PId];
+		CharacterId = GameData.Npc.Character[CharacterIndex][PId];
 
 		DealWithData();
 		LoadData();

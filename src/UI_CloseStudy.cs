@@ -84,12 +84,12 @@ public class UI_CloseStudy : MonoBehaviour {
 		RefreshUI();
 		if(clickCount >= GameDefine.CloseStudy_NeedClickCount)
 		{
-			int add = GameDefine.CloseStudy_Effect[(int)GameData.Npc.Level[PId]];
+			int add = GameDefine.CloseStudy_Effect[GameData.Npc.Level[PId]];
 			NpcManager.AddNpcSkillProgress(PId, 0, add);
 			
 			GameData.Player.CloseStudy_CoolDownLeft = GameDefine.CloseStudy_CoolDown;
 			
-			string tip = string.Format(LanguageBase.GetString(750), GameData.Npc.Name[PId], add, ((float)add / GameConfig.Level.Condition[(int)GameData.Npc.Level[PId]] * 100).ToString("f1"));
+			string tip = string.Format(LanguageBase.GetString(750), GameData.Npc.Name[PId], add, ((float)add / GameConfig.Level.Condition[GameData.Npc.Level[PId]] * 100).ToString("f1"));
 			GameTip.SystemTip_Sound(tip);
 			CloseWindow();
 			
@@ -102,7 +102,7 @@ public class UI_CloseStudy : MonoBehaviour {
 	
 	private void RefreshUI()
 	{
-		string str = string.Format(LanguageBase.GetString(751), ((float)clickCount / (float)GameDefine.CloseStudy_NeedClickCount * 100).ToString("f1"));
+		string str = string.Format(LanguageBase.GetString(751), ((float)clickCount / GameDefine.CloseStudy_NeedClickCount * 100).ToString("f1"));
 		thisUI.Find("window/img_back/progress").GetComponent<UnityEngine.UI.Text>().text = str;
 	}
 

@@ -326,7 +326,7 @@ public class UI_Department : MonoBehaviour
 
         if (level > -1)
         {
-            effectStr = string.Format("{0}({1}%)", GameData.Schools.ZhenLife[0], (((float)GameData.Schools.ZhenLife[0] / (float)GameConfig.Zhen.Life[level]) * 100).ToString("f2"));
+            effectStr = string.Format("{0}({1}%)", GameData.Schools.ZhenLife[0], (((float)GameData.Schools.ZhenLife[0] / GameConfig.Zhen.Life[level]) * 100).ToString("f2"));
             attackStr = GameConfig.Zhen.Attack[level].ToString();
 
             zhenInfo.Find("tip_cost").GetComponent<Text>().text = string.Format(LanguageBase.GetString(856), GameConfig.Zhen.MaintainCost[level]);

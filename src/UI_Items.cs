@@ -226,7 +226,7 @@ public class UI_Items : MonoBehaviour {
                 int itemState = 0;
                 if (itemState > -1)
                 {
-                    if (GameData.Npc.Level[PId] < GameConfig.Item.Level[(int)selectItem])
+                    if (GameData.Npc.Level[PId] < GameConfig.Item.Level[selectItem])
                     {
                         GameTip.SystemMsg(LanguageBase.GetString(941));
                         return;
