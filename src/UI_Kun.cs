@@ -144,7 +144,7 @@ public class UI_Kun : MonoBehaviour
             return;
         }
         int prefabId = GameData.Npc.PrefabId[npcId];
-        if (GameConfig.NpcPrefab.Type[prefabId] != 7)
+        if (GameConfig.NpcPrefab.Type[prefabId] != GameConfig.NpcPrefabType_KunBoss)
         {
             return;
         }
