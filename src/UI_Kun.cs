@@ -107,13 +107,13 @@ public class UI_Kun : MonoBehaviour
 
     public void Attack(GameObject obj)
     {
-        int node = obj.GetComponent<OptionData>().ID;
-        if (node > 0 && GameData.Player.killKunState[node - 1] == 0)
+        int kunIndex = obj.GetComponent<OptionData>().ID;
+        if (kunIndex > 0 && GameData.Player.killKunState[kunIndex - 1] == 0)
         {
             GameTip.SystemMsg(LanguageBase.GetString(947));
             return;
         }
-        if (GameData.Player.killKunState[node] == 1)
+        if (GameData.Player.killKunState[kunIndex] == 1)
         {
             GameTip.SystemMsg(LanguageBase.GetString(948));
             return;
@@ -132,7 +132,7 @@ public class UI_Kun : MonoBehaviour
         }
         List<int> mineList = npcList[0];
         List<int> otherList = new List<int>();
-        int npcId = NpcManager.CreateNpc_(GameDefine.KunList[node], -1);
+        int npcId = NpcManager.CreateNpc_(GameDefine.KunList[kunIndex], -1);
         otherList.Add(npcId);
         this.Game.GetComponent<GameLogic>().CreateBattle(mineList, otherList, true);
     }
@@ -169,19 +169,19 @@ public class UI_Kun : MonoBehaviour
 
     public void ViewItem(GameObject obj)
     {
-        int node = obj.GetComponent<OptionData>().ID;
-        int node2 = obj.GetComponent<OptionData>().ID2;
-        if (node < 0)
+        int kunIndex = obj.GetComponent<OptionData>().ID;
+        int itemIndex = obj.GetComponent<OptionData>().ID2;
+        if (kunIndex < 0)
         {
             return;
         }
-        if (node2 < 0)
+        if (itemIndex < 0)
         {
             return;
         }
-        int prefabId = GameDefine.KunList[node];
+        int prefabId = GameDefine.KunList[kunIndex];
         int dropId = GameConfig.NpcPrefab.DropId[prefabId][0];
-        int itemId = GameConfig.Drop.Item2Id[dropId][node2];
+        int itemId = GameConfig.Drop.Item2Id[dropId][itemIndex];
         Game.GetComponent<UI_ItemInfo>().OpenWindow_T(itemId);
     }
 
