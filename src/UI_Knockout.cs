@@ -80,16 +80,16 @@ public class UI_Knockout : MonoBehaviour
             {
                 return;
             }
-            int empty_num = 0;
+            int joined_num = 0;
             for (int j = 0; j < GameData.Event.KnockoutNpcList_Round1.Count; j++)
             {
                 var value = GameData.Event.KnockoutNpcList_Round1[j];
                 if (GameData.Npc.School[value] == 0)
                 {
-                    empty_num++;
+                    joined_num++;
                 }
             }
-            if (empty_num >= GameDefine.KnockoutCondition_JoinCount)
+            if (joined_num >= GameDefine.KnockoutCondition_JoinCount)
             {
                 return;
             }
