@@ -266,7 +266,7 @@ public class UI_Items : MonoBehaviour {
                     {
                         if (itemAtr == 0 || itemAtr == 2 || itemAtr == 3 || itemAtr == 4 || itemAtr == 5)
                         {
-                            Invoke("ReOpenWindow_ItemType0", 1.0f);
+                            Invoke("ReOpenWindow_ItemType1", 1.0f);
                         }
                     }
                 }
@@ -277,7 +277,7 @@ public class UI_Items : MonoBehaviour {
         CloseWindow();
     }
 
-    void ReOpenWindow_ItemType0()
+    void ReOpenWindow_ItemType1()
     {
         this.OpenWindow(1, PId);
     }
