@@ -223,16 +223,16 @@ public class UI_Items : MonoBehaviour {
         {
             if (ItemType == 0)
             {
-                int itemState = 0;
-                if (itemState > -1)
+                int fabaoSlot = 0;
+                if (fabaoSlot > -1)
                 {
                     if (GameData.Npc.Level[PId] < GameConfig.Item.Level[selectItem])
                     {
                         GameTip.SystemMsg(LanguageBase.GetString(941));
                         return;
                     }
-                    int oldItem = GameData.Npc.Fabao[itemState][PId];
-                    GameData.Npc.Fabao[itemState][PId] = selectItem;
+                    int oldItem = GameData.Npc.Fabao[fabaoSlot][PId];
+                    GameData.Npc.Fabao[fabaoSlot][PId] = selectItem;
                     ItemManager.UseItem(selectItem, 1);
                     Base.SetNpcRealAttribute(PId);
                     if (oldItem > -1)
