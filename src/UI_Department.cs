@@ -140,13 +140,13 @@ public class UI_Department : MonoBehaviour
 
         if (GameData.Player.MaxStudentNum >= GameDefine.MaxStudentNum)
         {
-            GameTip.SystemMsg(LanguageBase.GetString(754));         //"员工已饱和，无法再选拔员工"
+            GameTip.SystemMsg(LanguageBase.GetString(754));         //"没地方建房子了"
             return;
         }
         int cost = GameDefine.AddMaxStudentNum_Cost;
         if (GameData.Player.Money < cost)
         {
-            GameTip.SystemMsg(LanguageBase.GetString(755));         //"斗币不足"
+            GameTip.SystemMsg(LanguageBase.GetString(755));         //"仙石不足"
             return;
         }
         GameData.SetMoney(-cost);
@@ -213,7 +213,7 @@ public class UI_Department : MonoBehaviour
         int cost = GameConfig.Zhen.Cost[level + 1];
         if (GameData.Player.Money < cost)
         {
-            GameTip.SystemMsg(LanguageBase.GetString(755));        //"斗币不足"
+            GameTip.SystemMsg(LanguageBase.GetString(755));        //"仙石不足"
             return;
         }
         GameData.SetMoney(-cost);
@@ -234,7 +234,7 @@ public class UI_Department : MonoBehaviour
         int money = GameConfig.Zhen.RepairCost[level + 1];
         if (GameData.Player.Money < money)
         {
-            GameTip.SystemMsg(LanguageBase.GetString(755));         //"斗币不足"
+            GameTip.SystemMsg(LanguageBase.GetString(755));         //"仙石不足"
             return;
         }
 
@@ -296,7 +296,7 @@ public class UI_Department : MonoBehaviour
             zhenInfo.Find("btn_levelup/cost").GetComponent<Text>().text = GameConfig.Zhen.Cost[level + 1].ToString();
         }
 
-        bool tip1 = false;      //升级是否提示          阵法状态符合可升级时，当斗币足够时，为true
+        bool tip1 = false;      //升级是否提示          阵法状态符合可升级时，当仙石足够时，为true
         if (levelup == true)
         {
             if (GameData.Schools.ZhenLevel[0] < GameConfig.Zhen.Life.Length - 1)
@@ -614,7 +614,7 @@ public class UI_Department : MonoBehaviour
         int cost = GameDefine.BusinessCost;
         if (GameData.Player.Money < cost)
         {
-            GameTip.SystemMsg(LanguageBase.GetString(755));        //"斗币不足"
+            GameTip.SystemMsg(LanguageBase.GetString(755));        //"仙石不足"
             return;
         }
 
