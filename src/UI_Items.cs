@@ -223,16 +223,16 @@ public class UI_Items : MonoBehaviour {
         {
             if (ItemType == 0)
             {
-                int itemState = 0;
-                if (itemState > -1)
+                int fabaoSlot = 0;
+                if (fabaoSlot > -1)
                 {
-                    if (GameData.Npc.Level[PId] < GameConfig.Item.Level[(int)selectItem])
+                    if (GameData.Npc.Level[PId] < GameConfig.Item.Level[selectItem])
                     {
                         GameTip.SystemMsg(LanguageBase.GetString(941));
                         return;
                     }
-                    int oldItem = GameData.Npc.Fabao[itemState][PId];
-                    GameData.Npc.Fabao[itemState][PId] = selectItem;
+                    int oldItem = GameData.Npc.Fabao[fabaoSlot][PId];
+                    GameData.Npc.Fabao[fabaoSlot][PId] = selectItem;
                     ItemManager.UseItem(selectItem, 1);
                     Base.SetNpcRealAttribute(PId);
                     if (oldItem > -1)
@@ -266,7 +266,7 @@ public class UI_Items : MonoBehaviour {
                     {
                         if (itemAtr == 0 || itemAtr == 2 || itemAtr == 3 || itemAtr == 4 || itemAtr == 5)
                         {
-                            Invoke("ReOpenWindow_ItemType0", 1.0f);
+                            Invoke("ReOpenWindow_ItemType1", 1.0f);
                         }
                     }
                 }
@@ -277,7 +277,7 @@ public class UI_Items : MonoBehaviour {
         CloseWindow();
     }
 
-    void ReOpenWindow_ItemType0()
+    void ReOpenWindow_ItemType1()
     {
         this.OpenWindow(1, PId);
     }
