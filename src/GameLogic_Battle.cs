@@ -35,9 +35,9 @@ public partial class GameLogic
     float beliefTimer;
     int knockoutYear = -1;
 
-    public void CreateBattle(List<int> myIds, List<int> enemyIds, bool b)
+    public void CreateBattle(List<int> myIds, List<int> enemyIds, bool lethal)
     {
-        StartBattle(new Battle(), myIds, enemyIds, b);
+        StartBattle(new Battle(), myIds, enemyIds, lethal);
     }
 
     void StartBattle(Battle battle, List<int> myIds, List<int> enemyIds, bool lethal)
