@@ -209,7 +209,7 @@ public partial class GameLogic : MonoBehaviour
         }
         else if (state == 0)
         {
-            int cost = (int)GameConfig.Zhen.MaintainCost[level];
+            int cost = GameConfig.Zhen.MaintainCost[level];
             if (GameData.Player.Money >= cost)
             {
                 GameData.SetMoney(-cost);
@@ -262,7 +262,7 @@ public partial class GameLogic : MonoBehaviour
             return;
         }
         int level = GameData.Herb.HerbLevel;
-        int cost = (int)GameConfig.Herb.MaintainCost[level];
+        int cost = GameConfig.Herb.MaintainCost[level];
         if (GameData.Player.Money < cost)
         {
             return;//仙石不足，灵草停止生长
