@@ -183,7 +183,7 @@ public class GameTip : MonoBehaviour {
     {
         long n = long.Parse(num);
         string nn = n.ToString();
-        if(PlayerPrefs.GetInt("Language") == (int)Language.EN)
+        if(PlayerPrefs.GetInt("Language") == Language.EN)
         {
             if (n >= 1000000000)
             {
