@@ -75,9 +75,9 @@ public class Settings : MonoBehaviour {
 
         // The remaining cooldown is awardTime minus the time elapsed since the stamp, formatted by
         // Base.GetCountdown.
-        float m_temp = GameDefine.awardTime - GameLogic.GetRealTimeLong(GameData.Player.ADAward_Time);
+        float leftTime = GameDefine.awardTime - GameLogic.GetRealTimeLong(GameData.Player.ADAward_Time);
 
-        Award.Find("time").GetComponent<Text>().text = Base.GetCountdown(m_temp);
+        Award.Find("time").GetComponent<Text>().text = Base.GetCountdown(leftTime);
     }
 
     // 查看广告
