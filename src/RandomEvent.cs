@@ -28,7 +28,7 @@ public class RandomEvent : MonoBehaviour {
         // SelfStudy
         if (Random.Range(0f, GameDefine.RandomEvent_SelfStudy_BaseProb[0]) < GameDefine.RandomEvent_SelfStudy_BaseProb[1])
         {
-            SelpStudyHappen();
+            SelfStudyHappen();
         }
 
         // 赠送元石
@@ -108,7 +108,7 @@ public class RandomEvent : MonoBehaviour {
     }
 
     // 自主学习
-    public static void SelpStudyHappen()
+    public static void SelfStudyHappen()
     {
         int i_buf1 = -1;    //学习者
         
