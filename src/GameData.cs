@@ -678,7 +678,7 @@ public class GameData : MonoBehaviour
         GameLogic.RefreshInformation();
 
         // Animation channel 1 is used for money here; SetGem passes 2 for gems.
-        GameTip.PlayUIAni(1, add, GameLogic.IsGetBigMoney);
+        GameTip.PlayUIAni((int)GameDefine.AniShowIconType.Money, add, GameLogic.IsGetBigMoney);
     }
 
     /// <summary>
@@ -704,7 +704,7 @@ public class GameData : MonoBehaviour
         //引导点击阶段
         if (GameData.Management.StudyFinishState[21] != 1)
         {
-            GameTip.PlayUIAni(1, add, GameLogic.IsGetBigMoney);
+            GameTip.PlayUIAni((int)GameDefine.AniShowIconType.Money, add, GameLogic.IsGetBigMoney);
         }
     }
 
@@ -726,7 +726,7 @@ public class GameData : MonoBehaviour
         }
         GameLogic.RefreshInformation();
 
-        GameTip.PlayUIAni_L(1, add, GameLogic.IsGetBigMoney);
+        GameTip.PlayUIAni_L((int)GameDefine.AniShowIconType.Money, add, GameLogic.IsGetBigMoney);
     }
 
     private static void MoneyAnalitics()
@@ -792,7 +792,7 @@ public class GameData : MonoBehaviour
         }
         GameLogic.RefreshInformation();
 
-        GameTip.PlayUIAni(2, add, GameLogic.IsGetBigMoney);
+        GameTip.PlayUIAni((int)GameDefine.AniShowIconType.Gem, add, GameLogic.IsGetBigMoney);
 
         GameLogic.CheckCanChou();
     }
