@@ -3016,7 +3016,7 @@ public class GameData : MonoBehaviour
                 //死亡掌门复活
                 if (GameData.Npc.Death[headId] == 1) { GameData.Npc.Death[headId] = 0; }
 
-                GameData.Npc.IconId[headId] = 20;
+                GameData.Npc.IconId[headId] = GameDefine.HeadIconId;
                 GameData.Npc.Position[headId] = 3;
 
                 GameData.Npc.SceneId[headId] = GameData.Schools.SceneId[0];
