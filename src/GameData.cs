@@ -58,19 +58,19 @@ public class GameData : MonoBehaviour
         public static long YearMoney = 0;//今年赚的钱
         public static int Gem = 0;//拥有的宝石
         public static int AllGem = 0;//总共获得的宝石
-        public static int AwardLeftTime = 180;//领取钱的名额
+        public static int AwardLeftTime = GameDefine.awardTime;//领取钱的名额
         public static string ADAward_Time = string.Empty;//广告奖励第一次时间
         public static string ADAward_TimeRecord = string.Empty;//广告领取时间，当天使用
         public static int ADAward_Count = 0;//广告领取次数，当天使用
 
-        public static int ShareAwardLeft = 3;
+        public static int ShareAwardLeft = GameDefine.shareAwardTimes;
         /// <summary>
         /// One entry per goal defined in GameConfig.Goal; a value of 1 or more counts as reached.
         /// InitData copies GameConfig.Goal.InitGoal into it, VerifyData pads shorter saved lists
         /// with zeros, and GetAllGoalProgress counts the reached entries.
         /// </summary>
         public static List<int> Goal = new List<int>();//拥有的文曲星目标
-        public static int ChouLeftTime = 300;//抽取剩余次数
+        public static int ChouLeftTime = GameDefine.ChouTime;//抽取剩余次数
         public static int GuideTipIndex = 0;//训练指引标记
         public static List<string> EventRecord = new List<string>();//事件记录
         public static List<int> EventRecordType = new List<int>();//事件类型记录
@@ -150,10 +150,10 @@ public class GameData : MonoBehaviour
     {
         /// <summary>
         /// Saved per slot as Head_Name and Head_Energy. InitData resets Energy to
-        /// GameDefine.Head_MaxEnergy, not to the 100 set here.
+        /// GameDefine.Head_MaxEnergy, the value it starts with here.
         /// </summary>
         public static string Name = "???";//称呼
-        public static int Energy = 100;//能量
+        public static int Energy = GameDefine.Head_MaxEnergy;//能量
 
     }
 
