@@ -947,10 +947,10 @@ public class GameData : MonoBehaviour
         // defence 10 gives 120; note that the skill term already contains the base defence scaled.
         int FinalMaxLife = GameData.Npc.MaxLife[PId] + skillatts[0] + LevelAtts[0];
         int FinalMaxMana = GameData.Npc.MaxMana[PId] + skillatts[1] + LevelAtts[1];
-        int FianlAttack = GameData.Npc.Attack[PId] + skillatts[2] + LevelAtts[2];
+        int FinalAttack = GameData.Npc.Attack[PId] + skillatts[2] + LevelAtts[2];
         int FinalDefence = GameData.Npc.Defence[PId] + skillatts[3] + LevelAtts[3];
         int FinalSpeed = GameData.Npc.Speed[PId] + skillatts[4] + LevelAtts[4];
-        int FianlCritical = GameData.Npc.Critical[PId] + skillatts[5] + LevelAtts[5];
+        int FinalCritical = GameData.Npc.Critical[PId] + skillatts[5] + LevelAtts[5];
 
         // Each buff slot that is not -1 points into the GameData.Buff lists. Only prefabs with
         // EffectType 0 count, and each one multiplies attack by its Effect. Two such buffs of 1.5
@@ -963,7 +963,7 @@ public class GameData : MonoBehaviour
                 int prefabId = GameData.Buff.PrefabId[buffindex];
                 if (GameConfig.Buff.EffectType[prefabId] == 0)
                 {
-                    FianlAttack = (int)(FianlAttack * GameConfig.Buff.Effect[prefabId]);
+                    FinalAttack = (int)(FinalAttack * GameConfig.Buff.Effect[prefabId]);
                 }
             }
         }
@@ -975,7 +975,7 @@ public class GameData : MonoBehaviour
         ratio += GetNpcCharacterEffect(PId, 3);
         FinalDefence = (int)(FinalDefence * ratio);
 
-        return new int[] { FinalMaxLife, FinalMaxMana, FianlAttack, FinalDefence, FinalSpeed, FianlCritical };
+        return new int[] { FinalMaxLife, FinalMaxMana, FinalAttack, FinalDefence, FinalSpeed, FinalCritical };
     }
 
     /// <summary>
