@@ -1559,11 +1559,11 @@ public class GameData : MonoBehaviour
     /// </summary>
     public static float SetNpcTalent(int PId, float add)
     {
-        float a = add;
+        float applied = add;
 
         if (GameData.Npc.Talent[PId] + add > GameDefine.MaxTalent)
         {
-            a = GameDefine.MaxTalent - GameData.Npc.Talent[PId];
+            applied = GameDefine.MaxTalent - GameData.Npc.Talent[PId];
             GameData.Npc.Talent[PId] = GameDefine.MaxTalent;
         }
         else
@@ -1571,7 +1571,7 @@ public class GameData : MonoBehaviour
             GameData.Npc.Talent[PId] += add;
         }
 
-        return a;
+        return applied;
     }
 
     public static string ShowNpcTalent(int PId)
@@ -1718,11 +1718,11 @@ public class GameData : MonoBehaviour
     /// </summary>
     public static int SetNpcCurLife(int PId, int add)
     {
-        int a = add;
+        int applied = add;
 
         if (GameData.Npc.CurLife[PId] + add > GameData.Npc.MaxLife[PId])
         {
-            a = GameData.Npc.MaxLife[PId] - GameData.Npc.CurLife[PId];
+            applied = GameData.Npc.MaxLife[PId] - GameData.Npc.CurLife[PId];
             GameData.Npc.CurLife[PId] = GameData.Npc.MaxLife[PId];
         }
         else
@@ -1730,7 +1730,7 @@ public class GameData : MonoBehaviour
             GameData.Npc.CurLife[PId] += add;
         }
 
-        return a;
+        return applied;
     }
 
     /// <summary>
