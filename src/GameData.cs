@@ -3022,59 +3022,60 @@ public class GameData : MonoBehaviour
                 GameData.Npc.SceneId[headId] = GameData.Schools.SceneId[0];
                 GameData.Npc.State[headId] = GameConfig.NpcState_Study;
 
-                // N is the minimum level the head is raised to. n collects the skills to equip
-                // from the unlocked skills (StudyLevel above 0). n[0] ends up as the last type-0
-                // skill, and keeps 0 if there is none. n[1] is the first type-1 skill, and n[2]
-                // the last of the later type-1 ones. n[3] is the last type-2 skill. For example,
-                // unlocked type-1 skills 4, 7 and 9 give n[1] = 4 and n[2] = 9.
-                int N = 5;
-                int[] n = new int[] { 0, -1, -1, -1 };
+                // headMinLevel is the minimum level the head is raised to. headSkills collects the
+                // skills to equip from the unlocked skills (StudyLevel above 0). headSkills[0] ends
+                // up as the last type-0 skill, and keeps 0 if there is none. headSkills[1] is the
+                // first type-1 skill, and headSkills[2] the last of the later type-1 ones.
+                // headSkills[3] is the last type-2 skill. For example, unlocked type-1 skills 4, 7
+                // and 9 give headSkills[1] = 4 and headSkills[2] = 9.
+                int headMinLevel = 5;
+                int[] headSkills = new int[] { 0, -1, -1, -1 };
                 for (int i = 0; i < GameData.Skill.StudyLevel.Count; i++)
                 {
                     if (GameData.Skill.StudyLevel[i] > 0)
                     {
                         if (GameConfig.Skill.Type[i] == 0)
                         {
-                            n[0] = i;
+                            headSkills[0] = i;
                         }
                         else if (GameConfig.Skill.Type[i] == 1)
                         {
-                            if (n[1] == -1)
+                            if (headSkills[1] == -1)
                             {
-                                n[1] = i;//施救招式
+                                headSkills[1] = i;//施救招式
                             }
                             else
                             {
-                                n[2] = i;//施救武技
+                                headSkills[2] = i;//施救武技
                             }
                         }
                         else if (GameConfig.Skill.Type[i] == 2)
                         {
-                            n[3] = i;//临时buff
+                            headSkills[3] = i;//临时buff
                         }
                     }
                 }
 
                 //更新技能
-                GameData.Npc.Skill[0][headId] = n[0];
+                GameData.Npc.Skill[0][headId] = headSkills[0];
                 // Slots 1 to 3 get their skill and at least level 1, because the level is used as
                 // an index into the per-level effect rows. Slot 0 gets its level only through the
                 // level raise below.
-                GameData.Npc.Skill[1][headId] = n[1];
+                GameData.Npc.Skill[1][headId] = headSkills[1];
                 if (GameData.Npc.SkillLevel[1][headId] < 1) { GameData.Npc.SkillLevel[1][headId] = 1; }
-                GameData.Npc.Skill[2][headId] = n[2];
+                GameData.Npc.Skill[2][headId] = headSkills[2];
                 if (GameData.Npc.SkillLevel[2][headId] < 1) { GameData.Npc.SkillLevel[2][headId] = 1; }
-                GameData.Npc.Skill[3][headId] = n[3];
+                GameData.Npc.Skill[3][headId] = headSkills[3];
                 if (GameData.Npc.SkillLevel[3][headId] < 1) { GameData.Npc.SkillLevel[3][headId] = 1; }
 
                 //更新xp等级
-                if (GameData.Npc.Level[headId] < N)
+                if (GameData.Npc.Level[headId] < headMinLevel)
                 {
                     // Raises a head below level 5 to level 5 and sets the slot 0 skill level to
                     // match; a head already at 5 or above keeps both values.
                     // Base.SetNpcRealAttribute then recomputes the head's attributes.
-                    GameData.Npc.Level[headId] = N;
-                    GameData.Npc.SkillLevel[0][headId] = N;
+                    GameData.Npc.Level[headId] = headMinLevel;
+                    GameData.Npc.SkillLevel[0][headId] = headMinLevel;
                 }
 
                 //属性数据
