@@ -172,7 +172,7 @@ public class GameData : MonoBehaviour
         public static List<string> Info = new List<string>();//介绍
         public static List<int> Sex = new List<int>();
         public static List<int> IconId = new List<int>();//头像
-        public static List<int> State = new List<int>();//当前状态：0学习中，1修炼筑基中，2前往目的地，3回家中，4突破筑基中/突破筑基失败
+        public static List<int> State = new List<int>();//当前状态：取值见 GameConfig.NpcState_*
         public static List<int> Level = new List<int>();//等级
         public static List<int> Exp = new List<int>();//经验
         public static List<int> School = new List<int>();//所属门派
