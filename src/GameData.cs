@@ -477,7 +477,8 @@ public class GameData : MonoBehaviour
         /// <summary>
         /// Schools is a column store indexed by school id, with index 0 as the player's school;
         /// GetSchoolName returns Player.Name for 0. InitData sizes every column from the
-        /// GameConfig.School.Init or InitOther arrays, and each column gets its own copy.
+        /// GameConfig.School.Init, InitOther, InitRelation or InitFloat arrays, and each column gets
+        /// its own copy.
         /// </summary>
         public static List<int> NameId = new List<int>();//门派名字
         /// <summary>
