@@ -64,13 +64,13 @@ public static class PlayerPrefsX {
     {
         if (PlayerPrefs.HasKey(key))
         {
-            string[] array = PlayerPrefs.GetString(key).Split("|"[0]);
-            bool[] array2 = new bool[array.Length];
-            for (int i = 0; i < array.Length; i++)
+            string[] parts = PlayerPrefs.GetString(key).Split("|"[0]);
+            bool[] result = new bool[parts.Length];
+            for (int i = 0; i < parts.Length; i++)
             {
-                array2[i] = System.Convert.ToBoolean(array[i]);
+                result[i] = System.Convert.ToBoolean(parts[i]);
             }
-            return array2;
+            return result;
         }
         return new bool[0];
     }
@@ -123,15 +123,15 @@ public static class PlayerPrefsX {
     {
         if (PlayerPrefs.HasKey(key))
         {
-            string[] array = PlayerPrefs.GetString(key).Split("|"[0]);
-            int[] array2 = new int[array.Length];
-            for (int i = 0; i < array.Length; i++)
+            string[] parts = PlayerPrefs.GetString(key).Split("|"[0]);
+            int[] result = new int[parts.Length];
+            for (int i = 0; i < parts.Length; i++)
             {
                 // Every element must be an integer string; a non-numeric piece makes
                 // Convert.ToInt32 throw.
-                array2[i] = System.Convert.ToInt32(array[i]);
+                result[i] = System.Convert.ToInt32(parts[i]);
             }
-            return array2;
+            return result;
         }
         return new int[0];
     }
@@ -181,13 +181,13 @@ public static class PlayerPrefsX {
     {
         if (PlayerPrefs.HasKey(key))
         {
-            string[] array = PlayerPrefs.GetString(key).Split("|"[0]);
-            float[] array2 = new float[array.Length];
-            for (int i = 0; i < array.Length; i++)
+            string[] parts = PlayerPrefs.GetString(key).Split("|"[0]);
+            float[] result = new float[parts.Length];
+            for (int i = 0; i < parts.Length; i++)
             {
-                array2[i] = System.Convert.ToSingle(array[i]);
+                result[i] = System.Convert.ToSingle(parts[i]);
             }
-            return array2;
+            return result;
         }
         return new float[0];
     }
