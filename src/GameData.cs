@@ -49,8 +49,9 @@ public class GameData : MonoBehaviour
         public static long Money = 0;//拥有的灵石
         public static long AllMoney = 0;//总共获得的灵石
         /// <summary>
-        /// Within this class only SetMonthMoney and SetMonthMoney_L change this value, and they add
-        /// positive amounts only, so nothing here ever lowers it.
+        /// Apart from the reset in InitData and the restore in Load, only SetMonthMoney and
+        /// SetMonthMoney_L change this value, and they add positive amounts only, so play never
+        /// lowers it.
         /// </summary>
         public static long EarnMoney = 0;//盈利的钱=总共赚的-总共赔的
         public static long MonthMoney = 0;//本月赚的钱
