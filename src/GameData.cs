@@ -49,8 +49,9 @@ public class GameData : MonoBehaviour
         public static long Money = 0;//拥有的灵石
         public static long AllMoney = 0;//总共获得的灵石
         /// <summary>
-        /// Within this class only SetMonthMoney and SetMonthMoney_L change this value, and they add
-        /// positive amounts only, so nothing here ever lowers it.
+        /// Apart from the reset in InitData and the restore in Load, only SetMonthMoney and
+        /// SetMonthMoney_L change this value, and they add positive amounts only, so play never
+        /// lowers it.
         /// </summary>
         public static long EarnMoney = 0;//盈利的钱=总共赚的-总共赔的
         public static long MonthMoney = 0;//本月赚的钱
@@ -58,19 +59,19 @@ public class GameData : MonoBehaviour
         public static long YearMoney = 0;//今年赚的钱
         public static int Gem = 0;//拥有的宝石
         public static int AllGem = 0;//总共获得的宝石
-        public static int AwardLeftTime = 180;//领取钱的名额
+        public static int AwardLeftTime = GameDefine.awardTime;//领取钱的名额
         public static string ADAward_Time = string.Empty;//广告奖励第一次时间
         public static string ADAward_TimeRecord = string.Empty;//广告领取时间，当天使用
         public static int ADAward_Count = 0;//广告领取次数，当天使用
 
-        public static int ShareAwardLeft = 3;
+        public static int ShareAwardLeft = GameDefine.shareAwardTimes;
         /// <summary>
         /// One entry per goal defined in GameConfig.Goal; a value of 1 or more counts as reached.
         /// InitData copies GameConfig.Goal.InitGoal into it, VerifyData pads shorter saved lists
         /// with zeros, and GetAllGoalProgress counts the reached entries.
         /// </summary>
         public static List<int> Goal = new List<int>();//拥有的文曲星目标
-        public static int ChouLeftTime = 300;//抽取剩余次数
+        public static int ChouLeftTime = GameDefine.ChouTime;//抽取剩余次数
         public static int GuideTipIndex = 0;//训练指引标记
         public static List<string> EventRecord = new List<string>();//事件记录
         public static List<int> EventRecordType = new List<int>();//事件类型记录
@@ -150,10 +151,10 @@ public class GameData : MonoBehaviour
     {
         /// <summary>
         /// Saved per slot as Head_Name and Head_Energy. InitData resets Energy to
-        /// GameDefine.Head_MaxEnergy, not to the 100 set here.
+        /// GameDefine.Head_MaxEnergy, the value it starts with here.
         /// </summary>
         public static string Name = "???";//称呼
-        public static int Energy = 100;//能量
+        public static int Energy = GameDefine.Head_MaxEnergy;//能量
 
     }
 
@@ -172,7 +173,7 @@ public class GameData : MonoBehaviour
         public static List<string> Info = new List<string>();//介绍
         public static List<int> Sex = new List<int>();
         public static List<int> IconId = new List<int>();//头像
-        public static List<int> State = new List<int>();//当前状态：0学习中，1修炼筑基中，2前往目的地，3回家中，4突破筑基中/突破筑基失败
+        public static List<int> State = new List<int>();//当前状态：取值见 GameConfig.NpcState_*
         public static List<int> Level = new List<int>();//等级
         public static List<int> Exp = new List<int>();//经验
         public static List<int> School = new List<int>();//所属门派
@@ -477,7 +478,8 @@ public class GameData : MonoBehaviour
         /// <summary>
         /// Schools is a column store indexed by school id, with index 0 as the player's school;
         /// GetSchoolName returns Player.Name for 0. InitData sizes every column from the
-        /// GameConfig.School.Init or InitOther arrays, and each column gets its own copy.
+        /// GameConfig.School.Init, InitOther, InitRelation or InitFloat arrays, and each column gets
+        /// its own copy.
         /// </summary>
         public static List<int> NameId = new List<int>();//门派名字
         /// <summary>
@@ -678,7 +680,7 @@ public class GameData : MonoBehaviour
         GameLogic.RefreshInformation();
 
         // Animation channel 1 is used for money here; SetGem passes 2 for gems.
-        GameTip.PlayUIAni(1, add, GameLogic.IsGetBigMoney);
+        GameTip.PlayUIAni((int)GameDefine.AniShowIconType.Money, add, GameLogic.IsGetBigMoney);
     }
 
     /// <summary>
@@ -704,7 +706,7 @@ public class GameData : MonoBehaviour
         //引导点击阶段
         if (GameData.Management.StudyFinishState[21] != 1)
         {
-            GameTip.PlayUIAni(1, add, GameLogic.IsGetBigMoney);
+            GameTip.PlayUIAni((int)GameDefine.AniShowIconType.Money, add, GameLogic.IsGetBigMoney);
         }
     }
 
@@ -726,7 +728,7 @@ public class GameData : MonoBehaviour
         }
         GameLogic.RefreshInformation();
 
-        GameTip.PlayUIAni_L(1, add, GameLogic.IsGetBigMoney);
+        GameTip.PlayUIAni_L((int)GameDefine.AniShowIconType.Money, add, GameLogic.IsGetBigMoney);
     }
 
     private static void MoneyAnalitics()
@@ -792,7 +794,7 @@ public class GameData : MonoBehaviour
         }
         GameLogic.RefreshInformation();
 
-        GameTip.PlayUIAni(2, add, GameLogic.IsGetBigMoney);
+        GameTip.PlayUIAni((int)GameDefine.AniShowIconType.Gem, add, GameLogic.IsGetBigMoney);
 
         GameLogic.CheckCanChou();
     }
@@ -947,10 +949,10 @@ public class GameData : MonoBehaviour
         // defence 10 gives 120; note that the skill term already contains the base defence scaled.
         int FinalMaxLife = GameData.Npc.MaxLife[PId] + skillatts[0] + LevelAtts[0];
         int FinalMaxMana = GameData.Npc.MaxMana[PId] + skillatts[1] + LevelAtts[1];
-        int FianlAttack = GameData.Npc.Attack[PId] + skillatts[2] + LevelAtts[2];
+        int FinalAttack = GameData.Npc.Attack[PId] + skillatts[2] + LevelAtts[2];
         int FinalDefence = GameData.Npc.Defence[PId] + skillatts[3] + LevelAtts[3];
         int FinalSpeed = GameData.Npc.Speed[PId] + skillatts[4] + LevelAtts[4];
-        int FianlCritical = GameData.Npc.Critical[PId] + skillatts[5] + LevelAtts[5];
+        int FinalCritical = GameData.Npc.Critical[PId] + skillatts[5] + LevelAtts[5];
 
         // Each buff slot that is not -1 points into the GameData.Buff lists. Only prefabs with
         // EffectType 0 count, and each one multiplies attack by its Effect. Two such buffs of 1.5
@@ -963,7 +965,7 @@ public class GameData : MonoBehaviour
                 int prefabId = GameData.Buff.PrefabId[buffindex];
                 if (GameConfig.Buff.EffectType[prefabId] == 0)
                 {
-                    FianlAttack = (int)(FianlAttack * GameConfig.Buff.Effect[prefabId]);
+                    FinalAttack = (int)(FinalAttack * GameConfig.Buff.Effect[prefabId]);
                 }
             }
         }
@@ -975,7 +977,7 @@ public class GameData : MonoBehaviour
         ratio += GetNpcCharacterEffect(PId, 3);
         FinalDefence = (int)(FinalDefence * ratio);
 
-        return new int[] { FinalMaxLife, FinalMaxMana, FianlAttack, FinalDefence, FinalSpeed, FianlCritical };
+        return new int[] { FinalMaxLife, FinalMaxMana, FinalAttack, FinalDefence, FinalSpeed, FinalCritical };
     }
 
     /// <summary>
@@ -1559,11 +1561,11 @@ public class GameData : MonoBehaviour
     /// </summary>
     public static float SetNpcTalent(int PId, float add)
     {
-        float a = add;
+        float applied = add;
 
         if (GameData.Npc.Talent[PId] + add > GameDefine.MaxTalent)
         {
-            a = GameDefine.MaxTalent - GameData.Npc.Talent[PId];
+            applied = GameDefine.MaxTalent - GameData.Npc.Talent[PId];
             GameData.Npc.Talent[PId] = GameDefine.MaxTalent;
         }
         else
@@ -1571,7 +1573,7 @@ public class GameData : MonoBehaviour
             GameData.Npc.Talent[PId] += add;
         }
 
-        return a;
+        return applied;
     }
 
     public static string ShowNpcTalent(int PId)
@@ -1718,11 +1720,11 @@ public class GameData : MonoBehaviour
     /// </summary>
     public static int SetNpcCurLife(int PId, int add)
     {
-        int a = add;
+        int applied = add;
 
         if (GameData.Npc.CurLife[PId] + add > GameData.Npc.MaxLife[PId])
         {
-            a = GameData.Npc.MaxLife[PId] - GameData.Npc.CurLife[PId];
+            applied = GameData.Npc.MaxLife[PId] - GameData.Npc.CurLife[PId];
             GameData.Npc.CurLife[PId] = GameData.Npc.MaxLife[PId];
         }
         else
@@ -1730,7 +1732,7 @@ public class GameData : MonoBehaviour
             GameData.Npc.CurLife[PId] += add;
         }
 
-        return a;
+        return applied;
     }
 
     /// <summary>
@@ -3016,65 +3018,66 @@ public class GameData : MonoBehaviour
                 //死亡掌门复活
                 if (GameData.Npc.Death[headId] == 1) { GameData.Npc.Death[headId] = 0; }
 
-                GameData.Npc.IconId[headId] = 20;
+                GameData.Npc.IconId[headId] = GameDefine.HeadIconId;
                 GameData.Npc.Position[headId] = 3;
 
                 GameData.Npc.SceneId[headId] = GameData.Schools.SceneId[0];
                 GameData.Npc.State[headId] = GameConfig.NpcState_Study;
 
-                // N is the minimum level the head is raised to. n collects the skills to equip
-                // from the unlocked skills (StudyLevel above 0). n[0] ends up as the last type-0
-                // skill, and keeps 0 if there is none. n[1] is the first type-1 skill, and n[2]
-                // the last of the later type-1 ones. n[3] is the last type-2 skill. For example,
-                // unlocked type-1 skills 4, 7 and 9 give n[1] = 4 and n[2] = 9.
-                int N = 5;
-                int[] n = new int[] { 0, -1, -1, -1 };
+                // headMinLevel is the minimum level the head is raised to. headSkills collects the
+                // skills to equip from the unlocked skills (StudyLevel above 0). headSkills[0] ends
+                // up as the last type-0 skill, and keeps 0 if there is none. headSkills[1] is the
+                // first type-1 skill, and headSkills[2] the last of the later type-1 ones.
+                // headSkills[3] is the last type-2 skill. For example, unlocked type-1 skills 4, 7
+                // and 9 give headSkills[1] = 4 and headSkills[2] = 9.
+                int headMinLevel = 5;
+                int[] headSkills = new int[] { 0, -1, -1, -1 };
                 for (int i = 0; i < GameData.Skill.StudyLevel.Count; i++)
                 {
                     if (GameData.Skill.StudyLevel[i] > 0)
                     {
                         if (GameConfig.Skill.Type[i] == 0)
                         {
-                            n[0] = i;
+                            headSkills[0] = i;
                         }
                         else if (GameConfig.Skill.Type[i] == 1)
                         {
-                            if (n[1] == -1)
+                            if (headSkills[1] == -1)
                             {
-                                n[1] = i;//施救招式
+                                headSkills[1] = i;//施救招式
                             }
                             else
                             {
-                                n[2] = i;//施救武技
+                                headSkills[2] = i;//施救武技
                             }
                         }
                         else if (GameConfig.Skill.Type[i] == 2)
                         {
-                            n[3] = i;//临时buff
+                            headSkills[3] = i;//临时buff
                         }
                     }
                 }
 
                 //更新技能
-                GameData.Npc.Skill[0][headId] = n[0];
+                GameData.Npc.Skill[0][headId] = headSkills[0];
                 // Slots 1 to 3 get their skill and at least level 1, because the level is used as
                 // an index into the per-level effect rows. Slot 0 gets its level only through the
                 // level raise below.
-                GameData.Npc.Skill[1][headId] = n[1];
+                GameData.Npc.Skill[1][headId] = headSkills[1];
                 if (GameData.Npc.SkillLevel[1][headId] < 1) { GameData.Npc.SkillLevel[1][headId] = 1; }
-                GameData.Npc.Skill[2][headId] = n[2];
+                GameData.Npc.Skill[2][headId] = headSkills[2];
                 if (GameData.Npc.SkillLevel[2][headId] < 1) { GameData.Npc.SkillLevel[2][headId] = 1; }
-                GameData.Npc.Skill[3][headId] = n[3];
+                GameData.Npc.Skill[3][headId] = headSkills[3];
                 if (GameData.Npc.SkillLevel[3][headId] < 1) { GameData.Npc.SkillLevel[3][headId] = 1; }
 
                 //更新xp等级
-                if (GameData.Npc.Level[headId] < N)
+                if (GameData.Npc.Level[headId] < headMinLevel)
                 {
                     // Raises a head below level 5 to level 5 and sets the slot 0 skill level to
                     // match; a head already at 5 or above keeps both values.
                     // Base.SetNpcRealAttribute then recomputes the head's attributes.
-                    GameData.Npc.Level[headId] = N;
-                    GameData.Npc.SkillLevel[0][headId] = N;
+                    GameData.Npc.Level[headId] = headMinLevel;
+                    GameData.Npc.SkillLevel[0][headId] = headMinLevel;
                 }
 
                 //属性数据
