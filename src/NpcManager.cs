@@ -375,8 +375,8 @@ public class NpcManager : MonoBehaviour
 	private static int CreateNpcAge(int prefabId)
 	{
 		int age=GameConfig.NpcPrefab.Age[prefabId];
-		if(GameConfig.NpcPrefab.Type[prefabId] == 2 ||
-			GameConfig.NpcPrefab.Type[prefabId] == 3)
+		if(GameConfig.NpcPrefab.Type[prefabId] == GameConfig.NpcPrefabType_Student ||
+			GameConfig.NpcPrefab.Type[prefabId] == GameConfig.NpcPrefabType_ChouStudent)
 		{
 			age = (int)(age * UnityEngine.Random.Range(GameDefine.NewStudentAgeRange[0],GameDefine.NewStudentAgeRange[1]));
 		}
@@ -392,17 +392,17 @@ public class NpcManager : MonoBehaviour
 	{
 		float talent = 1.0f;
 		int npcType = GameConfig.NpcPrefab.Type[prefabId];
-		if( npcType == 2 ||	//普通学生
-			npcType == 3 || //丑学生
-			npcType == 6 )	//潜在学生
+		if( npcType == GameConfig.NpcPrefabType_Student ||	//普通学生
+			npcType == GameConfig.NpcPrefabType_ChouStudent || //丑学生
+			npcType == GameConfig.NpcPrefabType_KnockoutStudent )	//潜在学生
 		{
-			if(npcType == 2 || npcType == 6)
+			if(npcType == GameConfig.NpcPrefabType_Student || npcType == GameConfig.NpcPrefabType_KnockoutStudent)
 			{
 				int weightIdx = Base.GetRandIndexByWeight(GameDefine.StudentTalentRangeWeight_Normal);
 				talent = UnityEngine.Random.Range(GameDefine.StudentTalentRange_Normal[weightIdx][0],
 		                                  GameDefine.StudentTalentRange_Normal[weightIdx][1]);
 			}
-			else if(npcType == 3)
+			else if(npcType == GameConfig.NpcPrefabType_ChouStudent)
 			{
 				talent = UnityEngine.Random.Range(GameDefine.StudentTalentRange_Chou[0],
 		                                  GameDefine.StudentTalentRange_Chou[1]);
@@ -417,7 +417,7 @@ public class NpcManager : MonoBehaviour
 	//修正各种学生类型的学生头像类型
 	private static void ResetNpcIcon_Temp(int pid,int sex,int type)
 	{
-		if(type == 2 || type == 3 || type == 4 || type == 6)
+		if(type == GameConfig.NpcPrefabType_Student || type == GameConfig.NpcPrefabType_ChouStudent || type == GameConfig.NpcPrefabType_OtherStudent || type == GameConfig.NpcPrefabType_KnockoutStudent)
 		{
 		}
 		else if(type == GameConfig.NpcPrefabType_Monster)	//捕获的妖怪
@@ -765,7 +765,7 @@ public class NpcManager : MonoBehaviour
 	//弟子死亡
 	public static bool NpcDie(int PId)
 	{
-		if(GameConfig.NpcPrefab.Type[GameData.Npc.PrefabId[PId]] == 9)
+		if(GameConfig.NpcPrefab.Type[GameData.Npc.PrefabId[PId]] == GameConfig.NpcPrefabType_Reward)
 			return false;					
 		GameData.Npc.CurLife[PId] = 0;
 		GameData.Npc.Death[PId] = 1;				//死亡
@@ -811,7 +811,7 @@ public class NpcManager : MonoBehaviour
 	{
 		if(add < 0) //为减
 		{
-			if(GameConfig.NpcPrefab.Type[GameData.Npc.PrefabId[PId]] == 9)
+			if(GameConfig.NpcPrefab.Type[GameData.Npc.PrefabId[PId]] == GameConfig.NpcPrefabType_Reward)
 				return;	//此类型不会减亲密度
 			//拥有此角色则不会减少亲密度
 			if(GameData.GetNpcCharacterEffect(PId,11) > 0)
