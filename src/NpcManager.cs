@@ -869,15 +869,15 @@ public class NpcManager : MonoBehaviour
 	
 	public static void AddNpcSkillProgress(int PId, int skillIndex, int add)//增加弟子技能经验
 	{
-		int skillId =  GameData.Skill.StudyLevel[GameData.Npc.Skill[skillIndex][PId]];
-		if(GameData.Npc.SkillLevel[skillIndex][PId] >= skillId)
+		int maxLevel =  GameData.Skill.StudyLevel[GameData.Npc.Skill[skillIndex][PId]];
+		if(GameData.Npc.SkillLevel[skillIndex][PId] >= maxLevel)
 			return;	//如果弟子的技能等级超出最大了，那么不再增加
 		
 		int level = GameData.Npc.SkillLevel[skillIndex][PId];
 		GameData.Npc.SkillProgress[skillIndex][PId] += add;
-		int skillindex = GameData.Npc.Skill[skillIndex][PId];
-		if (GameData.Npc.SkillProgress[skillIndex][PId] > GameConfig.Skill.Progress[skillindex][level]
-		    && level < GameConfig.Skill.AttributeId[skillindex].Length -1)
+		int skillId = GameData.Npc.Skill[skillIndex][PId];
+		if (GameData.Npc.SkillProgress[skillIndex][PId] > GameConfig.Skill.Progress[skillId][level]
+		    && level < GameConfig.Skill.AttributeId[skillId].Length -1)
 		{
 				GameData.Npc.SkillLevel[skillIndex][PId]++;		//技能等级升级
 				GameData.Npc.SkillProgress[skillIndex][PId] = 0;//清空经验
