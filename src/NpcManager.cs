@@ -632,24 +632,24 @@ public class NpcManager : MonoBehaviour
 			   (i != skillB1) &&
 			   (i != skillXinfa))
 			{
-				int exsit_ibf=0;
-				int skillNullExit = -1;
+				int otherskillcount=0;
+				int emptySlot = -1;
 				for (int j = GameData.Npc.Skill.Count-1;j >= 0;j--)
 				{
 					int sk=GameData.Npc.Skill[j][PId];		//获取技能栏位情况
 					
 					if(sk == -1)//取得 空的栏位
 					{
-						skillNullExit = j;
+						emptySlot = j;
 					}
 					else if(GameConfig.Skill.Type[sk]>0)
 					{
-						exsit_ibf++;
+						otherskillcount++;
 					}
 				}
-				if(exsit_ibf >= (GameDefine.MaxSchoolSkillCount_S+GameDefine.MaxSchoolSkillCount_B)) break;
+				if(otherskillcount >= (GameDefine.MaxSchoolSkillCount_S+GameDefine.MaxSchoolSkillCount_B)) break;
 					
-				if(skillNullExit>-1)	//判断是否空栏位可以装技能
+				if(emptySlot>-1)	//判断是否空栏位可以装技能
 				{
 					float addProb = 0.0f;
 					int fixLevel = GameData.Npc.Level[PId];
@@ -678,9 +678,9 @@ public class NpcManager : MonoBehaviour
 					}
 					if(b_success == true)
 					{
-						GameData.Npc.Skill[skillNullExit][PId]=i;
-						GameData.Npc.SkillLevel[skillNullExit][PId]=0;
-						GameData.Npc.SkillProgress[skillNullExit][PId]=0;
+						GameData.Npc.Skill[emptySlot][PId]=i;
+						GameData.Npc.SkillLevel[emptySlot][PId]=0;
+						GameData.Npc.SkillProgress[emptySlot][PId]=0;
 						break;	//只会学一次
 					}
 				}
