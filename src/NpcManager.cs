@@ -577,11 +577,11 @@ public class NpcManager : MonoBehaviour
 						* (1.0f + GameConfig.GodBook.Effect1[Base.GetAllGodBookCount(0)]);
 				if(GameConfig.Skill.Type[skillId] == 0)	//如果为s武功，增加个大幅度学习效果
 				{
-					float ignrange = 1.0f + (GameData.Npc.Level[PId] - GameData.Npc.SkillLevel[skillIndex][PId])
+					float levelFactor = 1.0f + (GameData.Npc.Level[PId] - GameData.Npc.SkillLevel[skillIndex][PId])
 						* GameDefine.LearnSkillSpeedAdd_Level;
-					if(ignrange<1.0f)
-						ignrange = 1.0f;
-					value *= ignrange;
+					if(levelFactor<1.0f)
+						levelFactor = 1.0f;
+					value *= levelFactor;
 				}
 				else
 				{
@@ -693,14 +693,14 @@ public class NpcManager : MonoBehaviour
 		int school = GameData.Npc.School[PId];
 		if(school>-1 && GameData.Schools.EnemySchoolId[school] == -1)
 		{
-			float curlife = GameDefine.CurLifeRecoverSpeed;
+			float recoverSpeed = GameDefine.CurLifeRecoverSpeed;
 			if(GameData.Npc.State[PId] != GameConfig.NpcState_Study)
 			{	//修改回血速度为非学习状态则为小回血
-				curlife *= GameDefine.LifeRecoverReduceScale;
+				recoverSpeed *= GameDefine.LifeRecoverReduceScale;
 			}
 			if(GameData.Npc.CurLife[PId] < GameData.Npc.MaxLife[PId])
 			{
-				int addvalue = (int)(GameData.Npc.MaxLife[PId] * curlife);
+				int addvalue = (int)(GameData.Npc.MaxLife[PId] * recoverSpeed);
 				if(addvalue <= 0)
 					addvalue = 1;
 				GameData.SetNpcCurLife(PId,addvalue);
