@@ -319,8 +319,7 @@ public class NpcManager : MonoBehaviour
 	}
 	public static int GetNpcCharacterCount(int minCount)
 	{
-		int result;
-		result = 1;
+		int result = 1;
 
 		if(minCount < 1 || minCount > GameConfig.NpcCharacter.TypeProb.Length)//校正值
 		{
