@@ -1229,10 +1229,10 @@ public class NpcList : MonoBehaviour
             List<int> epids = new List<int>();
             fpids.Add(pid);
             epids.Add(GameData.Belief.MonsterId[beliefId]);
-            StartCoroutine(SkillMonster(fpids, epids));
+            StartCoroutine(KillMonster(fpids, epids));
         }
     }
-    IEnumerator SkillMonster(List<int> fPIds, List<int> ePIds)
+    IEnumerator KillMonster(List<int> fPIds, List<int> ePIds)
     {
         yield return new WaitForSeconds(CATransition.AniType_Time - 0.5f);
         Game.GetComponent<GameLogic>().CreateBattle(fPIds,ePIds,true);
