@@ -1334,17 +1334,17 @@ public class NpcList : MonoBehaviour
     }
     public void ShowNpcList_Init()
     {
-        int petSortType = 0;
+        int sortType = 0;
         if (SortType == -1)
         {
-            petSortType = 0;
+            sortType = 0;
             SortType = 0;
         }
         else
         {
-            petSortType = SortType;
+            sortType = SortType;
         }
-        ShowNpcList_(petSortType);
+        ShowNpcList_(sortType);
     }
     public void ShowNpcList(int sType)
     {
@@ -1463,11 +1463,11 @@ public class NpcList : MonoBehaviour
             for (int i = 0; i < GameData.Npc.Character.Count; i++)
             {
                 bool isshow = false;
-                int tempnum = GameData.Npc.Character[i][npcId];
-                if(tempnum > -1)
+                int characterId = GameData.Npc.Character[i][npcId];
+                if(characterId > -1)
                 {
                     isshow = true;
-                    obj.Find("atts/character/" + i).GetComponent<Image>().sprite = GameLogic.Icons[GameConfig.NpcCharacter.IconId[tempnum]];
+                    obj.Find("atts/character/" + i).GetComponent<Image>().sprite = GameLogic.Icons[GameConfig.NpcCharacter.IconId[characterId]];
                 }
                 obj.Find("atts/character/" + i).gameObject.SetActive(isshow);
             }
