@@ -215,10 +215,10 @@ public class ItemManager : MonoBehaviour {
         }
         else if(class1 == 2)//增加天赋
         {
-            float f1 = left / 1000f;
-            float f2 = right / 1000f;
-            float f3 = Random.Range(f1, f2);
-            float talent = GameData.SetNpcTalent(PId,f3);
+            float minAdd = left / 1000f;
+            float maxAdd = right / 1000f;
+            float randomAdd = Random.Range(minAdd, maxAdd);
+            float talent = GameData.SetNpcTalent(PId,randomAdd);
             info = string.Format(LanguageBase.GetString(1189),
                 GameData.Npc.Name[PId],talent);
         }
