@@ -136,8 +136,8 @@ public class Base : MonoBehaviour {
 		// state 4 with a Zhen level set wins over State.
 		int enemySchool = GameData.Schools.EnemySchoolId[schoolId];
 		if(enemySchool > -1){
-			int enemyZhenState = GameData.Schools.ZhenState[schoolId];
-			if(enemyZhenState == 4 && GameData.Schools.ZhenLevel[schoolId] > -1)
+			int zhenState = GameData.Schools.ZhenState[schoolId];
+			if(zhenState == 4 && GameData.Schools.ZhenLevel[schoolId] > -1)
 				return 0; //镇援助
 			else if(GameData.Schools.State[schoolId] == 1)
 				return 1; //战争中
