@@ -5,7 +5,7 @@
  * students with School 0 are the player's own. Several helpers build on each other: the relation
  * type feeds relation names, progress text and attack costs; the weighted picker serves loot
  * drops; the battle state feeds its description. Only SetNpcRealAttribute and GetDropReward change
- * anything, the first rewriting an npc's stats, the second passing rolled rewards to
+ * game data, the first rewriting an npc's stats, the second passing rolled rewards to
  * ItemManager.GetReward.
  */
 using System.Collections.Generic;
@@ -648,7 +648,7 @@ public class Base : MonoBehaviour {
 		}
 		int curLife = GameData.Npc.CurLife[npcId];
 		int maxLife = GameData.Npc.MaxLife[npcId];
-		// Current life drops to the new max when it was full or would exceed it, and is otherwise
+		// Current life is set to the new max when it was full or would exceed it, and is otherwise
 		// kept; e.g. 100/100 with a new max of 120 becomes 120, while 80/100 with a new max of 90
 		// stays 80.
 		if(curLife >= maxLife){
