@@ -319,8 +319,7 @@ public class NpcManager : MonoBehaviour
 	}
 	public static int GetNpcCharacterCount(int minCount)
 	{
-		int result;
-		result = 1;
+		int result = 1;
 
 		if(minCount < 1 || minCount > GameConfig.NpcCharacter.TypeProb.Length)//校正值
 		{
@@ -375,8 +374,8 @@ public class NpcManager : MonoBehaviour
 	private static int CreateNpcAge(int prefabId)
 	{
 		int age=GameConfig.NpcPrefab.Age[prefabId];
-		if(GameConfig.NpcPrefab.Type[prefabId] == 2 ||
-			GameConfig.NpcPrefab.Type[prefabId] == 3)
+		if(GameConfig.NpcPrefab.Type[prefabId] == GameConfig.NpcPrefabType_Student ||
+			GameConfig.NpcPrefab.Type[prefabId] == GameConfig.NpcPrefabType_ChouStudent)
 		{
 			age = (int)(age * UnityEngine.Random.Range(GameDefine.NewStudentAgeRange[0],GameDefine.NewStudentAgeRange[1]));
 		}
@@ -392,17 +391,17 @@ public class NpcManager : MonoBehaviour
 	{
 		float talent = 1.0f;
 		int npcType = GameConfig.NpcPrefab.Type[prefabId];
-		if( npcType == 2 ||	//普通学生
-			npcType == 3 || //丑学生
-			npcType == 6 )	//潜在学生
+		if( npcType == GameConfig.NpcPrefabType_Student ||	//普通学生
+			npcType == GameConfig.NpcPrefabType_ChouStudent || //丑学生
+			npcType == GameConfig.NpcPrefabType_KnockoutStudent )	//潜在学生
 		{
-			if(npcType == 2 || npcType == 6)
+			if(npcType == GameConfig.NpcPrefabType_Student || npcType == GameConfig.NpcPrefabType_KnockoutStudent)
 			{
 				int weightIdx = Base.GetRandIndexByWeight(GameDefine.StudentTalentRangeWeight_Normal);
 				talent = UnityEngine.Random.Range(GameDefine.StudentTalentRange_Normal[weightIdx][0],
 		                                  GameDefine.StudentTalentRange_Normal[weightIdx][1]);
 			}
-			else if(npcType == 3)
+			else if(npcType == GameConfig.NpcPrefabType_ChouStudent)
 			{
 				talent = UnityEngine.Random.Range(GameDefine.StudentTalentRange_Chou[0],
 		                                  GameDefine.StudentTalentRange_Chou[1]);
@@ -417,7 +416,7 @@ public class NpcManager : MonoBehaviour
 	//修正各种学生类型的学生头像类型
 	private static void ResetNpcIcon_Temp(int pid,int sex,int type)
 	{
-		if(type == 2 || type == 3 || type == 4 || type == 6)
+		if(type == GameConfig.NpcPrefabType_Student || type == GameConfig.NpcPrefabType_ChouStudent || type == GameConfig.NpcPrefabType_OtherStudent || type == GameConfig.NpcPrefabType_KnockoutStudent)
 		{
 		}
 		else if(type == GameConfig.NpcPrefabType_Monster)	//捕获的妖怪
@@ -577,11 +576,11 @@ public class NpcManager : MonoBehaviour
 						* (1.0f + GameConfig.GodBook.Effect1[Base.GetAllGodBookCount(0)]);
 				if(GameConfig.Skill.Type[skillId] == 0)	//如果为s武功，增加个大幅度学习效果
 				{
-					float ignrange = 1.0f + (GameData.Npc.Level[PId] - GameData.Npc.SkillLevel[skillIndex][PId])
+					float levelFactor = 1.0f + (GameData.Npc.Level[PId] - GameData.Npc.SkillLevel[skillIndex][PId])
 						* GameDefine.LearnSkillSpeedAdd_Level;
-					if(ignrange<1.0f)
-						ignrange = 1.0f;
-					value *= ignrange;
+					if(levelFactor<1.0f)
+						levelFactor = 1.0f;
+					value *= levelFactor;
 				}
 				else
 				{
@@ -632,24 +631,24 @@ public class NpcManager : MonoBehaviour
 			   (i != skillB1) &&
 			   (i != skillXinfa))
 			{
-				int exsit_ibf=0;
-				int skillNullExit = -1;
+				int otherskillcount=0;
+				int emptySlot = -1;
 				for (int j = GameData.Npc.Skill.Count-1;j >= 0;j--)
 				{
 					int sk=GameData.Npc.Skill[j][PId];		//获取技能栏位情况
 					
 					if(sk == -1)//取得 空的栏位
 					{
-						skillNullExit = j;
+						emptySlot = j;
 					}
 					else if(GameConfig.Skill.Type[sk]>0)
 					{
-						exsit_ibf++;
+						otherskillcount++;
 					}
 				}
-				if(exsit_ibf >= (GameDefine.MaxSchoolSkillCount_S+GameDefine.MaxSchoolSkillCount_B)) break;
+				if(otherskillcount >= (GameDefine.MaxSchoolSkillCount_S+GameDefine.MaxSchoolSkillCount_B)) break;
 					
-				if(skillNullExit>-1)	//判断是否空栏位可以装技能
+				if(emptySlot>-1)	//判断是否空栏位可以装技能
 				{
 					float addProb = 0.0f;
 					int fixLevel = GameData.Npc.Level[PId];
@@ -678,9 +677,9 @@ public class NpcManager : MonoBehaviour
 					}
 					if(b_success == true)
 					{
-						GameData.Npc.Skill[skillNullExit][PId]=i;
-						GameData.Npc.SkillLevel[skillNullExit][PId]=0;
-						GameData.Npc.SkillProgress[skillNullExit][PId]=0;
+						GameData.Npc.Skill[emptySlot][PId]=i;
+						GameData.Npc.SkillLevel[emptySlot][PId]=0;
+						GameData.Npc.SkillProgress[emptySlot][PId]=0;
 						break;	//只会学一次
 					}
 				}
@@ -693,14 +692,14 @@ public class NpcManager : MonoBehaviour
 		int school = GameData.Npc.School[PId];
 		if(school>-1 && GameData.Schools.EnemySchoolId[school] == -1)
 		{
-			float curlife = GameDefine.CurLifeRecoverSpeed;
+			float recoverSpeed = GameDefine.CurLifeRecoverSpeed;
 			if(GameData.Npc.State[PId] != GameConfig.NpcState_Study)
 			{	//修改回血速度为非学习状态则为小回血
-				curlife *= GameDefine.LifeRecoverReduceScale;
+				recoverSpeed *= GameDefine.LifeRecoverReduceScale;
 			}
 			if(GameData.Npc.CurLife[PId] < GameData.Npc.MaxLife[PId])
 			{
-				int addvalue = (int)(GameData.Npc.MaxLife[PId] * curlife);
+				int addvalue = (int)(GameData.Npc.MaxLife[PId] * recoverSpeed);
 				if(addvalue <= 0)
 					addvalue = 1;
 				GameData.SetNpcCurLife(PId,addvalue);
@@ -765,7 +764,7 @@ public class NpcManager : MonoBehaviour
 	//弟子死亡
 	public static bool NpcDie(int PId)
 	{
-		if(GameConfig.NpcPrefab.Type[GameData.Npc.PrefabId[PId]] == 9)
+		if(GameConfig.NpcPrefab.Type[GameData.Npc.PrefabId[PId]] == GameConfig.NpcPrefabType_Reward)
 			return false;					
 		GameData.Npc.CurLife[PId] = 0;
 		GameData.Npc.Death[PId] = 1;				//死亡
@@ -811,7 +810,7 @@ public class NpcManager : MonoBehaviour
 	{
 		if(add < 0) //为减
 		{
-			if(GameConfig.NpcPrefab.Type[GameData.Npc.PrefabId[PId]] == 9)
+			if(GameConfig.NpcPrefab.Type[GameData.Npc.PrefabId[PId]] == GameConfig.NpcPrefabType_Reward)
 				return;	//此类型不会减亲密度
 			//拥有此角色则不会减少亲密度
 			if(GameData.GetNpcCharacterEffect(PId,11) > 0)
@@ -869,15 +868,15 @@ public class NpcManager : MonoBehaviour
 	
 	public static void AddNpcSkillProgress(int PId, int skillIndex, int add)//增加弟子技能经验
 	{
-		int skillId =  GameData.Skill.StudyLevel[GameData.Npc.Skill[skillIndex][PId]];
-		if(GameData.Npc.SkillLevel[skillIndex][PId] >= skillId)
+		int maxLevel =  GameData.Skill.StudyLevel[GameData.Npc.Skill[skillIndex][PId]];
+		if(GameData.Npc.SkillLevel[skillIndex][PId] >= maxLevel)
 			return;	//如果弟子的技能等级超出最大了，那么不再增加
 		
 		int level = GameData.Npc.SkillLevel[skillIndex][PId];
 		GameData.Npc.SkillProgress[skillIndex][PId] += add;
-		int skillindex = GameData.Npc.Skill[skillIndex][PId];
-		if (GameData.Npc.SkillProgress[skillIndex][PId] > GameConfig.Skill.Progress[skillindex][level]
-		    && level < GameConfig.Skill.AttributeId[skillindex].Length -1)
+		int skillId = GameData.Npc.Skill[skillIndex][PId];
+		if (GameData.Npc.SkillProgress[skillIndex][PId] > GameConfig.Skill.Progress[skillId][level]
+		    && level < GameConfig.Skill.AttributeId[skillId].Length -1)
 		{
 				GameData.Npc.SkillLevel[skillIndex][PId]++;		//技能等级升级
 				GameData.Npc.SkillProgress[skillIndex][PId] = 0;//清空经验
